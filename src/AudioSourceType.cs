@@ -1,0 +1,7 @@
+public enum AudioSourceType
+{
+    music,
+    SFX,
+    backgroundSFX,
+    overlaySFX
+}

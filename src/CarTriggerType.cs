@@ -1,0 +1,5 @@
+public enum CarTriggerType
+{
+    FRONT,
+    REAR
+}

@@ -1,0 +1,7 @@
+public enum CashMovementType
+{
+    outgoing,
+    reward,
+    incoming,
+    salary
+}

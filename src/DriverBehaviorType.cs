@@ -1,0 +1,6 @@
+public enum DriverBehaviorType
+{
+    NEUTRAL,
+    PUSH,
+    PRESERVE
+}

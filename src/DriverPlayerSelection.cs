@@ -1,0 +1,5 @@
+public enum DriverPlayerSelection
+{
+    D1,
+    D2
+}

@@ -1,0 +1,4 @@
+public interface IPhotoViewerUI {
+    void SetPhoto(string photoString);
+    void SetActive(bool active);
+}

@@ -1,0 +1,4 @@
+public interface IRaceEventEffect
+{
+    ManagerialCar ApplyEffect(ManagerialCar c);
+}

@@ -1,0 +1,4 @@
+public enum LevelClass
+{
+    BRONZE, SILVER, GOLD, NONE
+}

@@ -1,0 +1,4 @@
+public enum ManagerialEventType
+{
+    NONE, OVERTACKING
+}

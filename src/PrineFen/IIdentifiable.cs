@@ -1,0 +1,7 @@
+namespace PrineFen
+{
+    public interface IIdentifiable
+    {
+        string Id { get; }
+    }
+}

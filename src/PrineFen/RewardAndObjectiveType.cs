@@ -1,0 +1,11 @@
+namespace PrineFen
+{
+    public enum RewardAndObjectiveType
+    {
+        Race,
+        Qualy,
+        DriversChampionship,
+        ConstructorsChampionship,
+        Academy
+    }
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+namespace PrineFen.Sponsor
+{
+	/// <summary>
+	/// Season sponsor judged only on the constructor standing, with no turn limit.
+	/// </summary>
+	[System.Serializable]
+	public class SecondarySponsorConstructor : GenericSponsor
+	{
+		[SerializeField]
+		private SponsorRewardSeason _seasonReward;
+
+		public SecondarySponsorConstructor(string id, string name, string icon, string photo, SponsorRewardSeason seasonReward) : base(id, name, icon, photo)
+		{
+			// The base constructor already defaults duration to int.MaxValue, so turnsLeft is
+			// int.MaxValue too and DecreaseTurn never expires it.
+			duration = int.MaxValue;
+			_seasonReward = seasonReward;
+		}
+
+		public SponsorRewardSeason seasonReward {
+			get {
+				return _seasonReward;
+			}
+		}
+
+		public string SeasonObjective {
+			get {
+				return Translate.lf("sponsor.reward_constr", seasonReward.minPos);
+			}
+		}
+
+		#region override
+		protected override void EndSeason(int posPilot, int posConstructor)
+		{
+			// posPilot is ignored; only posConstructor is checked against minPos.
+			UpdateRewards(seasonReward, CheckReward(seasonReward, posConstructor), posConstructor);
+		}
+
+		/// <summary>
+		/// Overrides the throwing base so that EndSeason does not raise SponsorException.
+		/// </summary>
+		protected override void UpdateRewards(GenericSponsorReward reward, bool lastResult, int lastPos)
+		{
+		}
+		#endregion
+
+		#region PUBLIC UTILS
+
+		/// <summary>
+		/// Forces the end season, WARNING: only for testing purposes, because EndSeason method is protected
+		/// </summary>
+		/// <param name="posPilot">Driver position.</param>
+		/// <param name="posConstructor">Constructor position.</param>
+		public void ForceEndSeason(int posPilot, int posConstructor)
+		{
+			EndSeason(posPilot, posConstructor);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,4 @@
+public enum RaceType
+{
+    race, qualify
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using PrineFen.Season;
+using IPMiniJSON;
+using PrineFen;
+using PrineFen.Championship;
+using IxvoZo;
+using PrineFen.Teams.TeamMembers;
+using PrineFen.Teams;
+using DradeVio.Teams;
+using PrineFen.Cars;
+
+/// <summary>
+/// Points awarded for finishing at one position.
+/// </summary>
+[System.Serializable]
+public class RewardRow
+{
+	#region VARIABLES
+	public int position;
+	public long points;
+
+	public RewardRow(int position, long points)
+	{
+		this.points = points;
+		this.position = position;
+	}
+	#endregion
+
+}
+
+/// <summary>
+/// Reward table; Serializable lets Unity store the rows in assets and show them in the inspector.
+/// </summary>
+[System.Serializable]
+public class RewardInfo
+{
+	#region VARIABLES
+	[SerializeField]
+	public List<RewardRow>	positions;
+	#endregion
+}

@@ -1,0 +1,9 @@
+public enum SceneIndexMap
+{
+    Splash,
+    Login,
+    Dashboard,
+    Qualify,
+    Race,
+    LoadingScene
+}

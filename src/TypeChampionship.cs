@@ -1,0 +1,4 @@
+public enum TypeChampionship
+{
+    regional, national, worldwide
+}
