@@ -3,7 +3,6 @@ using PrineFen.Teams;
 using PrineFen.TeamMembers;
 using PrineFen.Academy;
 using IxvoZo;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

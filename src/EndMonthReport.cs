@@ -1,7 +1,6 @@
 using DradeVio.Finance;
 using MellaNo;
 using IxvoZo;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

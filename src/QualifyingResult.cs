@@ -14,7 +14,6 @@ using IxvoZo;
 using PrineFen.AI;
 using DG.Tweening;
 using Models.Cars;
-using DentedPixel;
 
 using MellaNo;
 using PrineFen.RewardAndObjective;
