@@ -70,19 +70,19 @@ namespace UnityEngine
         {
             get
             {
-                float m01 = 2f * (x * y - w * z), m02 = 2f * (x * z + w * y);
-                float m10 = 2f * (x * y + w * z), m11 = 1f - 2f * (x * x + z * z), m12 = 2f * (y * z - w * x);
-                float m00 = 1f - 2f * (y * y + z * z), m20 = 2f * (x * z - w * y), m22 = 1f - 2f * (x * x + y * y);
-                double ax, ay, az;
-                if (Math.Abs(m12) < 0.9999999f)
+                double qx = x, qy = y, qz = z, qw = w;
+                double m00 = 1 - 2 * (qy * qy + qz * qz), m01 = 2 * (qx * qy - qw * qz), m02 = 2 * (qx * qz + qw * qy);
+                double m10 = 2 * (qx * qy + qw * qz), m11 = 1 - 2 * (qx * qx + qz * qz), m12 = 2 * (qy * qz - qw * qx);
+                double m20 = 2 * (qx * qz - qw * qy), m22 = 1 - 2 * (qx * qx + qy * qy);
+                double cosX = Math.Sqrt(m02 * m02 + m22 * m22);
+                double ax = Math.Atan2(-m12, cosX), ay, az;
+                if (cosX > 1e-6)
                 {
-                    ax = Math.Asin(-m12);
                     ay = Math.Atan2(m02, m22);
                     az = Math.Atan2(m10, m11);
                 }
                 else
                 {
-                    ax = m12 < 0f ? Math.PI / 2 : -Math.PI / 2;
                     ay = Math.Atan2(-m20, m00);
                     az = 0;
                 }
@@ -109,7 +109,7 @@ namespace UnityEngine
         private static float Degrees360(double radians)
         {
             float d = (float)(radians * (180.0 / Math.PI)) % 360f;
-            if (d < 0f)
+            if (d <= 0f)
                 d += 360f;
             return d >= 360f ? 0f : d;
         }
