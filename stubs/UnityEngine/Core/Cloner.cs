@@ -1,0 +1,201 @@
+// Stand-in for the copy that Unity's Object.Instantiate makes (Unity engine): the hierarchy, its
+// components and their serialized field values, references inside the copy remapped.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    internal static class Cloner
+    {
+        const int MaxDepth = 7;
+        static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
+        static readonly Assembly stubs = typeof(Object).Assembly;
+
+        internal static Object Clone(Object original, Transform parent, bool worldStays, bool hasPose, Vector3 position, Quaternion rotation)
+        {
+            if (original == null)
+                throw new ArgumentException("The Object you want to instantiate is null.");
+            GameObject source = original as GameObject;
+            if (source == null && original is Component component)
+                source = component.gameObject;
+            Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
+            if (source == null)
+                return CloneAsset(original, map);
+
+            Vector3 worldPosition = source.transform.position;
+            Quaternion worldRotation = source.transform.rotation;
+            GameObject copy = CopyTree(source, map);
+            foreach (KeyValuePair<Object, Object> pair in new List<KeyValuePair<Object, Object>>(map))
+                if (pair.Key is Component && !(pair.Key is Transform))
+                    CopyFields(pair.Key, pair.Value, map, 0);
+            copy.name = source.name + "(Clone)";
+            Transform t = copy.transform;
+            if (parent != null)
+            {
+                t.SetParentRaw(parent);
+                if (worldStays)
+                {
+                    t.position = worldPosition;
+                    t.rotation = worldRotation;
+                }
+            }
+            if (hasPose)
+            {
+                t.position = position;
+                t.rotation = rotation;
+            }
+            copy.isTemplate = false;
+            if (copy.isLive)
+                Engine.Activate(copy);
+            return map[original];
+        }
+
+        static Object CloneAsset(Object original, Dictionary<Object, Object> map)
+        {
+            Object copy;
+            if (original is ScriptableObject)
+            {
+                copy = ScriptableObject.CreateInstance(original.GetType());
+                map[original] = copy;
+                CopyFields(original, copy, map, 0);
+            }
+            else
+            {
+                copy = original.ShallowCopy();
+                for (Type t = original.GetType(); t != typeof(Object); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.GetValue(copy) is Array array)
+                            f.SetValue(copy, array.Clone());
+            }
+            copy.name = original.name + "(Clone)";
+            return copy;
+        }
+
+        // The objects and components, out of the scene (a template root), with no messages.
+        static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
+        {
+            GameObject copy = new GameObject(source.name, true);
+            copy.activeSelfValue = source.activeSelfValue;
+            copy.tag = source.tag;
+            map[source] = copy;
+            foreach (Component c in source.components)
+            {
+                if (c is Transform t)
+                {
+                    if (t is RectTransform)
+                        copy.ReplaceTransform(new RectTransform());
+                    copy.transform.CopyFrom(t);
+                    map[t] = copy.transform;
+                    continue;
+                }
+                Component nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                if (c is Behaviour b)
+                    ((Behaviour)nc).enabledValue = b.enabledValue;
+                copy.Attach(nc);
+                map[c] = nc;
+            }
+            foreach (Transform child in source.transform.children)
+            {
+                GameObject childCopy = CopyTree(child.gameObject, map);
+                childCopy.transform.SetParentRaw(copy.transform);
+                childCopy.isTemplate = false;
+            }
+            return copy;
+        }
+
+        static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
+        {
+            for (Type t = source.GetType(); t != null && !IsCore(t); t = t.BaseType)
+                foreach (FieldInfo f in SerializedFields(t))
+                    f.SetValue(target, CopyValue(f.GetValue(source), map, depth));
+        }
+
+        static bool IsCore(Type t)
+        {
+            return t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour)
+                || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject) || typeof(Transform).IsAssignableFrom(t);
+        }
+
+        // What Unity serializes: public or [SerializeField] instance fields (all the fields of the
+        // stand-ins' own types, whose state Unity keeps natively), not readonly, not [NonSerialized],
+        // of a serializable type.
+        static FieldInfo[] SerializedFields(Type t)
+        {
+            if (fieldCache.TryGetValue(t, out FieldInfo[] cached))
+                return cached;
+            List<FieldInfo> list = new List<FieldInfo>();
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || f.IsNotSerialized || !Serializable(f.FieldType))
+                    continue;
+                if (t.Assembly == stubs || f.IsPublic || HasSerializeField(f))
+                    list.Add(f);
+            }
+            return fieldCache[t] = list.ToArray();
+        }
+
+        static bool HasSerializeField(FieldInfo f)
+        {
+            foreach (object a in f.GetCustomAttributes(false))
+                if (a.GetType().Name == "SerializeField")
+                    return true;
+            return false;
+        }
+
+        static bool Serializable(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
+                return true;
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsPointer)
+                return false;
+            if (t.IsValueType)
+                return true;
+            if (t.IsArray)
+                return t.GetArrayRank() == 1 && Element(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+                return Element(t.GetGenericArguments()[0]);
+            return t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0
+                && (t.Namespace == null || !t.Namespace.StartsWith("System"));
+        }
+
+        static bool Element(Type t)
+        {
+            return !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && Serializable(t);
+        }
+
+        static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        {
+            if (value == null)
+                return null;
+            if (value is Object o)
+                return map.TryGetValue(o, out Object mapped) ? mapped : o;
+            Type t = value.GetType();
+            if (t.IsValueType || value is string)
+                return value;
+            if (value is Array array)
+            {
+                Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                    copy.SetValue(CopyValue(array.GetValue(i), map, depth), i);
+                return copy;
+            }
+            if (value is IList list)
+            {
+                IList copy = (IList)Activator.CreateInstance(t);
+                foreach (object item in list)
+                    copy.Add(CopyValue(item, map, depth));
+                return copy;
+            }
+            if (depth >= MaxDepth)
+                return null;
+            object plain = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : RuntimeHelpers.GetUninitializedObject(t);
+            CopyFields(value, plain, map, depth + 1);
+            return plain;
+        }
+    }
+}
