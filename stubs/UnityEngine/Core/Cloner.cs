@@ -110,7 +110,7 @@ namespace UnityEngine
         {
             for (Type t = source.GetType(); t != null && !IsCore(t); t = t.BaseType)
                 foreach (FieldInfo f in SerializedFields(t))
-                    f.SetValue(target, CopyValue(f.GetValue(source), map, depth));
+                    f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map, depth));
         }
 
         static bool IsCore(Type t)
@@ -129,7 +129,7 @@ namespace UnityEngine
             List<FieldInfo> list = new List<FieldInfo>();
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsInitOnly || f.IsNotSerialized || !Serializable(f.FieldType))
+                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType))
                     continue;
                 if (t.Assembly == stubs || f.IsPublic || HasSerializeField(f))
                     list.Add(f);
@@ -157,7 +157,7 @@ namespace UnityEngine
                 return t.GetArrayRank() == 1 && Element(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
                 return Element(t.GetGenericArguments()[0]);
-            return t.IsClass && !t.IsAbstract && (t.Attributes & TypeAttributes.Serializable) != 0
+            return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
                 && (t.Namespace == null || !t.Namespace.StartsWith("System"));
         }
 
@@ -166,36 +166,48 @@ namespace UnityEngine
             return !t.IsArray && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) && Serializable(t);
         }
 
-        static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        // A copy as Unity's serialization makes it: Object references remapped into the copy, new
+        // arrays, lists and [Serializable] objects; a null string, array, list or [Serializable]
+        // object comes out empty, as Unity never keeps those null.
+        static object CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth)
         {
-            if (value == null)
-                return null;
             if (value is Object o)
                 return map.TryGetValue(o, out Object mapped) ? mapped : o;
-            Type t = value.GetType();
-            if (t.IsValueType || value is string)
-                return value;
-            if (value is Array array)
+            if (value == null && (typeof(Object).IsAssignableFrom(type) || type.IsValueType))
+                return null;
+            if (type == typeof(string) || value is string || (value != null && value.GetType().IsValueType))
+                return value ?? "";
+            if (type.IsArray)
             {
-                Array copy = Array.CreateInstance(t.GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++)
-                    copy.SetValue(CopyValue(array.GetValue(i), map, depth), i);
+                Type element = type.GetElementType();
+                Array array = value as Array;
+                Array copy = Array.CreateInstance(element, array == null ? 0 : array.Length);
+                for (int i = 0; i < copy.Length; i++)
+                    copy.SetValue(CopyValue(array.GetValue(i), element, map, depth), i);
                 return copy;
             }
-            if (value is IList list)
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                IList copy = (IList)Activator.CreateInstance(t);
-                foreach (object item in list)
-                    copy.Add(CopyValue(item, map, depth));
+                Type element = type.GetGenericArguments()[0];
+                IList copy = (IList)Activator.CreateInstance(value == null ? type : value.GetType());
+                if (value != null)
+                    foreach (object item in (IList)value)
+                        copy.Add(CopyValue(item, element, map, depth));
                 return copy;
             }
             if (depth >= MaxDepth)
                 return null;
-            object plain = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+            object source = value ?? New(type);
+            object plain = New(source.GetType());
+            CopyFields(source, plain, map, depth + 1);
+            return plain;
+        }
+
+        static object New(Type t)
+        {
+            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true)
                 : RuntimeHelpers.GetUninitializedObject(t);
-            CopyFields(value, plain, map, depth + 1);
-            return plain;
         }
     }
 }
