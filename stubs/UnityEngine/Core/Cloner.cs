@@ -47,9 +47,7 @@ namespace UnityEngine
                 t.position = position;
                 t.rotation = rotation;
             }
-            copy.isTemplate = false;
-            if (copy.isLive)
-                Engine.Activate(copy);
+            copy.EnterScene();
             return map[original];
         }
 

@@ -77,7 +77,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("GameObject.active is obsolete. Use SetActive, activeSelf or activeInHierarchy.")]
         public bool active
         {
             get { return activeInHierarchy; }
@@ -94,6 +93,15 @@ namespace UnityEngine
         internal bool isLive
         {
             get { return !destroyed && activeInHierarchy && inScene; }
+        }
+
+        // Brings a template root (built with messages held back) into the scene: Awake and OnEnable
+        // run down its active subtree.
+        internal void EnterScene()
+        {
+            isTemplate = false;
+            if (isLive)
+                Engine.Activate(this);
         }
 
         public void SetActive(bool value)

@@ -55,6 +55,8 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
+            if (parent == parentValue)
+                return;
             GameObject go = gameObjectValue;
             bool wasLive = go.isLive;
             Vector3 worldPosition = position;
