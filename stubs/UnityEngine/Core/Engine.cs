@@ -38,6 +38,7 @@ namespace UnityEngine
         {
             if (HasQuit)
                 return;
+            RunDestroys();      // asked between frames (scene built by the start, tests)
             Time.Advance();
             RunStarts();
             Raise(BeforeUpdate);

@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (parent == parentValue)
+            if ((object)parent == parentValue)
                 return;
             GameObject go = gameObjectValue;
             bool wasLive = go.isLive;
