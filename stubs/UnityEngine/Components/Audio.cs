@@ -7,7 +7,7 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_audioClip;
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private bool m_Loop;
-        private bool playing;
+        [System.NonSerialized] private bool playing;
 
         public AudioClip clip
         {

@@ -107,11 +107,16 @@ namespace UnityEngine
         {
             GameObject go = self.gameObject;
             Rigidbody body = self.GetComponentInParent<Rigidbody>();
-            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-                Engine.CallMessage(mb, "OnTriggerEnter", other);
+            SendTo(go, other);
             if (body != null && body.gameObject != go)
-                foreach (MonoBehaviour mb in body.gameObject.GetComponents<MonoBehaviour>())
-                    Engine.CallMessage(mb, "OnTriggerEnter", other);
+                SendTo(body.gameObject, other);
+        }
+
+        private static void SendTo(GameObject go, Collider other)
+        {
+            foreach (Component c in go.components.ToArray())
+                if (c is MonoBehaviour && c != null)
+                    Engine.CallMessage(c, "OnTriggerEnter", other);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace UnityEngine
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material m_Material;
         [SerializeField] private ShadowCastingMode m_CastShadows = ShadowCastingMode.On;
-        private bool ownMaterial;
+        [System.NonSerialized] private bool ownMaterial;
 
         public bool enabled
         {
