@@ -5,7 +5,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Color m_Color = Color.white;
 
-        public virtual Color color
+        public Color color
         {
             get { return m_Color; }
             set { m_Color = value; }
@@ -17,7 +17,7 @@ namespace UnityEngine.UI
         }
 
         // Nothing is drawn here, so there is no mesh or material to rebuild.
-        public virtual void SetAllDirty()
+        public void SetAllDirty()
         {
         }
     }

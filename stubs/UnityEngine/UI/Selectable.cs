@@ -19,7 +19,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return m_Image != null ? m_Image : GetComponent<Image>(); }
-            set { m_Image = value; }
         }
 
         public bool IsInteractable()
