@@ -65,9 +65,10 @@ namespace UnityEngine
         }
     }
 
+    // A sprite always has a texture: a blank sprite an empty one.
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
+        public Texture2D texture { get; private set; } = new Texture2D(0, 0);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
