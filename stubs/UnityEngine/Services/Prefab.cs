@@ -41,11 +41,12 @@ namespace UnityEngine
             return c;
         }
 
+        // A template root, or a child of one; with a RectTransform, as the game's prefabs are mostly UI.
         static GameObject NewObject(string name, GameObject parent)
         {
-            var go = new GameObject(name);
-            if (parent == null) go.isTemplate = true;
-            else go.transform.SetParent(parent.transform, false);
+            var go = new GameObject(name, parent == null);
+            go.AddComponent(typeof(RectTransform));
+            if (parent != null) go.transform.SetParent(parent.transform, false);
             return go;
         }
 
@@ -88,10 +89,10 @@ namespace UnityEngine
             {
                 var type = c.GetType();
                 MemberInfo m = SerializedFields.Of(type).Find(f => f.Name == name)
-                    ?? (MemberInfo)type.GetField(name) ?? type.GetProperty(name);
+                    ?? (MemberInfo)type.GetField(name) ?? Array.Find(type.GetProperties(), x => x.Name == name && x.CanWrite);
                 if (m is FieldInfo f)
                     f.SetValue(c, Value(f.FieldType, token, name, go));
-                else if (m is PropertyInfo p && p.CanWrite)
+                else if (m is PropertyInfo p)
                     p.SetValue(c, Value(p.PropertyType, token, name, go));
                 else
                     continue;
