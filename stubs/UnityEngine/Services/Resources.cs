@@ -39,6 +39,9 @@ namespace UnityEngine
 
         internal static Object Load(string path, Type type)
         {
+            var asked = Key(path, type);
+            if (cache.TryGetValue(asked, out var known) && known != null)
+                return known is GameObject go ? Part(go, type) : known;
             var file = Path.Combine(Folder, path);
             var json = File.Exists(file + ".json") ? File.ReadAllText(file + ".json") : null;
             var text = json ?? (File.Exists(file + ".txt") ? File.ReadAllText(file + ".txt") : null);
@@ -58,10 +61,12 @@ namespace UnityEngine
             else if (typeof(ScriptableObject).IsAssignableFrom(type) && named != null && type.IsAssignableFrom(named[0]))
                 type = named[0];
             var prefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
-
-            var key = Folder + "|" + path + "|" + (prefab ? "prefab" : type.FullName);
+            var key = Key(path, type);
             if (cache.TryGetValue(key, out var found) && found != null)
+            {
+                cache[asked] = found;
                 return prefab ? Part((GameObject)found, type) : found;
+            }
 
             Object asset;
             if (type == typeof(TextAsset))
@@ -86,13 +91,20 @@ namespace UnityEngine
                 asset = Placeholder(type, name);
             if (asset == null) return null;
             asset.name = name;
-            cache[key] = asset;
+            cache[key] = cache[asked] = asset;
             return prefab ? Part((GameObject)asset, type) : asset;
+        }
+
+        // Loads of one path share one asset; a prefab is one template whatever component is asked.
+        static string Key(string path, Type type)
+        {
+            var prefab = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+            return Folder + "|" + path + "|" + (prefab ? "prefab" : type.FullName);
         }
 
         static Object Part(GameObject go, Type type)
         {
-            if (type == typeof(GameObject)) return go;
+            if (type == typeof(GameObject) || type == typeof(Object)) return go;
             var had = go.GetComponent(type) != null;
             var c = (Component)Prefab.Part(go, type);
             if (!had && c != null) new Prefab(go).Fill(c, go, 0);
