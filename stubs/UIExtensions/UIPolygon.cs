@@ -7,7 +7,7 @@ namespace UnityEngine.UI.Extensions
     /// A regular polygon graphic whose corners sit at VerticesDistances (0..1 of the radius). Holds
     /// the shape as state; VerticesDistances grows to hold one entry per side.
     /// </summary>
-    public class UIPolygon : Graphic
+    public class UIPolygon : MaskableGraphic
     {
         public float thickness = 5f;
         public float[] VerticesDistances = new float[3];
