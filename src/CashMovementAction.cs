@@ -2,7 +2,6 @@ using System;
 using DradeVio.Finance;
 using DradeVio.TeamMembersMarket;
 using PrineFen;
-using PrineFen.Finance;
 using PrineFen.Notifications;
 using MellaNo;
 using IxvoZo;

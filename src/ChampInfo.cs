@@ -1,13 +1,10 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PrineFen.Season;
 using IPMiniJSON;
 using PrineFen;
 using PrineFen.Circuit;
-using PrineFen.Championship;
 using IxvoZo;
-using PrineFen.Teams.TeamMembers;
 using PrineFen.Teams;
 using IxvoZo.Serialize;
 using DradeVio.Teams;

@@ -4,7 +4,6 @@ using PrineFen.TeamMembers;
 using IxvoZo;
 using DradeVio.Teams;
 using DradeVio.TeamMembersMarket;
-using DradeVio.Championship;
 using MellaNo;
 using DRAVINOR.GenericModalMessage;
 

@@ -3,14 +3,10 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using PrineFen;
-using PrineFen.Team;
 using PrineFen.TeamMembers;
-using PrineFen.Engine;
 using PrineFen.Garage;
-using PrineFen.Championship;
 using MellaNo;
 using DradeVio.EventSystem;
-using DradeVio.TutorialSystem;
 
 using IxvoZo;
 using System;

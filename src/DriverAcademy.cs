@@ -4,8 +4,6 @@ using PrineFen.Academy;
 using DradeVio.Academy;
 using IxvoZo;
 using DRAVINOR;
-using DRAVINOR.ContractsIllustration;
-using IPCommunications.Controllers.Team;
 
 /// <summary>
 /// Screen with three academy seats: one track day and two special events. The two special seats

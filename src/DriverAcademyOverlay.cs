@@ -7,8 +7,6 @@ using PrineFen;
 using PrineFen.Academy;
 using DRAVINOR;
 using DradeVio.Academy;
-using PrineFen.Team;
-using PrineFen.Team.Cars;
 
 /// <summary>
 /// Lets the player pick a skill and a reserve driver for one academy slot, then assigns the driver

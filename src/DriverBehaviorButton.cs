@@ -1,5 +1,4 @@
 using UnityEngine;
-using PrineFen.Championship;
 
 /// <summary>
 /// Button for one driver behaviour type. Clicking only raises OnSelect; the highlight changes only

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using IxvoZo;
 using MellaNo;
-using DradeVio.Events;
 using DRAVINOR.Drivers;
 using PrineFen.TeamMembers;
 using PrineFen.Teams;

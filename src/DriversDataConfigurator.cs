@@ -4,7 +4,6 @@ using UnityEngine;
 using IPMiniJSON;
 using IxvoZo;
 using PrineFen;
-using PrineFen.Passengers;
 using PrineFen.Teams;
 using PrineFen.TeamMembers;
 

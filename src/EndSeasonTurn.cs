@@ -1,5 +1,3 @@
-using DradeVio.PersonalityTraitsEvents;
-using DradeVio.Sponsors;
 using DradeVio.TeamMembersMarket;
 using DradeVio.Teams;
 using MellaNo;

@@ -4,7 +4,6 @@ using IPMiniJSON;
 using IxvoZo;
 
 using PrineFen;
-using PrineFen.Passengers;
 using PrineFen.Teams;
 using PrineFen.TeamMembers;
 

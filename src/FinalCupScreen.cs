@@ -1,4 +1,3 @@
-using DradeVio.Cup;
 using PrineFen.Teams;
 using PrineFen.TeamMembers;
 using MellaNo;

@@ -1,7 +1,6 @@
 using PrineFen.Teams;
 using DradeVio.Teams;
 using IxvoZo;
-using IxvoZo.ManageObjects;
 
 public class FirstTurn : Turn
 {

@@ -1,5 +1,4 @@
 using IxvoZo;
-using IxvoZo.ManageObjects;
 
 public class FourthTurn : Turn
 {

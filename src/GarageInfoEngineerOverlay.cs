@@ -1,12 +1,9 @@
 using UnityEngine;
-using PrineFen.TeamMembers.VO;
 using PrineFen.TeamMembers;
 using PrineFen.Garage;
 using IxvoZo;
 using UnityEngine.UI;
 using DradeVio.Teams;
-using DradeVio.Championship;
-using PrineFen.Team.VO;
 using PrineFen.Teams;
 using UnityEngine.UI.Extensions;
 using DRAVINOR.Garage;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using TalleTix;
-using IPHttp;
 using IPMiniJSON;
-using PrineFen.Championship;
-using PrineFen.ChampionshipEvents;
 using PrineFen.Teams;
 using IxvoZo;
 

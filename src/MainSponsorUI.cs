@@ -1,5 +1,4 @@
 using PrineFen.Sponsor;
-using PrineFen.Team;
 using IxvoZo;
 using System;
 using UnityEngine;

@@ -1,6 +1,5 @@
 using DradeVio.Teams;
 using DradeVio.TeamMembersMarket;
-using PrineFen.Championships;
 using PrineFen.TeamMembers;
 using PrineFen.TeamMembersMarket;
 using MellaNo;

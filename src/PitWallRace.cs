@@ -8,7 +8,6 @@ using PrineFen.Teams;
 using PrineFen.TeamMembers;
 using PrineFen.Garage;
 using PrineFen;
-using IPTrackingEvent;
 
 /// <summary>
 /// Overlay that edits the current player car's driver behaviour, next tyres and pit decision.

@@ -6,15 +6,9 @@ using IxvoZo;
 using DradeVio;
 using PrineFen.Teams;
 using DG.Tweening;
-using IxvoZo.CodeEvent;
 
-using PrineFen.Screen;
-using PrineFen.Screen.Event;
-using PrineFen.Screen.VO;
-using Models.Cars;
 
 using MellaNo;
-using PrineFen.RewardAndObjective;
 using DradeVio.EventSystem;
 
 public class QualifyingOverview : NavigationScreen {

@@ -5,19 +5,12 @@ using DradeVio;
 using DradeVio.Teams;
 using DradeVio.EventSystem;
 
-using PrineFen.Calendar;
-using PrineFen.Screen;
-using PrineFen.Screen.Event;
-using PrineFen.Screen.VO;
 using PrineFen.Teams;
 using IxvoZo;
-using PrineFen.AI;
 using DG.Tweening;
-using Models.Cars;
 using DentedPixel;
 
 using MellaNo;
-using PrineFen.RewardAndObjective;
 using DRAVINOR.QualifyingResult;
 
 

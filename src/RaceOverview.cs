@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using IxvoZo;
 using PrineFen;
-using PrineFen.SponsorModels;
 using MellaNo;
 
 public class RaceOverview : NavigationScreen

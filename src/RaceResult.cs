@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using IxvoZo;
 using PrineFen;
 using PrineFen.Teams;
-using PrineFen.Sponsors;
-using DradeVio.Championship;
 using MellaNo;
-using DradeVio.Managerial.Race;
 using DRAVINOR.SponsorObjectiveResultModal;
 
 public class RaceResult : NavigationScreen

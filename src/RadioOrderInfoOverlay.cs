@@ -1,6 +1,5 @@
 using DradeVio;
 using DradeVio.Finance;
-using PrineFen.Finance;
 using MellaNo;
 using DRAVINOR.GenericModalMessage;
 using IxvoZo;

@@ -1,6 +1,5 @@
 using DradeVio;
 using DradeVio.Finance;
-using PrineFen.Economy;
 using MellaNo;
 using IxvoZo;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using IPMiniJSON;
 using PrineFen.Teams;
-using PrineFen.Game;
 
 public class RadioOrdersController : InstantiatedSingleton<RadioOrdersController>
 {

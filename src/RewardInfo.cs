@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PrineFen.Season;
 using IPMiniJSON;
 using PrineFen;
-using PrineFen.Championship;
 using IxvoZo;
-using PrineFen.Teams.TeamMembers;
 using PrineFen.Teams;
 using DradeVio.Teams;
 using PrineFen.Cars;

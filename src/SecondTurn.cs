@@ -1,6 +1,5 @@
 using PrineFen.Teams;
 using IxvoZo;
-using IxvoZo.ManageObjects;
 
 /// <summary>
 /// Overrides every member of FirstTurn, so the test-driver step does not run here.

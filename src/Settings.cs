@@ -1,8 +1,6 @@
-using PrineFen.Share;
 using MellaNo;
 using IxvoZo;
 using IxvoZo.Share;
-using MM_Motorsport_Managers_Interface;
 using TeldeVio;
 using Persistance;
 using UnityEngine;

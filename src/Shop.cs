@@ -1,7 +1,4 @@
-using PrineFen.Drivers;
-using DRAVINOR.PitStop;
 using IxvoZo;
-using MM_Motorsport_Managers_Interface;
 using UnityEngine;
 using UnityEngine.UI;
 using PrineFen.Shop;

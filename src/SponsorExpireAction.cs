@@ -1,6 +1,4 @@
-using DradeVio.Sponsors;
 using PrineFen.Notifications;
-using PrineFen.Sponsors;
 using MellaNo;
 using IxvoZo;
 using UnityEngine;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using MellaNo;
 using UnityEngine.UI;
 using DG.Tweening;
-using IPServices.SponsorService.Protocol;
-using CustomEvents;
 using PrineFen.Sponsor;
 
 /// <summary>

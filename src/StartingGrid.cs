@@ -1,6 +1,5 @@
 using PrineFen.TeamMembers;
 using PrineFen.Teams;
-using PrineFen.Teams.Enums;
 using MellaNo;
 using UnityEngine;
 using UnityEngine.UI;

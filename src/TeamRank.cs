@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using IPLocalization.Keys;
 using IPMiniJSON;
 using PrineFen.Teams;
-using IPSnackBar;
 using IxvoZo;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using IxvoZo;
 using PrineFen.Teams;
 using IPMiniJSON;
-using IPServices.Data;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using IPServices.Data;
 using UnityEngine;
 
 /// <summary>

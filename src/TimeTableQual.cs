@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using PrineFen.Tracks;
 using UnityEngine;
 using UnityEngine.UI;
 public class TimeTableQual : TimeTableWidget {

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using DradeVio.EventSystem;
-using PrineFen.Tracks;
 using IxvoZo;
 using UnityEngine;
 using UnityEngine.UI;

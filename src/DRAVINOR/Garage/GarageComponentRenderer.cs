@@ -5,10 +5,8 @@ using System;
 using DG.Tweening;
 using IxvoZo;
 using DradeVio.Garage;
-using IPEventSystem;
 using PrineFen.Garage;
 using PrineFen.Garage.VO;
-using IPTrack.TrackSetup;
 
 namespace DRAVINOR.Garage{
 	/// <summary>

@@ -1,7 +1,6 @@
 namespace DRAVINOR.Market
 {
     using PrineFen.TeamMembers;
-    using DRAVINOR.Common;
     using DRAVINOR.Drivers;
     using IxvoZo;
 

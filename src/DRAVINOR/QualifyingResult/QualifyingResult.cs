@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Models.Cars;
 using PrineFen.Teams;
 using DradeVio;
-using PrineFen.AI;
 using IxvoZo;
 
 namespace DRAVINOR.QualifyingResult {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using IxvoZo;
 using PrineFen;
 using PrineFen.TeamMembers;
-using DradeVio.Championship;
 
 namespace DRAVINOR.RaceResult
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PrineFen.RoundSpecifications;
 using DRAVINOR.RewardsOverlay;
 using UnityEngine.UI;
 using IxvoZo;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PrineFen.RoundSpecifications;
 using UnityEngine.UI;
 using System.Linq;
 using IxvoZo;

@@ -3,7 +3,6 @@ using IxvoZo;
 using DRAVINOR.RewardsOverlay;
 using UnityEngine.UI;
 using PrineFen.TeamMembers;
-using PrineFen.RoundSpecifications;
 
 namespace DRAVINOR.RewardsOverlay
 {

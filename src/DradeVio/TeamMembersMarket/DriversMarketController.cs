@@ -5,7 +5,6 @@ using DradeVio.Interfaces;
 using PrineFen.TeamMembers;
 using PrineFen.TeamMembersMarket;
 using PrineFen.Teams;
-using PrineFen.Sponsors;
 using IxvoZo;
 using Persistance;
 using UnityEngine;

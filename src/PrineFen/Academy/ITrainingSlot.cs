@@ -1,5 +1,4 @@
 using PrineFen.TeamMembers;
-using PrineFen.TeamMembers.Mechanics;
 
 namespace PrineFen.Academy
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using IxvoZo;
 using MellaNo;
 using System;
-using DradeVio.User;
 
 namespace PrineFen.Shop
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using PrineFen.TeamMembersMarket;
 using PrineFen.Academy;
-using IPScripts;
 
 namespace PrineFen.TeamMembers
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using IPMiniJSON;
 using IxvoZo;
 using IxvoZo.Serialize;
-using IxvoZo.Time;
 using TalleTix;
 
 namespace PrineFen.TeamMembers

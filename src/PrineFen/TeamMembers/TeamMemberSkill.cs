@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using IPMiniJSON;
 using IxvoZo.Serialize;
-using IxvoZo.Time;
 
 namespace PrineFen.TeamMembers
 {

@@ -5,7 +5,6 @@ using PrineFen.TeamMembersMarket;
 using IxvoZo;
 using TalleTix;
 using IPMiniJSON;
-using IPViews;
 using UnityEngine;
 
 namespace PrineFen.TeamMembers

@@ -2,13 +2,10 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-using IPConstants;
-using IPConstants.TeamsConstants;
 using PrineFen.Cars;
 using PrineFen.Garage;
 using PrineFen.TeamMembers;
 using IPMiniJSON;
-using IPServices.Data;
 using IxvoZo;
 
 namespace PrineFen.Teams
