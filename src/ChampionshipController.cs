@@ -345,7 +345,7 @@ public class ChampionshipController : InstantiatedSingleton<ChampionshipControll
 		// Every change is saved immediately.
 		set {
 			_rewardsOnCurrentChampionship = value;
-			Save ();
+			this.Save ();
 		}
 	}
 

@@ -4,6 +4,7 @@ using PrineFen.Academy;
 using DradeVio.Academy;
 using IxvoZo;
 using DRAVINOR;
+using TeamMembers = PrineFen.TeamMembers;
 
 /// <summary>
 /// Screen with three academy seats: one track day and two special events. The two special seats

@@ -7,6 +7,7 @@ using PrineFen;
 using PrineFen.Academy;
 using DRAVINOR;
 using DradeVio.Academy;
+using TeamMembers = PrineFen.TeamMembers;
 
 /// <summary>
 /// Lets the player pick a skill and a reserve driver for one academy slot, then assigns the driver

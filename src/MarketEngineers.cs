@@ -8,6 +8,7 @@ using DRAVINOR.MarketEngineers;
 using IxvoZo;
 using Persistance;
 using UnityEngine;
+using GenericModalMessage = DRAVINOR.GenericModalMessage;
 
 /// <summary>
 /// Screen listing the engineers of the selected market. It handles the info and buy clicks sent up

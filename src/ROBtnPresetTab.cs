@@ -46,7 +46,7 @@ public class ROBtnPresetTab : FinderBaseClass
         // stored preset index.
         Utils.CallWaitFrameCoroutine(() =>
         {
-            if (IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.SelectedPresetInd == _presetIndex)
+            if (IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.SelectedPresetInd == _presetIndex)
                 Select();
             else Unselect();
         },2);
@@ -82,7 +82,7 @@ public class ROBtnPresetTab : FinderBaseClass
         _isActive = true;
         _txt.color = _activeTextColor;
         // Selecting a tab also changes the user's active preset index.
-        IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.SelectedPresetInd = this._presetIndex;
+        IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.SelectedPresetInd = this._presetIndex;
     }
 
     /// <summary>

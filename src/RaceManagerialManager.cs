@@ -382,10 +382,10 @@ public class RaceManagerialManager : SceneSingleton<RaceManagerialManager>
     /// </summary>
     public static void Launch(string cName)
     {
-        if (IxvoZo.SceneManager.Instance.CurrentScene != "Race")
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name != "Race")
         {
             circuitName = cName;
-            IxvoZo.SceneManager.Instance.ChangingSceneTo("Race", null);
+            LoadingScreenManager.LoadScene(SceneIndexMap.Race);
         }
     }
 

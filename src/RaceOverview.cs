@@ -94,9 +94,9 @@ public class RaceOverview : NavigationScreen
             }
         }
 
-        circuitName.text = InstantiatedSingleton<DradeVio.Championship.ChampionshipController>.Instance.NextCircuit.circuitName;
-        lapsValue.text = SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.numLaps.ToString();
-        round.text = string.Format("{0} {1}", Translate.l("Generic.Race"), InstantiatedSingleton<DradeVio.Championship.ChampionshipController>.Instance.NextCircuit.round.ToString());
+        circuitName.text = InstantiatedSingleton<ChampionshipController>.Instance.NextCircuit.circuitName;
+        lapsValue.text = SceneSingleton<RaceManagerialManager>.Instance.numLaps.ToString();
+        round.text = string.Format("{0} {1}", Translate.l("Generic.Race"), InstantiatedSingleton<ChampionshipController>.Instance.NextCircuit.round.ToString());
         // Both cars come from _SetPlayerCars. If no matching player car is found, the field keeps
         // its previous value.
         driver1Info.Data = _c1;
@@ -121,9 +121,9 @@ public class RaceOverview : NavigationScreen
     /// </summary>
     private void _SetPlayerCars ()
     {
-        for (int i = 0; i < SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.QualResult.Count; i++)
+        for (int i = 0; i < SceneSingleton<RaceManagerialManager>.Instance.QualResult.Count; i++)
         {
-            CarLog c = SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.QualResult[i];
+            CarLog c = SceneSingleton<RaceManagerialManager>.Instance.QualResult[i];
             if (c.isPlayerCar && (int)c.numCar == 1)
             {
                 _c1 = c;

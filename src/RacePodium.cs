@@ -56,15 +56,15 @@ public class RacePodium : GameScreen
         AudioConfiguration.instance.postrace.Play();
 
         // Either player car finishing first to third counts as a podium.
-        if (SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.PlayerCar1.Position <= 3
-           || SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.PlayerCar2.Position <= 3)
+        if (SceneSingleton<RaceManagerialManager>.Instance.PlayerCar1.Position <= 3
+           || SceneSingleton<RaceManagerialManager>.Instance.PlayerCar2.Position <= 3)
         {
             AudioConfiguration.instance.podiumNoApplause.Play();
             title.text = Translate.l("podium.congratulations");
             laurel.gameObject.SetActive(true);
             // Takes the better of the two player positions. For example, positions 5 and 2 load
             // "Sprites/Podium/laurel-2", so sprites are needed for 1 to 3.
-            int position = SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.PlayerCar1.Position < SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.PlayerCar2.Position ? SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.PlayerCar1.Position : SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.PlayerCar2.Position;
+            int position = SceneSingleton<RaceManagerialManager>.Instance.PlayerCar1.Position < SceneSingleton<RaceManagerialManager>.Instance.PlayerCar2.Position ? SceneSingleton<RaceManagerialManager>.Instance.PlayerCar1.Position : SceneSingleton<RaceManagerialManager>.Instance.PlayerCar2.Position;
             Sprite sprite = Resources.Load<Sprite>("Sprites/Podium/laurel-" + position);
             laurel.sprite = sprite;
         }
@@ -75,12 +75,12 @@ public class RacePodium : GameScreen
             laurel.gameObject.SetActive(false);
         }
 
-        fastestLapName.text = SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.BestRaceLapCar.Driver.GetFullName(true);
-        fastestLapTime.text = Utils.formatTimeMillis(SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.BestRaceLapCar.BestTimeLap);
+        fastestLapName.text = SceneSingleton<RaceManagerialManager>.Instance.BestRaceLapCar.Driver.GetFullName(true);
+        fastestLapTime.text = Utils.formatTimeMillis(SceneSingleton<RaceManagerialManager>.Instance.BestRaceLapCar.BestTimeLap);
         freeHCValue.text = "1";
 
         // The rank must hold at least three cars, since slots 0 to 2 are read directly.
-        List<ManagerialCar> topCars = new List<ManagerialCar>(SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.GetPartialRank());
+        List<ManagerialCar> topCars = new List<ManagerialCar>(SceneSingleton<RaceManagerialManager>.Instance.GetPartialRank());
         driver1.Car = topCars[0];
         driver2.Car = topCars[1];
         driver3.Car = topCars[2];
@@ -125,7 +125,7 @@ public class RacePodium : GameScreen
 
         // If the current track already has a reward, go straight to the dashboard. Otherwise the
         // rewards overlay opens.
-        if (InstantiatedSingleton<DradeVio.Championship.ChampionshipController>.Instance.HasRewardForCurrentTrack())
+        if (InstantiatedSingleton<ChampionshipController>.Instance.HasRewardForCurrentTrack())
         {
             _ToDashboard();
         }

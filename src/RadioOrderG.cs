@@ -33,7 +33,7 @@ public class RadioOrderG : MonoBehaviour
         }
         // Icon key is the IconPath under "Sprites/RadioOrders/", e.g. "a" becomes
         // "Sprites/RadioOrders/a".
-        _icon.sprite = IxvoZo.IxvoZo.SpritesCache.Instance.GetItemWithKey(
+        _icon.sprite = IxvoZo.SpritesCache.Instance.GetItemWithKey(
             string.Format("Sprites/RadioOrders/{0}", _ro.IconPath));
         // Locked orders show a quantity of 0 regardless of the stored quantity.
         _qnt.text = _locked ? "0" : _ro.Quantity.ToString();

@@ -52,7 +52,7 @@ public class RadioOrderInfoOverlay : OverlayScreen, IBackable
         ARadioOrder RO = data as ARadioOrder;
         // The screen works on the instance the controller returns for this Id, not on the passed
         // object. Purchases and the info item therefore use that looked-up instance.
-        _radioorder = IxvoZo.IxvoZo.InstantiatedSingleton<RadioOrdersController>.Instance.GetRadioOrderById(RO.Id);
+        _radioorder = IxvoZo.InstantiatedSingleton<RadioOrdersController>.Instance.GetRadioOrderById(RO.Id);
         // Adds the difference so that the looked-up order ends with the passed order's quantity.
         // For example, passed 5 and stored 2 gives AddQuantity(3); passed 1 and stored 4 gives
         // AddQuantity(-3).
@@ -74,7 +74,7 @@ public class RadioOrderInfoOverlay : OverlayScreen, IBackable
     void PopulateScreen()
     {
         _roInfoItemDescription.text = Translate.l(_radioorder.Description);
-        _roInfoItemPrice.text = IxvoZo.IxvoZo.Formatters.KiloFormat(_radioorder.Price);
+        _roInfoItemPrice.text = IxvoZo.Formatters.KiloFormat(_radioorder.Price);
         _purchaseQnt.text = Translate.lf("Ro.PurchaseQnt", _radioorder.PurchaseQuantity);
         // Duration is shown in seconds with an "s" suffix, e.g. 30 becomes "30s".
         _roInfoItemDuration.text = _radioorder.Duration.ToString() + "s";
@@ -92,11 +92,11 @@ public class RadioOrderInfoOverlay : OverlayScreen, IBackable
 
             // The bonus text takes the order class colour. These are the same bronze, silver and
             // gold values RadioOrderG uses for rarity 1 to 3.
-            if (_radioorder.RadioOrderClass == Championship.LevelClass.BRONZE)
+            if (_radioorder.RadioOrderClass == LevelClass.BRONZE)
                 _skill1Improve.color = new Color32(209, 130, 15, 255);
-            if (_radioorder.RadioOrderClass == Championship.LevelClass.SILVER)
+            if (_radioorder.RadioOrderClass == LevelClass.SILVER)
                 _skill1Improve.color = new Color32(236, 236, 242, 255);
-            if (_radioorder.RadioOrderClass == Championship.LevelClass.GOLD)
+            if (_radioorder.RadioOrderClass == LevelClass.GOLD)
                 _skill1Improve.color = new Color32(255, 241, 24, 255);
         }
         //if item has no skill
@@ -110,9 +110,9 @@ public class RadioOrderInfoOverlay : OverlayScreen, IBackable
             _skill2Name.text = Translate.l("garage." + _radioorder.Skill2Map.ToString());
             _skill2Improve.text = "+" + _radioorder.Skill2Improve + "%";
 
-            if (_radioorder.RadioOrderClass == Championship.LevelClass.BRONZE)
+            if (_radioorder.RadioOrderClass == LevelClass.BRONZE)
                 _skill2Improve.color = new Color32(209, 130, 15, 255);
-            else if (_radioorder.RadioOrderClass == Championship.LevelClass.SILVER)
+            else if (_radioorder.RadioOrderClass == LevelClass.SILVER)
                 _skill2Improve.color = new Color32(236, 236, 242, 255);
             else _skill2Improve.color = new Color32(255, 241, 24, 255);
         }
@@ -146,14 +146,14 @@ public class RadioOrderInfoOverlay : OverlayScreen, IBackable
         // The same "HC" test decides which balance is checked and which one is charged.
         if (_radioorder.Currency == "HC")
         {
-             if (IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.HardCurrency >= _radioorder.Price)
+             if (IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.HardCurrency >= _radioorder.Price)
              {
                  // The price is charged by adding its negative. The check above keeps this balance
                  // at or above zero.
-                 IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.AddHardCurrency(-1 * _radioorder.Price);
+                 IxvoZo.InstantiatedSingleton<UserState>.Instance.AddHardCurrency(-1 * _radioorder.Price);
                  // AddRadioOrder's return value replaces _radioorder, so the info item shows the
                  // instance the user now holds.
-                 var roToReturn = IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.AddRadioOrder(_radioorder);
+                 var roToReturn = IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.AddRadioOrder(_radioorder);
                  _radioorder = roToReturn;
                  _roInfo.SetROInfoItem(_radioorder);
              }
@@ -171,13 +171,13 @@ public class RadioOrderInfoOverlay : OverlayScreen, IBackable
         }
         else
         {
-            if (IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.SoftCurrency >= _radioorder.Price)
+            if (IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.SoftCurrency >= _radioorder.Price)
             {
-                IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.AddSoftCurrency(-1 * _radioorder.Price);
+                IxvoZo.InstantiatedSingleton<UserState>.Instance.AddSoftCurrency(-1 * _radioorder.Price);
                 // Only soft currency purchases record a cash movement; the hard currency branch
                 // records none.
-                IxvoZo.IxvoZo.InstantiatedSingleton<FinanceController>.Instance.AddCashMovement(CashMovementAction.OtherOut(_radioorder.Price));
-                var roToReturn = IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.AddRadioOrder(_radioorder);
+                IxvoZo.InstantiatedSingleton<FinanceController>.Instance.AddCashMovement(CashMovementAction.OtherOut(_radioorder.Price));
+                var roToReturn = IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.AddRadioOrder(_radioorder);
                 _radioorder = roToReturn;
                 _roInfo.SetROInfoItem(_radioorder);
             }

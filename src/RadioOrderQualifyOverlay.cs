@@ -64,11 +64,11 @@ public class RadioOrderQualifyOverlay : OverlayScreen, IBackable
         // 240x120.
         grid.cellSize = new Vector2(grid.cellSize.x * ScreenManager.Instance.AspectRatioFactor, grid.cellSize.y * ScreenManager.Instance.AspectRatioFactor);
 
-        foreach (var item in IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.RadioOrders)
+        foreach (var item in IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.RadioOrders)
         {
             // Awake lists owned orders unlocked at the current tier. RefreshOwned filters by
             // current preset instead.
-            if (item.TierUnlock <= IxvoZo.IxvoZo.InstantiatedSingleton<ChampionshipController>.Instance.tier)
+            if (item.TierUnlock <= IxvoZo.InstantiatedSingleton<ChampionshipController>.Instance.tier)
             {
                 var ROListItem = Instantiate(itemPrefab);
                 ROListItem.setROListItemROG(item);
@@ -121,7 +121,7 @@ public class RadioOrderQualifyOverlay : OverlayScreen, IBackable
         // Starts the move animation to the target slot. The preset is saved immediately without
         // waiting for it.
         _usePanel.SwapPosition(data.target, null);
-        IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.SetROtoPresetPosition(_usePanel.RadioOrder, data.position, data.preset);
+        IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.SetROtoPresetPosition(_usePanel.RadioOrder, data.position, data.preset);
         RefreshOwned();
         RadioOrdersPreset.Instance.Refresh();
         CurrentMode = RadioOrders.RadioOrdersScreenMode.LIST;
@@ -141,12 +141,12 @@ public class RadioOrderQualifyOverlay : OverlayScreen, IBackable
 
         // Owned orders appear in the controller's list order. Orders already on the current preset
         // are left out.
-        foreach (var availROList in IxvoZo.IxvoZo.InstantiatedSingleton<RadioOrdersController>.Instance.RoList)
+        foreach (var availROList in IxvoZo.InstantiatedSingleton<RadioOrdersController>.Instance.RoList)
         {
-            var item = IxvoZo.IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.GetRadioOrder(availROList.Id);
+            var item = IxvoZo.InstantiatedSingleton<UserState>.Instance.CurrentUser.GetRadioOrder(availROList.Id);
             if (item != null)
             {
-                if (!IxvoZo.IxvoZo.InstantiatedSingleton<RadioOrdersController>.Instance.IsRadioOrderOnCurrentPreset(item))
+                if (!IxvoZo.InstantiatedSingleton<RadioOrdersController>.Instance.IsRadioOrderOnCurrentPreset(item))
                 {
                     var ROListItem = Instantiate(itemPrefab);
                     ROListItem.setROListItemROG(item);

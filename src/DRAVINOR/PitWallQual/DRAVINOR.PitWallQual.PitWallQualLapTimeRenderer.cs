@@ -32,8 +32,8 @@ namespace DRAVINOR.PitWallQual
 				tyresIcon.sprite = tyre.sprite;
 				tyresIcon.color = tyre.color;
                 // Label key is "car_tuning." plus the lowercased enum name of the tuning type.
-                powerDistributionValue.text = Localization.Get("car_tuning." + _dataManagerialCar.PowerTuning.Type.ToString().ToLower());
-                aerodynamicsValue.text = Localization.Get("car_tuning." + _dataManagerialCar.AeroTuning.Type.ToString().ToLower());
+                powerDistributionValue.text = Translate.l("car_tuning." + _dataManagerialCar.PowerTuning.Type.ToString().ToLower());
+                aerodynamicsValue.text = Translate.l("car_tuning." + _dataManagerialCar.AeroTuning.Type.ToString().ToLower());
             }
         }
         /// <summary>
@@ -50,8 +50,8 @@ namespace DRAVINOR.PitWallQual
 				TyresImageData tyre = TyresConfig.Instance.GetTyresColor(_dataCarLog.tyre.compound);
 				tyresIcon.sprite = tyre.sprite;
 				tyresIcon.color = tyre.color;
-				powerDistributionValue.text = Localization.Get("car_tuning." + _dataCarLog.powerTuning.ToString().ToLower());
-				aerodynamicsValue.text = Localization.Get("car_tuning." + _dataCarLog.aeroTuning.ToString().ToLower());
+				powerDistributionValue.text = Translate.l("car_tuning." + _dataCarLog.powerTuning.ToString().ToLower());
+				aerodynamicsValue.text = Translate.l("car_tuning." + _dataCarLog.aeroTuning.ToString().ToLower());
             }
         }
     }

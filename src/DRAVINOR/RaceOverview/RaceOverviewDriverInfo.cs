@@ -44,8 +44,8 @@ namespace DRAVINOR.RaceOverview
                 // _data.pos for the position label.
                 _data = value;
                 Driver = _data.driver;
-                powerDistributionValue.text = Localization.Get("car_tuning." + _data.powerTuning.ToString().ToLower());
-                aerodynamicsValue.text = Localization.Get("car_tuning." + _data.aeroTuning.ToString().ToLower());
+                powerDistributionValue.text = Translate.l("car_tuning." + _data.powerTuning.ToString().ToLower());
+                aerodynamicsValue.text = Translate.l("car_tuning." + _data.aeroTuning.ToString().ToLower());
             }
         }
 
@@ -62,7 +62,7 @@ namespace DRAVINOR.RaceOverview
                 driverName.text = _driver.GetFullName(true);
                 // The tyre icon follows the compound of the player car chosen by playerRef, not
                 // the car passed in Data. The two must refer to the same driver.
-                TyresImageData data = TyresConfig.Instance.GetTyresColor(SceneSingleton<DradeVio.Managerial.Race.RaceManagerialManager>.Instance.GetPlayerCar(playerRef).SettedTyres.compound);
+                TyresImageData data = TyresConfig.Instance.GetTyresColor(SceneSingleton<RaceManagerialManager>.Instance.GetPlayerCar(playerRef).SettedTyres.compound);
                 tyresIcon.sprite = data.sprite;
                 tyresIcon.color = data.color;
                 // Shows the position with a degree sign, e.g. pos 3 gives "3°".
