@@ -1,0 +1,8 @@
+namespace DradeVio.Interfaces
+{
+    public interface ITeamMembersController<ITeamMember> :
+        ISeasonableController<ITeamMember>,
+        ITurnableController<ITeamMember>
+    {
+    }
+}

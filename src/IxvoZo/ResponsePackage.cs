@@ -1,0 +1,9 @@
+namespace IxvoZo
+{
+    /// <summary>
+    /// The parsed payload handed to the network callbacks beside the raw WWW.
+    /// </summary>
+    public class ResponsePackage
+    {
+    }
+}
