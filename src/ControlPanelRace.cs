@@ -161,7 +161,7 @@ public class ControlPanelRace : ControlPanelQualify {
     public override void OnPitstopD1() {
         // A pit call is accepted only after the start and only while this car is not already in
         // the box. The race stays paused while the pit wall overlay is open.
-        if (RaceManagerialManager.Instance.CurrentState != RaceState.INITIAL && RaceManagerialManager.Instance.PlayerCar1._isOnBox == false) {
+        if (RaceManagerialManager.Instance.CurrentState != RaceState.STARTING && RaceManagerialManager.Instance.PlayerCar1._isOnBox == false) {
             _d1.OnClick();
             RaceManagerialManager.Instance.CurrentState = RaceState.PAUSED;
             ScreenManager.Instance.OpenOverlay(OverlayScreens.PitWallRace);
@@ -169,7 +169,7 @@ public class ControlPanelRace : ControlPanelQualify {
     }
 
     public override void OnPitstopD2() {
-        if (RaceManagerialManager.Instance.CurrentState != RaceState.INITIAL && RaceManagerialManager.Instance.PlayerCar2._isOnBox == false) {
+        if (RaceManagerialManager.Instance.CurrentState != RaceState.STARTING && RaceManagerialManager.Instance.PlayerCar2._isOnBox == false) {
             _d2.OnClick();
             RaceManagerialManager.Instance.CurrentState = RaceState.PAUSED;
             ScreenManager.Instance.OpenOverlay(OverlayScreens.PitWallRace);

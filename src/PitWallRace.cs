@@ -204,7 +204,7 @@ public class PitWallRace : OverlayScreen
 
 		Singleton<ScreenManager>.Instance.CloseOverlay (true);
 		// Closing resumes the race unless it has not started yet, so the pre-start state is kept.
-		if(SceneSingleton<RaceManagerialManager>.Instance.CurrentState != RaceState.NOT_STARTED)
+		if(SceneSingleton<RaceManagerialManager>.Instance.CurrentState != RaceState.STARTING)
 		{
 			SceneSingleton<RaceManagerialManager>.Instance.CurrentState = RaceState.STARTED;
 		}
@@ -213,7 +213,7 @@ public class PitWallRace : OverlayScreen
 	public void Cancel()
 	{
 		Singleton<ScreenManager>.Instance.CloseOverlay (true);
-		if(SceneSingleton<RaceManagerialManager>.Instance.CurrentState != RaceState.NOT_STARTED)
+		if(SceneSingleton<RaceManagerialManager>.Instance.CurrentState != RaceState.STARTING)
 		{
 			SceneSingleton<RaceManagerialManager>.Instance.CurrentState = RaceState.STARTED;
 		}

@@ -53,7 +53,7 @@ public class RaceBtnRadioOrder : FinderBaseClass {
 		ARadioOrder radioOrder = SceneSingleton<RaceRadioOrdersController>.Instance.GetRadioOrder(this._ro.Id);
 		// Fully locked with a full overlay before the race starts, after the player's car has
 		// ended, or when no uses are left and the order is not running.
-		if(SceneSingleton<RaceManagerialManager>.Instance.CurrentState == RaceState.WAITINGRACE || SceneSingleton<RaceManagerialManager>.Instance.CurrentPlayerCar.HasEnded || (this._ro.Quantity == 0 && radioOrder == null)) {
+		if(SceneSingleton<RaceManagerialManager>.Instance.CurrentState == RaceState.STARTING || SceneSingleton<RaceManagerialManager>.Instance.CurrentPlayerCar.HasEnded || (this._ro.Quantity == 0 && radioOrder == null)) {
 			this._b.interactable = false;
 			this._cooldown.enabled = true;
 			this._cooldown.fillAmount = 1f;

@@ -806,8 +806,8 @@ public class RaceManagerialManager : SceneSingleton<RaceManagerialManager>
 
     /// <summary>
     /// A wet value above 0.7 gives FullWet. Random.Range with ints excludes the upper bound, so
-    /// Range(0, 4) == 0 is a 1 in 4 chance: at wet 0.65 a car gets Wet one time in four and
-    /// IntermediateHW otherwise. Below 0.1 the result is always Soft.
+    /// Range(0, 4) == 0 is a 1 in 4 chance: at wet 0.65 a car gets FullWet one time in four and
+    /// Hard otherwise. Below 0.1 the result is always Soft.
     /// </summary>
     private Tyres _GetBestTyreForCondition(ITeam t)
     {
@@ -818,23 +818,23 @@ public class RaceManagerialManager : SceneSingleton<RaceManagerialManager>
         }
         else if (MeteoEventSystem.Instance.wet > 0.6f)
         {
-            tireType = UnityEngine.Random.Range(0, 4) == 0 ? CompoundType.Wet : CompoundType.IntermediateHW;
+            tireType = UnityEngine.Random.Range(0, 4) == 0 ? CompoundType.FullWet : CompoundType.Hard;
         }
         else if (MeteoEventSystem.Instance.wet >= 0.5f)
         {
-            tireType = UnityEngine.Random.Range(0, 2) == 0 ? CompoundType.Wet : CompoundType.IntermediateHW;
+            tireType = UnityEngine.Random.Range(0, 2) == 0 ? CompoundType.FullWet : CompoundType.Hard;
         }
         else if (MeteoEventSystem.Instance.wet >= 0.4f)
         {
-            tireType = UnityEngine.Random.Range(0, 3) == 0 ? CompoundType.Wet : CompoundType.IntermediateSW;
+            tireType = UnityEngine.Random.Range(0, 3) == 0 ? CompoundType.FullWet : CompoundType.Medium;
         }
         else if (MeteoEventSystem.Instance.wet >= 0.3f)
         {
-            tireType = UnityEngine.Random.Range(0, 3) == 0 ? CompoundType.IntermediateSW : CompoundType.Soft;
+            tireType = UnityEngine.Random.Range(0, 3) == 0 ? CompoundType.Medium : CompoundType.Soft;
         }
         else if (MeteoEventSystem.Instance.wet >= 0.1f)
         {
-            tireType = UnityEngine.Random.Range(0, 5) == 0 ? CompoundType.IntermediateSW : CompoundType.Soft;
+            tireType = UnityEngine.Random.Range(0, 5) == 0 ? CompoundType.Medium : CompoundType.Soft;
         }
         else
         {

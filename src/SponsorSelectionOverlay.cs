@@ -77,7 +77,8 @@ public class SponsorSelectionOverlay : OverlayScreen, IBackable
   public enum SponsorSelectionType {
     MAIN,
     CONSTRUCTOR,
-    DRIVERS
+    DRIVERS,
+    NONE
   }
 
   public void Back()

@@ -85,7 +85,7 @@ namespace DRAVINOR.MarketEngineers
 
                 // If the main skill matches none of the three areas, the icon keeps its previous
                 // sprite.
-                if (_engineer.Role == EngineerRole.Default)
+                if (_engineer.Role == EngineerRole.Lead)
                 {
                     Sprite targetSprite = null;
 
@@ -115,7 +115,7 @@ namespace DRAVINOR.MarketEngineers
 
                 // Non-default roles hide the soft price and switch the buy button to the
                 // hard-currency look.
-                if (_engineer.Role != EngineerRole.Default)
+                if (_engineer.Role != EngineerRole.Lead)
                 {
                     softCurrencyValue.gameObject.SetActive(false);
                     hardCurrencyContainer.gameObject.SetActive(true);

@@ -8,6 +8,7 @@ namespace PrineFen.Shop
 	public enum  PriceUnit{
 		realCurrency,
 		hardCurrency,
-		softCurrency
+		softCurrency,
+		undefined
 	}
 }
