@@ -41,7 +41,7 @@ public class ChampionButton : MonoBehaviour {
 		}
 	}
 
-	public void SetBtnInfo(bool Special, bool won, string name, bool locked)
+	public void SetBtnInfo(bool Special, bool won, string name, bool locked = false)
 	{
 		lblChampionshipName.text = name;
 
@@ -94,6 +94,17 @@ public class ChampionButton : MonoBehaviour {
 		ChampionshipSelection.Instance.CheckIfSelected( champInfo.id );
 		this.ButtonSelect.gameObject.SetActive(true);
 		ChampionshipSelection.Instance.PopulateOverlay(this);
+	}
+
+	/// <summary>
+	/// Plays the win on the championship just won: the gold icon replaces the field icon and pops
+	/// in.
+	/// </summary>
+	public void AnimateWon()
+	{
+		IconField.gameObject.SetActive(false);
+		IconGold.gameObject.SetActive(true);
+		IxvoZo.Animations.UI.SellaFen.BlupIn(IconGold.GetComponent<RectTransform>());
 	}
 
 	void LateUpdate () {

@@ -144,7 +144,7 @@ public class ConstructorsChampionshipResult : MellaNo.GameScreen
             ScreenManager.Instance.OpenOverlay(MellaNo.OverlayScreens.RewardsOverlay, null, null, () => 
             {
                 ToTutorialChampionship();
-            }, new RewardsOverlay.RewardOverlayData(RewardAndObjectiveType.DriversChampionship), null);
+            }, new RewardsOverlay.RewardOverlayData(RewardAndObjectiveType.DriversChampionship, null, null), null);
         }
     }
 

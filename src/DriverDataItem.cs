@@ -124,6 +124,29 @@ public class DriverDataItem : JsonSerializableModel
 
 	#region IJsonSerializable implementation
     /// <summary>
+    /// The keys FromDictionary reads, so the two round-trip.
+    /// </summary>
+	public override Dictionary<string, System.Object> ToDictionary ()
+	{
+		Dictionary<string, System.Object> data = new Dictionary<string, System.Object>();
+		data["_id"] = _id;
+		data["_tier"] = (int)_tier;
+		data["_rarity"] = _rarity;
+		data["_sc"] = _sc;
+		data["_hc"] = _hc;
+		data["_salary"] = _salaryBase;
+		data["_technique"] = _techniqueSkill.SkillLevel;
+		data["_techniqueMax"] = _techniqueSkill.MaxSkillLevel;
+		data["_stamina"] = _staminaSkill.SkillLevel;
+		data["_staminaMax"] = _staminaSkill.MaxSkillLevel;
+		data["_attack"] = _attackSkill.SkillLevel;
+		data["_attackMax"] = _attackSkill.MaxSkillLevel;
+		data["_defense"] = _defenseSkill.SkillLevel;
+		data["_defenseMax"] = _defenseSkill.MaxSkillLevel;
+		return data;
+	}
+
+    /// <summary>
     /// Froms the dictionary.
     /// </summary>
     /// <param name="data">Data.</param>

@@ -27,7 +27,7 @@ public class EventSystemTester: MonoBehaviour
             RaceEventSystem ies = this.gameObject.AddComponent<RaceEventSystem>();
             ies.StartRaceEventSystem();
 
-            new TyrePunctureEvent(ies).Invoke();
+            new TyrePunctureEvent(ies, 0).Invoke();
         }
         
 

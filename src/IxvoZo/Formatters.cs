@@ -9,7 +9,7 @@ namespace IxvoZo
         /// Scales by thousands, showing two decimals only when the division leaves a remainder.
         /// Examples: 1500 gives "1.50k", 2000 gives "2k", 1000500 gives "1.00M".
         /// </summary>
-        public static string KiloFormat(int num)
+        public static string KiloFormat(this int num)
         {
             float signOfNumber = Mathf.Sign(num);
 
@@ -53,7 +53,7 @@ namespace IxvoZo
         /// Largest power of ten below the amount, up to 10000, using strict bounds: 1000 gives 100,
         /// 1001 gives 1000.
         /// </summary>
-        public static int GetIncrementUnit(int amount)
+        public static int GetIncrementUnit(this int amount)
         {
             int unit=1;
 

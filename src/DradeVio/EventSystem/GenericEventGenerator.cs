@@ -93,7 +93,7 @@ namespace DradeVio.EventSystem
 						ipevent.timeLeft = 0;
 						// nextEvent fires before OnEndEvent and the endEvent listeners run.
 						if(ipevent.nextEvent!=null){
-							ipevent.nextEvent();
+							ipevent.nextEvent.Invoke();
 						}
 						ipevent.OnEndEvent();
 						if(endEvent!=null) endEvent(ipevent);

@@ -70,7 +70,7 @@ namespace DradeVio.EventSystem
 			if(UnityEngine.Random.Range(0,2) == 0){
 				wet = UnityEngine.Random.Range(0,0.7f);
 			}
-			new MeteoEvent().nextEvent();
+			new MeteoEvent().nextEvent.Invoke();
 			StartCoroutine(UpdateCondition());
 			
 		}

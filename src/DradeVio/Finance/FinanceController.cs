@@ -121,18 +121,18 @@ namespace DradeVio.Finance
                 if (InstantiatedSingleton<UserState>.Instance.NoPayCounter == 1 && newBalance < 0)
                 {
                     TurnEventAction.GetInstanceDirectQueue<NoPayedDriverAction>("NoPayedDriverAction",
-                        obj: NoPayedDriverAction.NoPayDriverActionType.WARN1);
+                        data: NoPayedDriverAction.NoPayDriverActionType.WARN1);
                 }
                 else if (InstantiatedSingleton<UserState>.Instance.NoPayCounter == 2 && newBalance < 0)
                 {
                     TurnEventAction.GetInstanceDirectQueue<NoPayedDriverAction>("NoPayedDriverAction",
-                        obj: NoPayedDriverAction.NoPayDriverActionType.WARN2);
+                        data: NoPayedDriverAction.NoPayDriverActionType.WARN2);
                 }
                 else if (InstantiatedSingleton<UserState>.Instance.NoPayCounter > 0
                         && (InstantiatedSingleton<UserState>.Instance.NoPayCounter % 3) == 0 && newBalance < 0)
                 {
                     TurnEventAction.GetInstanceDirectQueue<NoPayedDriverAction>("NoPayedDriverAction",
-                        obj: NoPayedDriverAction.NoPayDriverActionType.BAD);
+                        data: NoPayedDriverAction.NoPayDriverActionType.BAD);
                 }
 
                 

@@ -24,7 +24,7 @@ namespace PrineFen.Garage
 		/// Range is only an inspector hint. UpdateWorn clamps to TyresConfig.WORN_MAX instead, and
 		/// SetWorn does not clamp.
 		/// </summary>
-		[Range(0,100)]
+		[UnityEngine.Range(0,100)]
 		protected float _worn;
 		protected float currDistance;
 		/// <summary>
