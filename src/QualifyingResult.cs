@@ -8,7 +8,6 @@ using DradeVio.EventSystem;
 using PrineFen.Teams;
 using IxvoZo;
 using DG.Tweening;
-using DentedPixel;
 
 using MellaNo;
 using DRAVINOR.QualifyingResult;
