@@ -1,4 +1,3 @@
-using _Sponsor.Data;
 using UnityEngine;
 
 public class MainSponsorCarViewer : MonoBehaviour
