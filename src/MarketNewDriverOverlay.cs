@@ -1,6 +1,7 @@
 using PrineFen.TeamMembers;
 using PrineFen.TeamMembersMarket;
 using MellaNo;
+using DRAVINOR.Common;
 using IxvoZo;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,7 @@
 namespace DRAVINOR.Market
 {
     using PrineFen.TeamMembers;
+    using DRAVINOR.Common;
     using DRAVINOR.Drivers;
     using IxvoZo;
 

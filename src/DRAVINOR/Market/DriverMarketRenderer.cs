@@ -6,6 +6,7 @@ namespace DRAVINOR.Market
 
     using PrineFen.TeamMembers;
     using PrineFen.TeamMembersMarket;
+    using DRAVINOR.Common;
     using IxvoZo;
 
     /// <summary>
