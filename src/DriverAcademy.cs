@@ -4,8 +4,7 @@ using PrineFen.Academy;
 using DradeVio.Academy;
 using IxvoZo;
 using DRAVINOR;
-using DRAVINOR.ContractsIllustration;
-using IPCommunications.Controllers.Team;
+using TeamMembers = PrineFen.TeamMembers;
 
 /// <summary>
 /// Screen with three academy seats: one track day and two special events. The two special seats

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using MellaNo;
 using UnityEngine.UI;
 using DG.Tweening;
-using IPServices.SponsorService.Protocol;
-using CustomEvents;
 using PrineFen.Sponsor;
 
 /// <summary>
@@ -79,7 +77,8 @@ public class SponsorSelectionOverlay : OverlayScreen, IBackable
   public enum SponsorSelectionType {
     MAIN,
     CONSTRUCTOR,
-    DRIVERS
+    DRIVERS,
+    NONE
   }
 
   public void Back()
