@@ -141,6 +141,8 @@ namespace UnityEngine
                 {
                     var o = (Object)ctor.Invoke(args);
                     o.name = name;
+                    if (o is Material m && m.mainTexture == null)
+                        m.mainTexture = new Texture2D(1, 1);
                     return o;
                 }
                 catch (TargetInvocationException)
