@@ -75,7 +75,7 @@ public class ChampionshipSelection : NavigationScreen
 		var startupTips = TooltipController.Instance.GetTTPPFromScreen("ChampionshipSelection");
 		var startupTip = startupTips.Find(x => x.Startup == true);
 		// Expects a tip flagged Startup for this screen.
-		TooltipController.Instance.CreatePopup(startupTip.Id);
+		TooltipController.Instance.CreatePopup(startupTip.Id, GameObject.Find("TT" + startupTip.Id));
 	}
 
 	public override void EnterScreen()

@@ -119,7 +119,7 @@ public class ControlPanelRace : ControlPanelQualify {
     }
 
     void DT4() {
-        TooltipController.Instance.CreatePopup("d4");
+        TooltipController.Instance.CreatePopup("d4", GameObject.Find("TTd4"));
     }
 
     void RaceManagerialManager_Instance_OnRankChange(List<ManagerialCar> cars) {
@@ -131,7 +131,7 @@ public class ControlPanelRace : ControlPanelQualify {
         if (toState == RaceState.ENDED) {
             ShowFinishMessage();
             Utils.CallDelayCoroutine(() => {
-                ScreenManager.Instance.ChangeScreen(GameScreens.RaceResult, darkenPrevious: true);
+                ScreenManager.Instance.ChangeScreen(GameScreens.RaceResult);
             }, 3f);
         }
 

@@ -73,7 +73,7 @@ public class MyTeam : NavigationScreen
 		// Expects such a popup to exist. Find returns null when none is marked Startup.
 		TooltipPopup tPopup = tPopups.Find(x => { bool a = true;return x.Startup == a;});
 		
-		IxvoZo.InstantiatedSingleton<TooltipController>.Instance.CreatePopup(tPopup.Id);
+		IxvoZo.InstantiatedSingleton<TooltipController>.Instance.CreatePopup(tPopup.Id, GameObject.Find("TT" + tPopup.Id));
 	}
 
 	public override void EnterScreen()

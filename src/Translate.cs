@@ -15,14 +15,25 @@ public static class Translate
         _texts = (table != null ? IPMiniJSON.Json.Deserialize(table.text) as Dictionary<string, object> : null) ?? new Dictionary<string, object>();
     }
 
-    public static string l(string key)
+    /// <summary>
+    /// The text for the key; a missing key is logged unless warnIfMissing is false.
+    /// </summary>
+    public static string l(string key, bool warnIfMissing = true)
     {
         if (_texts == null)
         {
             init();
         }
         object text;
-        return _texts.TryGetValue(key, out text) ? text as string : key;
+        if (_texts.TryGetValue(key, out text))
+        {
+            return text as string;
+        }
+        if (warnIfMissing)
+        {
+            Debug.LogWarning("[Translate] no text for " + key);
+        }
+        return key;
     }
 
     public static string lf(string key, params object[] args)

@@ -81,7 +81,7 @@ namespace DRAVINOR.GenericModalMessage {
             this.qnt = 0;
         }
 
-        public SubMessage(string call, string currency, int qnt) {
+        public SubMessage(string call, string currency = null, int qnt = 0) {
             this.call = call;
             this.currency = currency;
             this.qnt = qnt;

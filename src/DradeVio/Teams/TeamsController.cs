@@ -554,13 +554,13 @@ namespace DradeVio.Teams
 			this.SaveUserTeam();
 		}
 		
-		public void AddFirstTestDriver(ITeam team, IDriver driver)
+		public void AddFirstTestDriver(ITeam team, IDriver driver = null)
 		{
 			team.FirstTestDriver = driver;
 			this.SaveUserTeam();
 		}
 
-		public void AddSecondTestDriver(ITeam team, IDriver driver)
+		public void AddSecondTestDriver(ITeam team, IDriver driver = null)
 		{
 			team.SecondTestDriver = driver;
 			this.SaveUserTeam();

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PrineFen.TeamMembersMarket;
 using PrineFen.Academy;
+using IPMiniJSON;
 
 namespace PrineFen.TeamMembers
 {

@@ -1148,7 +1148,7 @@ namespace PrineFen.TeamMembers
             if (onComplete != null)
                 onComplete(r);
         }
-        public IEnumerator LoadSpritesToCacheAsync(IPhotoable photos, System.Action<UnityEngine.Sprite> onComplete)
+        public IEnumerator LoadSpritesToCacheAsync(IPhotoable photos, System.Action<UnityEngine.Sprite> onComplete = null)
         {
             // With null photos this yields once and ends.
             if (photos != null)
