@@ -9,8 +9,8 @@ namespace TeldeVio {
 	/// </summary>
 	public class Server {
 		public const string BASE_URL = "https://gameserver.example/api";
-		private const string CHECK_SOCIAL_USER_PATH = "https://gameserver.example/api/users/checkSocial";
-		private const string REGISTER_SOCIAL_USER_PATH = "https://gameserver.example/api/users/registerSocial";
+		private static string CHECK_SOCIAL_USER_PATH { get { return (System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? BASE_URL) + "/users/checkSocial"; } }
+		private static string REGISTER_SOCIAL_USER_PATH { get { return (System.Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? BASE_URL) + "/users/registerSocial"; } }
 
 		public const int HTTP_SERVER_ERROR = 500;
 		

@@ -1,0 +1,9 @@
+namespace IxvoZo.Share
+{
+    /// <summary>
+    /// A link handed to InterfaceShareConnector.Share. Nothing in the game shares yet.
+    /// </summary>
+    public class LinkToShare
+    {
+    }
+}
