@@ -38,6 +38,11 @@ namespace UnityEngine
             return gameObjectValue.GetComponent(type);
         }
 
+        public T[] GetComponents<T>()
+        {
+            return gameObjectValue.GetComponents<T>();
+        }
+
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return gameObjectValue.GetComponentInChildren<T>(includeInactive);

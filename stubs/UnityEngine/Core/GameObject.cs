@@ -198,6 +198,15 @@ namespace UnityEngine
             return null;
         }
 
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in components)
+                if (c is T t)
+                    found.Add(t);
+            return found.ToArray();
+        }
+
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
