@@ -90,22 +90,31 @@ public static class Commands
     }
 
     /// <summary>An active object by path: from a root when it starts with '/', else from the first
-    /// active object anywhere whose name is the path's first part.</summary>
+    /// active object anywhere whose name is the path's first part. A part NAME[i] is the i-th (from 0)
+    /// of the active objects so named there, as a player taps one of several alike.</summary>
     public static GameObject Find(string path)
     {
         var parts = path.Trim('/').Split('/');
         var starts = path.StartsWith("/")
             ? Engine.Roots().Where(r => r.activeInHierarchy)
             : Engine.Roots().Where(r => r.activeInHierarchy).SelectMany(r => r.GetComponentsInChildren<Transform>().Select(t => t.gameObject));
-        foreach (var start in starts.Where(s => s.name == parts[0]))
+        foreach (var start in Named(starts, parts[0]))
         {
             var t = start.transform;
             for (int i = 1; t != null && i < parts.Length; i++)
-                t = t.Find(parts[i]);
+                t = Named(t.Cast<Transform>().Select(c => c.gameObject).Where(c => c.activeInHierarchy), parts[i]).FirstOrDefault()?.transform;
             if (t != null && t.gameObject.activeInHierarchy)
                 return t.gameObject;
         }
         throw new ArgumentException("no active object at " + path);
+    }
+
+    static IEnumerable<GameObject> Named(IEnumerable<GameObject> objects, string part)
+    {
+        int open = part.LastIndexOf('[');
+        if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out int index))
+            return objects.Where(o => o.name == part.Substring(0, open)).Skip(index).Take(1);
+        return objects.Where(o => o.name == part);
     }
 
     static string Tree(string path)
