@@ -65,8 +65,9 @@ namespace GameServer
                 {
                     reply = Answer(context.Request, out status);
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
+                    Console.WriteLine(e.Message);
                     status = 400;
                     reply = Error(400, 406);
                 }
