@@ -60,7 +60,7 @@ namespace TeldeVio {
 				}
 			}, delegate (WWW www, IxvoZo.ResponsePackage rp) {	
 				Dictionary<string, object> serverResponse = (Dictionary<string, object>) IPMiniJSON.Json.Deserialize(www.text);
-				IPServerError serverError = new IPServerError(serverResponse != null ? (Dictionary<string, object>) serverResponse["error"] : new Dictionary<string, object>() {{"status", 0}, {"code", 0}}); // no reply
+				IPServerError serverError = new IPServerError((Dictionary<string, object>) serverResponse["error"]);
 				
 				if (OnError != null) {
 					OnError (serverError);

@@ -69,7 +69,15 @@ namespace Game.Tests
         public void WithTheServerDownTheSwitchStaysOnWithoutAnAccount()
         {
             GameRun.Boot();
-            SwitchFacebookOn();
+            GameRun.Do("call ScreenManager/_canvasRoot/StartAppMenu StartAppMenu.OnClickSettingsBtn");
+            Engine.Run(1f);
+            GameRun.Do("call " + SettingsPath + " Settings.OnClickShare " + SettingsPath + "/facebook");
+            Stopwatch clock = Stopwatch.StartNew();
+            while (clock.Elapsed.TotalSeconds < 2)
+            {
+                Engine.Frame();
+                Thread.Sleep(10);
+            }
             Assert.Null(PlayerPref("userver_id"));
             Assert.Equal(1L, (long)JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.DataDir, "prefs.json")))["social_facebook"]);
         }
