@@ -71,6 +71,7 @@ namespace UnityEngine
             Time.ResetClock();
             HasQuit = false;
             activeScene = default(SceneManagement.Scene);
+            Resources.DestroyLoaded();
         }
 
         public static List<GameObject> Roots()

@@ -95,6 +95,18 @@ namespace UnityEngine
             return prefab ? Part((GameObject)asset, type) : asset;
         }
 
+        // Engine.Reset, as a fresh start: the assets loaded so far are destroyed and load anew; prefab
+        // templates, built from their unchanged specs, are kept.
+        internal static void DestroyLoaded()
+        {
+            foreach (var key in new List<string>(cache.Keys))
+                if (!(cache[key] is GameObject))
+                {
+                    cache[key].destroyed = true;
+                    cache.Remove(key);
+                }
+        }
+
         // Loads of one path share one asset; a prefab is one template whatever component is asked.
         static string Key(string path, Type type)
         {
