@@ -97,7 +97,7 @@ namespace Game.Tests
             GameRun.Do("wait 1");
 
             GameRun.Do("call ChampionshipItem_t01_c02 ChampionButton.SelectButton");
-            Assert.Throws<System.ArgumentException>(() => GameRun.Do("tree ChampionshipSelection/overlay"));
+            Assert.False(ChampionshipSelection.Instance.overlay.activeSelf);
             Assert.Contains("Locked [Image]", GameRun.Do("tree ChampionshipItem_t01_c02"));
 
             GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
