@@ -1,4 +1,7 @@
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using DradeVio.Academy;
 using MellaNo;
 using PrineFen.TeamMembers;
@@ -110,6 +113,43 @@ namespace Game.Tests
             Assert.Contains("\"Training complete\"", GameRun.Do("tree DriverAcademy/_trackDay"));
             GameRun.Do("call DriverAcademy/_trackDay AcademySeat.OnUpgrade");
             Assert.Equal(level + 1, reserve.GetSkill(SkillType.Attack).SkillLevel);
+        }
+
+        [Fact]
+        public void TheSpecialSeatOpensAnHourLaterAndADriverInTrainingCannotTakeASecondSeat()
+        {
+            Driver reserve = OpenAcademy();
+            Assert.Contains("_timerLockLeft [Text] \"01:00:00\"", GameRun.Do("tree DriverAcademy/_special1"));
+            GameRun.Do("quit");
+
+            // The player comes back an hour later: the seat's clock started an hour earlier.
+            string save = Path.Combine(GameRun.DataDir, "Saves", "DriverAcademyState");
+            string state = Encoding.Latin1.GetString(File.ReadAllBytes(save));
+            state = Regex.Replace(state, "\"_startTimer\": ([1-9][0-9]*)", m => "\"_startTimer\": " + (long.Parse(m.Groups[1].Value) - 3601));
+            File.WriteAllBytes(save, Encoding.Latin1.GetBytes(state));
+            GameRun.Restart();
+            GameRun.Do("call StartAppMenu StartAppMenu.ContinueBtn");
+            GameRun.Do("wait 6");
+            GameRun.Do("call Dashboard Dashboard.GoTo DriverAcademy");
+            GameRun.Do("wait 2");
+            reserve = (Driver)UserState.Instance.CurrentUser.Team.ReserveDrivers[0];
+            Assert.DoesNotContain("(not interactable)", GameRun.Do("tree DriverAcademy/_special1").Split('\n')[0]);
+
+            GameRun.Do("call DriverAcademy/_special1 AcademySeat.OnClick");
+            GameRun.Do("wait 2");
+            GameRun.Do("call DriverAcademyOverlay DriverAcademyOverlay.StartTraining");
+            GameRun.Do("wait 1");
+            Assert.Contains("\"Rounds left: <B>2</B>\"", GameRun.Do("tree DriverAcademy/_special1"));
+            // Taking the first special seat starts the second one's clock.
+            Assert.Contains("_timerLockLeft [Text] \"01:00:00\"", GameRun.Do("tree DriverAcademy/_special2"));
+
+            // The only reserve driver is already training: the track day refuses him.
+            GameRun.Do("call DriverAcademy/_trackDay AcademySeat.OnClick");
+            GameRun.Do("wait 2");
+            GameRun.Do("call DriverAcademyOverlay DriverAcademyOverlay.StartTraining");
+            Assert.Contains("\"No reserve driver\"", GameRun.Do("tree GenericMessageModal"));
+            Assert.True(DriverAcademyController.Instance.GetSlotWithID("trackDay").isFree);
+            Assert.Same(reserve, DriverAcademyController.Instance.GetSlotWithID("special1").member);
         }
     }
 }
