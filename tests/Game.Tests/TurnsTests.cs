@@ -1,0 +1,112 @@
+using System.Linq;
+using DradeVio.Finance;
+using MellaNo;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class TurnsTests
+    {
+        // CareerTests' script: a new career, then (the first launch over) the first championship.
+        static void NewCareerToTheDashboard()
+        {
+            GameRun.Boot();
+            GameRun.Do("call StartAppMenu StartAppMenu.NewCarrerBtn");
+            GameRun.Do("wait 2");
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 1");
+            GameRun.Do("type nameInput \"Falcon Works\"");
+            GameRun.Do("call \"Logo logo03\" MyTeamLogoRenderer.ButtonClick");
+            GameRun.Do("call mainSection MyTeamMainSection.ColorPickerClick");
+            GameRun.Do("call \"Color blue\" MyTeamLiveryColorRenderer.ButtonClick");
+            GameRun.Do("call MyTeam MyTeam.SaveTeamData");
+            GameRun.Do("wait 2");
+            GameRun.Do("quit");
+            GameRun.Restart();
+            GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
+            GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
+            GameRun.Do("wait 6");
+        }
+
+        static void PlayTurn()
+        {
+            GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
+            GameRun.Do("wait 10");
+        }
+
+        static void ChooseOption(int index)
+        {
+            var modal = Object.FindObjectOfType<DecisionTimeWithPortrait>();
+            modal.OnClickOption(modal.GetComponentsInChildren<ButtonOption>()[index]);
+            GameRun.Do("wait 3");
+        }
+
+        static string Modal()
+        {
+            return GameRun.Do("tree ScreenManager/_modalCanvas");
+        }
+
+        [Fact]
+        public void TurnsFromTheDashboardPayTheMonthFillTheInboxAndReachQualifying()
+        {
+            NewCareerToTheDashboard();
+            Assert.Contains("\"No new notifications\"", OpenInbox());
+            GameRun.Do("call Notifications/backButton BackButton.OnBack");
+            GameRun.Do("wait 2");
+            GameRun.Do("call Dashboard Dashboard.GoTo SeasonView");
+            GameRun.Do("wait 2");
+            Assert.Contains("prefab [Text, Title] \"Calendar\"", GameRun.Do("tree SeasonView"));
+            GameRun.Do("call SeasonView/backButton BackButton.OnBack");
+            GameRun.Do("wait 2");
+
+            // January ends on the second turn: the report lists the salaries, paid when it closes.
+            PlayTurn();
+            string report = GameRun.Do("tree EndMonthReport");
+            Assert.Contains("label [Text] \"Salaries\"\n      value [Text] \"3k\"", report.Replace("\r", ""));
+            Assert.Contains("_balance [Text] \"50k\"", report);
+            GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
+            GameRun.Do("wait 3");
+            Assert.Contains("\"47k\"", GameRun.Do("tree Dashboard/header/SecondaryHeader/_scQnt"));
+
+            // Each month's report in turn, up to the race turn.
+            while (!GameRun.Do("tree Dashboard/turnButton/Text").Contains("Go to race"))
+            {
+                PlayTurn();
+                if (Object.FindObjectOfType<EndMonthReport>() != null)
+                    GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
+                GameRun.Do("wait 3");
+            }
+            Assert.Equal("Jun", GameRun.Do("tree Dashboard/header/_season").Split('"')[1]);
+            Assert.Contains("\"35k\"", GameRun.Do("tree Dashboard/header/SecondaryHeader/_scQnt"));
+
+            // Without two drivers the race waits: the team news asks for test drivers and posts to the inbox.
+            GameRun.Do("options DeleteFirstDriver");
+            GameRun.Do("options DeleteSecondDriver");
+            PlayTurn();
+            Assert.Contains("dialogText [Text] \"You need two drivers to race.\"", Modal());
+            Assert.Contains("count [Text] \"1\"", GameRun.Do("tree Dashboard/tiles/Inbox"));
+            ChooseOption(0);
+            GameRun.Do("call TestDriverChoice TestDriverChoice.FreeClick");
+            GameRun.Do("wait 3");
+            string inbox = OpenInbox();
+            Assert.Contains("title [Text] \"Team news\"", inbox);
+            Assert.Contains("description [Text] \"You need two drivers to race.\"", inbox);
+            GameRun.Do("call Notifications/backButton BackButton.OnBack");
+            GameRun.Do("wait 2");
+            Assert.DoesNotContain("badge", GameRun.Do("tree Dashboard/tiles/Inbox"));
+
+            PlayTurn();
+            Assert.Equal("Qualify", SceneManager.GetActiveScene().name);
+            Assert.IsType<FourthTurn>(TurnController.Instance.currTurn);
+        }
+
+        static string OpenInbox()
+        {
+            GameRun.Do("call Dashboard Dashboard.GoTo Notifications");
+            GameRun.Do("wait 2");
+            return GameRun.Do("tree ScreenManager/_canvasRoot/Notifications");
+        }
+    }
+}
