@@ -102,6 +102,34 @@ namespace Game.Tests
             Assert.IsType<FourthTurn>(TurnController.Instance.currTurn);
         }
 
+        [Fact]
+        public void AMonthThatCannotPayTheSalariesWarnsTwiceThenShortensTheContracts()
+        {
+            NewCareerToTheDashboard();
+            var user = UserState.Instance;
+            var team = user.CurrentUser.Team;
+
+            // Paid: the salaries leave the balance and the counter stays at zero.
+            FinanceController.Instance.EvalMonthBalance();
+            Assert.Equal((47000, 0), (team.SoftCurrency, user.NoPayCounter));
+
+            // Short of money each month: two warnings, then the drivers' contracts are cut.
+            user.AddSoftCurrency(-46000);
+            string[] expected = { "Add funds before the next month ends.", "This is the last warning.", "They refuse to race" };
+            int[] before = team.ActiveDrivers.Select(d => d.ContractLength).ToArray();
+            for (int month = 0; month < 3; month++)
+            {
+                FinanceController.Instance.EvalMonthBalance();
+                GameRun.Do("wait 1");
+                Assert.Equal(month + 1, user.NoPayCounter);
+                Assert.Contains(expected[month], Modal());
+                ChooseOption(1);
+            }
+            Assert.Equal(0, team.SoftCurrency);
+            Assert.All(team.ActiveDrivers.Select(d => d.ContractLength).Zip(before),
+                p => Assert.Equal(p.Second > 20 ? 20 : System.Math.Max(1, (int)(p.Second / 1.5f)), p.First));
+        }
+
         static string OpenInbox()
         {
             GameRun.Do("call Dashboard Dashboard.GoTo Notifications");
