@@ -69,7 +69,7 @@ public class SecondarySponsorUI : MonoBehaviour
     {
         // A sponsor counts as set when its name is non-empty, unlike the main panel, which asks
         // SponsorState.
-        _isSponsorSetted = !String.IsNullOrEmpty(_sponsor.name);
+        _isSponsorSetted = _sponsor != null && !String.IsNullOrEmpty(_sponsor.name);
         if (_isSponsorSetted)
         {
             _layout.preferredHeight = _preferredSize;
