@@ -95,12 +95,12 @@ public class ConstructorsChampionshipResult : MellaNo.GameScreen
     }
 
     /// <summary>
-    /// When a driver sponsor is set, the objective modal runs first and OnConfirm runs when it
+    /// When a constructor sponsor is set, the objective modal runs first and OnConfirm runs when it
     /// closes. Otherwise OnConfirm runs at once.
     /// </summary>
     public void CheckSponsorObjective()
     {
-        if(SponsorState.Instance.IsDriverSponsorSetted)
+        if(SponsorState.Instance.IsConstructorSponsorSetted)
         {
             DRAVINOR.SponsorObjectiveResultModal.SponsorObjectiveResultModalVO data = new DRAVINOR.SponsorObjectiveResultModal.SponsorObjectiveResultModalVO(RewardAndObjectiveType.ConstructorsChampionship, rank);
 
