@@ -165,5 +165,26 @@ namespace Game.Tests
             GameRun.Restart();
             Assert.False(SponsorState.Instance.IsMainSponsorSetted);
         }
+
+        [Fact]
+        public void TheSeasonRewardsPayTheConstructorsSponsorBonusWhenTheTeamRanksWithinItsPosition()
+        {
+            ToDashboard();
+            var controller = SponsorController.Instance;
+            controller.SetConstructorSponsor(controller.GetConstructorOffers(UserState.Instance)[0]);
+            int bonus = SponsorState.Instance.secondarySponsorConstructor.seasonReward.scReward;
+            int sc = UserState.Instance.CurrentUser.Team.SoftCurrency;
+
+            ScreenManager.Instance.OpenOverlay(OverlayScreens.RewardsOverlay,
+                new RewardsOverlay.RewardOverlayData(RewardAndObjectiveType.ConstructorsChampionship, null, null));
+            GameRun.Do("wait 2");
+            string shown = GameRun.Do("tree RewardsOverlay/softCurrencyReward");
+            Assert.Contains("title [Text] \"Constructors sponsor bonus\"", shown);
+            Assert.Contains("bonusValue [Text] \"+" + IxvoZo.Formatters.KiloFormat(bonus) + "\"", shown);
+            // Before any race the team leads the standings: the sponsor's bonus and the title's prize.
+            var team = UserState.Instance.CurrentUser.Team;
+            Assert.True(ChampionshipController.Instance.UserHasWinConstructor);
+            Assert.Equal(sc + bonus + ChampionshipController.Instance.GetChampionshipReward(team, 1), team.SoftCurrency);
+        }
     }
 }
