@@ -173,7 +173,9 @@ namespace Game.Tests
             var controller = SponsorController.Instance;
             controller.SetConstructorSponsor(controller.GetConstructorOffers(UserState.Instance)[0]);
             int bonus = SponsorState.Instance.secondarySponsorConstructor.seasonReward.scReward;
-            int sc = UserState.Instance.CurrentUser.Team.SoftCurrency;
+            var team = UserState.Instance.CurrentUser.Team;
+            ChampionshipController.Instance.UpdateDriverPointsPosition(team, team.FirstDriver, 1);
+            int sc = team.SoftCurrency;
 
             ScreenManager.Instance.OpenOverlay(OverlayScreens.RewardsOverlay,
                 new RewardsOverlay.RewardOverlayData(RewardAndObjectiveType.ConstructorsChampionship, null, null));
@@ -181,8 +183,7 @@ namespace Game.Tests
             string shown = GameRun.Do("tree RewardsOverlay/softCurrencyReward");
             Assert.Contains("title [Text] \"Constructors sponsor bonus\"", shown);
             Assert.Contains("bonusValue [Text] \"+" + IxvoZo.Formatters.KiloFormat(bonus) + "\"", shown);
-            // Before any race the team leads the standings: the sponsor's bonus and the title's prize.
-            var team = UserState.Instance.CurrentUser.Team;
+            // A race won puts the team first: the sponsor's bonus and the title's prize.
             Assert.True(ChampionshipController.Instance.UserHasWinConstructor);
             Assert.Equal(sc + bonus + ChampionshipController.Instance.GetChampionshipReward(team, 1), team.SoftCurrency);
         }
