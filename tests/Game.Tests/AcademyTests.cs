@@ -55,7 +55,7 @@ namespace Game.Tests
             GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
             GameRun.Do("wait 10");
             Assert.Contains("dialogText [Text] \"The academy training is over.\"", GameRun.Do("tree DecisionTimeWithPortrait"));
-            GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.OnClickOption \"DecisionTimeWithPortrait/buttonDecisionPrefab(Clone)\"");
+            GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.OnClickOption \"DecisionTimeWithPortrait/options/buttonDecisionPrefab(Clone)\"");
             GameRun.Do("wait 2");
             Assert.Contains("\"Training complete\"", GameRun.Do("tree DriverAcademy/_trackDay"));
 
