@@ -64,6 +64,7 @@ namespace Game.Tests
             string reward = GameRun.Do("tree RewardsOverlay/driverReward");
             Assert.Contains("title [Text] \"" + reserve.GetFullName() + "\"", reward);
             Assert.Contains("skillName [Text] \"Defense\"", reward);
+            Assert.Contains("_newLevelTxt [Text] \"" + (level + 1) + "\"", reward);
             GameRun.Do("call RewardsOverlay RewardsOverlay.NextRewardClick");
             GameRun.Do("wait 2");
             Assert.Null(ScreenManager.Instance.CurrentOverlay);

@@ -268,5 +268,27 @@ namespace DRAVINOR.RewardsOverlay
 			}
 			Invoke("ShowImprovedSkill", 1f);
 		}
+
+		/// <summary>
+		/// The improved-skill step: the reward's points go on the driver copy the element shows (the
+		/// team's driver already has them), then the new level, its slider and pips fade in.
+		/// </summary>
+		private void ShowImprovedSkill()
+		{
+			TeamMemberSkill skill = _driver.GetSkill(_selectedSkillType);
+			skill.AddPoints(_vo.sPoints);
+			skillValue.text = skill.SkillLevel.ToString();
+			_newLevelTxt.text = skill.SkillLevel.ToString();
+			improvedSkillSlider.enabled = true;
+			improvedSkillSlider.DOValue((float)skill.SkillLevel / (float)InstantiatedSingleton<DriversDataConfigurator>.Instance.GetMaxSkillValue(InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.Tier, skill.Type), 0.5f);
+			int pips = Mathf.RoundToInt(improvedSubSkillValues.Length * ((float)skill.UnspentPoints / (float)skill.PointsPerLevel));
+			for (int i = 0; i < improvedSubSkillValues.Length; i++)
+			{
+				improvedSubSkillValues[i].SetActive(i < pips);
+			}
+			_improvedSkillImage.DOFade(1f, 0.3f);
+			_newLevelTxt.DOFade(1f, 0.3f);
+			_newLevelTxt.GetComponent<RectTransform>().DOScale(Vector3.one, 0.3f);
+		}
 	}
 }
