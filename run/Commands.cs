@@ -167,13 +167,11 @@ public static class Commands
         return System.Convert.ChangeType(word, type, CultureInfo.InvariantCulture);
     }
 
-    // A tap: what the object's button, toggle or click handler does.
+    // A tap: what the object's click handlers do (Button and Toggle are click handlers).
     static void Click(GameObject go)
     {
         var selectable = go.GetComponent<Selectable>();
         if (selectable != null && !selectable.interactable) return;
-        if (go.GetComponent<Button>() is Button button) button.onClick.Invoke();
-        if (go.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = !toggle.isOn;
         foreach (var handler in go.GetComponents<IPointerClickHandler>())
             handler.OnPointerClick(new PointerEventData());
     }
