@@ -23,7 +23,7 @@ namespace Game.Tests
             GameRun.Do("wait 2");
         }
 
-        static void ChooseFirstChampionship()
+        internal static void ChooseFirstChampionship()
         {
             GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
             GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");

@@ -1,0 +1,75 @@
+using System.Linq;
+using DradeVio.Teams;
+using DRAVINOR.MarketEngineers;
+using MellaNo;
+using PrineFen.Garage;
+using PrineFen.TeamMembers;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GarageTests
+    {
+        // A new career on the Dashboard (CareerTests' script), then the Garage as its tile opens it: the
+        // tile is locked by the tutorial until the first race, so through its inspector-wired GoTo.
+        static void ToGarage()
+        {
+            GameRun.Boot();
+            CareerTests.CreateTeam("Falcon Works");
+            GameRun.Do("quit");
+            GameRun.Restart();
+            CareerTests.ChooseFirstChampionship();
+            GameRun.Do("call Dashboard Dashboard.GoTo Garage");
+            GameRun.Do("wait 2");
+        }
+
+        static EngineerMarketRenderer OnMarket(EngineerRole role)
+        {
+            return Object.FindObjectsOfType<EngineerMarketRenderer>().First(r => r.Data.Role == role);
+        }
+
+        [Fact]
+        public void AnEngineerIsHiredAndAComponentDevelopedSkippedAndInstalled()
+        {
+            ToGarage();
+            GameRun.Do("call menuBar GarageMenuBar.EngineerClick");
+            Assert.Contains("\"No engineers are available at the moment. Try again later.\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 1");
+
+            // The engineers' market opens on a later season's second turn; the debug panel makes one now.
+            GameRun.Do("options GenerateEngineersMarket");
+            GameRun.Do("call menuBar GarageMenuBar.EngineerClick");
+            GameRun.Do("wait 2");
+            Assert.Equal(GameScreens.MarketEngineers, ScreenManager.Instance.CurrentScreenType);
+            var lead = OnMarket(EngineerRole.Lead);
+            var engineer = lead.Data;
+            GameRun.Do("call \"" + lead.name + "\" EngineerMarketRenderer.BuyClick");
+            GameRun.Do("wait 2");
+            var user = UserState.Instance.CurrentUser;
+            var team = user.Team;
+            Assert.Equal(GameScreens.Garage, ScreenManager.Instance.CurrentScreenType);
+            Assert.Same(engineer, team.Engineer);
+            Assert.Equal((45000, 50), (team.SoftCurrency, user.HardCurrency));
+            var before = TeamsController.Instance.GetUpgradedCar(team).maxSpeed.currValue;
+
+            // Engine, level 0 to 1 in tier 1: 2000 SC and one turn, skipped for 2 HC, then installed.
+            GameRun.Do("call Engine GarageComponentRenderer.ItemClick");
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.UpgradeClick");
+            var engine = team.Garage.GetComponent(ComponentType.Engine);
+            Assert.Equal((ComponentStatus.InDevelopment, 43000), (engine.Status, team.SoftCurrency));
+            Assert.Contains("skipCost [Text] \"2\"", GameRun.Do("tree GarageInfoComponentOverlay/skipSection"));
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.SkipClick");
+            Assert.Equal((ComponentStatus.Developed, 48), (engine.Status, user.HardCurrency));
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.InstallClick");
+            GameRun.Do("wait 3");
+
+            Assert.Equal((ComponentStatus.Installed, 1), (engine.Status, engine.Level));
+            var car = TeamsController.Instance.GetUpgradedCar(team);
+            Assert.Equal(before + (car.maxSpeed.maxValue - car.maxSpeed.baseValue) * 0.05f, car.maxSpeed.currValue, 3);
+            Assert.Contains("level [Text] \"1\"", GameRun.Do("tree menuBar/renderersContainer/Engine"));
+            Assert.Contains("graphValue [Text] \"2\"", GameRun.Do("tree garageGraph"));
+        }
+    }
+}
