@@ -71,5 +71,55 @@ namespace Game.Tests
             Assert.Contains("level [Text] \"1\"", GameRun.Do("tree menuBar/renderersContainer/Engine"));
             Assert.Contains("graphValue [Text] \"2\"", GameRun.Do("tree garageGraph"));
         }
+        [Fact]
+        public void AMasterEngineerCostsGoldAndShortFundsOpenTheShopModalAndChangeNothing()
+        {
+            ToGarage();
+            GameRun.Do("options GenerateEngineersMarket");
+            GameRun.Do("call menuBar GarageMenuBar.EngineerClick");
+            GameRun.Do("wait 2");
+            // The market's tutorial tip, once.
+            Assert.Contains("\"Hire an engineer to develop the special components of your car.\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 1");
+            var user = UserState.Instance.CurrentUser;
+            var team = user.Team;
+
+            // A master costs 30 HC in tier 1; with 20 the modal offers the shop and he stays on the market.
+            UserState.Instance.AddHardCurrency(-30);
+            var master = OnMarket(EngineerRole.Master);
+            GameRun.Do("call \"" + master.name + "\" EngineerMarketRenderer.BuyClick");
+            Assert.Contains("message [Text] \"You do not have enough gold. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.CancelClick");
+            GameRun.Do("wait 1");
+            Assert.Null(team.Engineer);
+            Assert.Equal((50000, 20), (team.SoftCurrency, user.HardCurrency));
+
+            UserState.Instance.AddHardCurrency(10);
+            var engineer = master.Data;
+            GameRun.Do("call \"" + master.name + "\" EngineerMarketRenderer.BuyClick");
+            GameRun.Do("wait 2");
+            Assert.Same(engineer, team.Engineer);
+            Assert.Equal((50000, 0), (team.SoftCurrency, user.HardCurrency));
+            // A master unlocks every area's special component.
+            Assert.DoesNotContain("not interactable", GameRun.Do("tree menuBar/renderersContainer/ECU"));
+
+            // Too few credits for the upgrade (2000): the modal, and the engine stays as it was.
+            UserState.Instance.AddSoftCurrency(-49000);
+            GameRun.Do("call Engine GarageComponentRenderer.ItemClick");
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.UpgradeClick");
+            Assert.Contains("message [Text] \"You do not have enough credits. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.CancelClick");
+            GameRun.Do("wait 1");
+            var engine = team.Garage.GetComponent(ComponentType.Engine);
+            Assert.Equal((ComponentStatus.Installed, 1000), (engine.Status, team.SoftCurrency));
+
+            // No gold left for the skip (2): the modal, and the development keeps its turn.
+            UserState.Instance.AddSoftCurrency(1000);
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.UpgradeClick");
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.SkipClick");
+            Assert.Contains("message [Text] \"You do not have enough gold. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
+            Assert.Equal((ComponentStatus.InDevelopment, 1, 0), (engine.Status, engine.RemainingDevelopmentTime, user.HardCurrency));
+        }
     }
 }
