@@ -121,5 +121,49 @@ namespace Game.Tests
             Assert.Contains("message [Text] \"You do not have enough gold. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
             Assert.Equal((ComponentStatus.InDevelopment, 1, 0), (engine.Status, engine.RemainingDevelopmentTime, user.HardCurrency));
         }
+        [Fact]
+        public void ADevelopmentTakesItsTurnsItsSkipCostFallsWithThemAndTheReadyActionLeadsToTheGarage()
+        {
+            ToGarage();
+            var team = UserState.Instance.CurrentUser.Team;
+            var engine = team.Garage.GetComponent(ComponentType.Engine);
+            // Levels 1 and 2 take a turn each: a turn passes as a turn change passes it for the team.
+            for (int level = 1; level <= 2; level++)
+            {
+                GameRun.Do("call Engine GarageComponentRenderer.ItemClick");
+                GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.UpgradeClick");
+                TeamsController.Instance.TurnPassed(team);
+                GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.InstallClick");
+                GameRun.Do("wait 3");
+                Assert.Equal(level, engine.Level);
+            }
+
+            // Level 3 takes two turns: the skip costs 2 gold a turn left.
+            GameRun.Do("call Engine GarageComponentRenderer.ItemClick");
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.UpgradeClick");
+            Assert.Contains("skipCost [Text] \"4\"", GameRun.Do("tree GarageInfoComponentOverlay/skipSection"));
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.CloseOverlay");
+            GameRun.Do("wait 1");
+            TeamsController.Instance.TurnPassed(team);
+            GameRun.Do("call Engine GarageComponentRenderer.ItemClick");
+            Assert.Contains("skipCost [Text] \"2\"", GameRun.Do("tree GarageInfoComponentOverlay/skipSection"));
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.CloseOverlay");
+            GameRun.Do("wait 1");
+            TeamsController.Instance.TurnPassed(team);
+            Assert.Equal(ComponentStatus.Developed, engine.Status);
+
+            // The component becoming ready registers the ready action, which the Dashboard plays at the
+            // next turn's check: its decision leads to the Garage to install.
+            GameRun.Do("call Garage/backButton BackButton.OnBack");
+            GameRun.Do("wait 2");
+            TurnController.Instance.GetActionWithID("GarageComponentReadyAction").Play();
+            Assert.Contains("dialogText [Text] \"A component upgrade is ready to install.\"", GameRun.Do("tree DecisionTimeWithPortrait"));
+            GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.OnClickOption \"DecisionTimeWithPortrait/options/buttonDecisionPrefab(Clone)\"");
+            GameRun.Do("wait 2");
+            Assert.Equal(GameScreens.Garage, ScreenManager.Instance.CurrentScreenType);
+            GameRun.Do("call Engine GarageComponentRenderer.ItemClick");
+            GameRun.Do("call GarageInfoComponentOverlay GarageInfoComponentOverlay.InstallClick");
+            Assert.Equal((ComponentStatus.Installed, 3), (engine.Status, engine.Level));
+        }
     }
 }
