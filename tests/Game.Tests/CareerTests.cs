@@ -9,7 +9,7 @@ namespace Game.Tests
     public class CareerTests
     {
         // New career from the title screen: the tutorial's note, then the team's name, logo and livery.
-        static void CreateTeam(string name)
+        internal static void CreateTeam(string name)
         {
             GameRun.Do("call StartAppMenu StartAppMenu.NewCarrerBtn");
             GameRun.Do("wait 2");
@@ -23,7 +23,7 @@ namespace Game.Tests
             GameRun.Do("wait 2");
         }
 
-        static void ChooseFirstChampionship()
+        internal static void ChooseFirstChampionship()
         {
             GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
             GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
