@@ -67,9 +67,11 @@ namespace Game.Tests
             GameRun.Do("wait 2");
 
             // The answer comes with the turns, after the month reports.
-            for (int i = 0; i < 14 && !(ScreenManager.Instance.CurrentOverlay is ContractResponseOverlay); i++)
+            for (int i = 0; i < 20 && !(ScreenManager.Instance.CurrentOverlay is ContractResponseOverlay); i++)
             {
-                if (ScreenManager.Instance.CurrentOverlay is EndMonthReport)
+                if (ScreenManager.Instance.CurrentModal is DecisionTimeWithPortrait)
+                    GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.DismissModal");
+                else if (ScreenManager.Instance.CurrentOverlay is EndMonthReport)
                     GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
                 else
                     GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
@@ -107,6 +109,141 @@ namespace Game.Tests
             string roster = GameRun.Do("tree Drivers");
             Assert.Equal(seen - 1, Count(roster, first.GetFullName(true)));
             Assert.Contains("\"" + driver.GetFullName(true) + "\"", roster);
+        }
+
+        // An offer, sped up by the agent: a phone call (hard currency per round left) or a dinner.
+        static void OfferAndSpeedUp(string price, string agent)
+        {
+            if (price != null)
+                GameRun.Do("call InfoDriver/info/price Price.OnChangeValue InfoDriver/info/price/" + price);
+            GameRun.Do("call InfoDriver InfoDriver.MakeOffer");
+            GameRun.Do("call InfoDriver/info/speedSection InfoDriverSpeedSection.SpeedUpClick");
+            GameRun.Do("wait 1");
+            GameRun.Do("call MarketSpeedUpOverlay MarketSpeedUpOverlay." + agent);
+            GameRun.Do("wait 1");
+        }
+
+        [Fact]
+        public void AnOfferNeedsTheCreditsAndEachRejectionCountsUntilTheDriverLeavesTheMarket()
+        {
+            NewCareerAtTheDashboard();
+            GameRun.Do("options SoftCurrency -46000");
+            GameRun.Do("options AddSoftCurrency");
+            IDriver driver = OpenMarketDriver(0);
+            GameRun.Do("call InfoDriver InfoDriver.MakeOffer");
+            Assert.Contains("message [Text] \"You do not have enough credits. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 2");
+            Assert.True(ScreenManager.Instance.CurrentOverlay is Shop);
+            Assert.Equal(ContractStatus.Contractable, driver.ContractStatus);
+            GameRun.Do("call Shop Shop.Back");
+            GameRun.Do("options SoftCurrency 46000");
+            GameRun.Do("options AddSoftCurrency");
+            GameRun.Do("wait 1");
+
+            // Offers under the asked salary, each answered at once by a phone call (2 gold a round).
+            GameRun.Do("options HardCurrency 50");
+            GameRun.Do("options AddHardCurrency");
+            for (int i = 1; i <= 3; i++)
+            {
+                OfferAndSpeedUp("minus", "AgentPhoneCall");
+                Assert.Contains("_contractResult [Text] \"Offer rejected\"", GameRun.Do("tree ContractResponseOverlay"));
+                Assert.Equal(i, driver.NumRejectedContracts);
+                Assert.Equal(100 - 20 * i, User.CurrentUser.HardCurrency);
+                if (i < 3)
+                    GameRun.Do("call ContractResponseOverlay ContractResponseOverlay.OnOkClick");
+                GameRun.Do("wait 1");
+            }
+            Assert.Contains("\"The driver rejected your offer and will not negotiate with you again.\"", GameRun.Do("tree ContractResponseOverlay"));
+            GameRun.Do("call ContractResponseOverlay ContractResponseOverlay.OnOkClick");
+            GameRun.Do("wait 2");
+            GameRun.Do("call InfoDriver InfoDriver.MakeOffer");
+            Assert.Contains("title [Text] \"Offer rejected\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 3");
+            Assert.Equal(GameScreens.Market, ScreenManager.Instance.CurrentScreenType);
+            Assert.DoesNotContain(driver, DriversMarketController.Instance.SelectedMarket.AvailableMembers);
+        }
+
+        [Fact]
+        public void WithNoFreeSeatASignedDriverSendsToTheRosterAndAnEmptySeatTakesATestDriver()
+        {
+            NewCareerAtTheDashboard();
+            var team = User.CurrentUser.Team;
+            // A dinner with the agent (5 gold) makes the driver accept at once; the fourth driver
+            // fills the last reserve seat.
+            IDriver fourth = OpenMarketDriver(0);
+            OfferAndSpeedUp(null, "AgentDinner");
+            GameRun.Do("call ContractResponseOverlay ContractResponseOverlay.OnOkClick");
+            GameRun.Do("call MarketNewDriverOverlay MarketNewDriverOverlay.Back");
+            GameRun.Do("wait 3");
+            Assert.Contains(fourth, team.ReserveDrivers);
+            Assert.Equal(45, User.CurrentUser.HardCurrency);
+
+            GameRun.Do("call Market Market.Back");
+            GameRun.Do("wait 2");
+            IDriver fifth = OpenMarketDriver(0);
+            OfferAndSpeedUp(null, "AgentDinner");
+            GameRun.Do("call ContractResponseOverlay ContractResponseOverlay.OnOkClick");
+            GameRun.Do("wait 1");
+            Assert.Contains("title [Text] \"No free seat\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 3");
+            Assert.Equal(GameScreens.Drivers, ScreenManager.Instance.CurrentScreenType);
+            Assert.Equal(ContractStatus.SignedContract, fifth.ContractStatus);
+            Assert.Equal(4, team.ActiveDrivers.Count);
+        }
+
+        // A race driver of the Drivers screen (the first seat's or the second's), sold.
+        static void SellDriver(int seat = 0)
+        {
+            GameRun.Do("call Dashboard Dashboard.GoTo Drivers");
+            GameRun.Do("wait 2");
+            GameRun.Do("call Drivers/mainDrivers/cellPrefab(Clone)[" + seat + "] DriverCell.OnClick");
+            GameRun.Do("call Drivers/mainDrivers/cellPrefab(Clone)[" + seat + "] DriverCell.InfoClick");
+            GameRun.Do("wait 2");
+            GameRun.Do("call InfoDriver InfoDriver.ShowSellDriverDialog");
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 2");
+            GameRun.Do("call Drivers Drivers.Back");
+            GameRun.Do("wait 2");
+        }
+
+        [Fact]
+        public void ATeamShortOfDriversBeforeTheRaceTakesAFreeTestDriverThenOneForAVideo()
+        {
+            NewCareerAtTheDashboard();
+            var team = User.CurrentUser.Team;
+            SellDriver();
+            SellDriver();
+            Assert.Single(team.ActiveDrivers);
+            // The turn before the first race asks for test drivers; after the free one the last
+            // driver is sold too, and the next ask takes one for a rewarded video.
+            for (int pick = 0; pick < 2; pick++)
+            {
+                // Other news (a contract about to expire) is dismissed.
+                for (int i = 0; i < 24 && !GameRun.Do("tree ScreenManager/_modalCanvas").Contains("\"You need two drivers to race.\""); i++)
+                {
+                    if (ScreenManager.Instance.CurrentModal is DecisionTimeWithPortrait)
+                        GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.DismissModal");
+                    else if (ScreenManager.Instance.CurrentOverlay is EndMonthReport)
+                        GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
+                    else
+                        GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
+                    GameRun.Do("wait 10");
+                }
+                Assert.Contains("\"You need two drivers to race.\"", GameRun.Do("tree ScreenManager/_modalCanvas"));
+                GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.OnClickOption DecisionTimeWithPortrait/options/buttonDecisionPrefab(Clone)[0]");
+                GameRun.Do("wait 2");
+                Assert.Contains("position [Text] \"" + (team.FirstDriver == null ? "First driver" : "Second driver") + "\"", GameRun.Do("tree TestDriverChoice"));
+                GameRun.Do(pick == 0 ? "call TestDriverChoice TestDriverChoice.FreeClick" : "call TestDriverChoice TestDriverChoice.ViewAdsClick");
+                GameRun.Do("wait 3");
+                Assert.Equal(GameScreens.Dashboard, ScreenManager.Instance.CurrentScreenType);
+                if (pick == 0)
+                    SellDriver(team.FirstDriver != null ? 0 : 1);
+            }
+            Assert.NotNull(team.FirstTestDriver);
+            Assert.NotNull(team.SecondTestDriver);
         }
     }
 }
