@@ -41,6 +41,33 @@ namespace Game.Tests
         static UserState User { get { return UserState.Instance; } }
 
         [Fact]
+        public void TheMarketDebugOptionsAnswerAndCountersignTheSelectedOffer()
+        {
+            // SRDebugger's market options act on the driver selected in the Market screen.
+            NewCareerAtTheDashboard();
+            IDriver early = MakeOfferFromMarket(0);
+            GameRun.Do("options EvaluateOffer");
+            Assert.Equal(ContractStatus.RejectedContract, early.ContractStatus);
+
+            IDriver driver = MakeOfferFromMarket(1);
+            for (int i = 0; i < 10; i++)
+                GameRun.Do("options TurnPassed");
+            Assert.Equal(ContractStatus.SignedContract, driver.ContractStatus);
+            GameRun.Do("options ContersignContract");
+            Assert.Contains(driver, User.CurrentUser.Team.ReserveDrivers);
+        }
+
+        static IDriver MakeOfferFromMarket(int index)
+        {
+            IDriver driver = OpenMarketDriver(index);
+            GameRun.Do("call InfoDriver/info/price Price.OnChangeValue InfoDriver/info/price/plus");
+            GameRun.Do("call InfoDriver InfoDriver.MakeOffer");
+            GameRun.Do("call InfoDriver InfoDriver.Back");
+            GameRun.Do("wait 2");
+            return driver;
+        }
+
+        [Fact]
         public void ADriverSignedFromTheMarketJoinsTheRosterAndASoldOneLeavesIt()
         {
             NewCareerAtTheDashboard();
