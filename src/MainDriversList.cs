@@ -7,37 +7,10 @@ using UnityEngine;
 
 /// <summary>
 /// The two race seats of the Drivers screen (first and second driver), one DriverCell each, cloned
-/// from the hidden template cellPrefab next to it.
+/// from the hidden template cellPrefab next to it as the reserve list does.
 /// </summary>
-public class MainDriversList : MonoBehaviour
+public class MainDriversList : ReserveDriversList
 {
-    public DriverCell cellPrefab;
-
-    private List<DriverCell> _cells = new List<DriverCell>();
-
-    void Awake()
-    {
-        cellPrefab.gameObject.SetActive(false);
-    }
-
-    /// <summary>
-    /// Replaces the cells of an earlier call.
-    /// </summary>
-    public void InitData(List<IDriver> drivers)
-    {
-        foreach (DriverCell c in _cells)
-            Destroy(c.gameObject);
-        _cells.Clear();
-        foreach (IDriver d in drivers)
-        {
-            DriverCell cell = Instantiate(cellPrefab);
-            cell.transform.SetParent(cellPrefab.transform.parent, false);
-            cell.gameObject.SetActive(true);
-            cell.driver = d;
-            _cells.Add(cell);
-        }
-    }
-
     /// <summary>
     /// Seats the cell's driver at index (0 first, 1 second) and gives the seat's driver the place
     /// the moved one had: two race drivers swap seats, and a reserve swaps with the race driver

@@ -10,7 +10,7 @@ public class ReserveDriversList : MonoBehaviour
 {
     public DriverCell cellPrefab;
 
-    private List<DriverCell> _cells = new List<DriverCell>();
+    protected List<DriverCell> _cells = new List<DriverCell>();
 
     void Awake()
     {
