@@ -10,7 +10,7 @@ namespace Game.Tests
     public class QualifyingTests
     {
         // A new career's first launch: from the championship straight to the Qualify scene, past the tutorial's note.
-        static void ToQualifying()
+        internal static void ToQualifyingOverview()
         {
             GameRun.Boot();
             CareerTests.CreateTeam("Falcon Works");
@@ -21,6 +21,11 @@ namespace Game.Tests
             GameRun.Do("wait 6");
             GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
             GameRun.Do("wait 1");
+        }
+
+        static void ToQualifying()
+        {
+            ToQualifyingOverview();
             GameRun.Do("call QualifyingOverview QualifyingOverview.GoToQual");
             GameRun.Do("wait 3");
         }

@@ -8,20 +8,6 @@ namespace Game.Tests
     {
         const string Buttons = "ControlPanelQualify/DriversControls/ROPanel/ROS/";
 
-        // A new career's first launch, past the tutorial's note, to the qualifying overview.
-        static void ToQualifyingOverview()
-        {
-            GameRun.Boot();
-            CareerTests.CreateTeam("Falcon Works");
-            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
-            GameRun.Do("wait 1");
-            GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
-            GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
-            GameRun.Do("wait 6");
-            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
-            GameRun.Do("wait 1");
-        }
-
         // From the overview into qualifying, the selected car sent out for a lap.
         static void SendOut(string pitstop)
         {
@@ -40,7 +26,7 @@ namespace Game.Tests
         [Fact]
         public void AnOrderIsBoughtPutInAPresetAndUsedInQualifying()
         {
-            ToQualifyingOverview();
+            QualifyingTests.ToQualifyingOverview();
             GameRun.Do("call QualifyingOverview QualifyingOverview.LoadRO");
             GameRun.Do("wait 2");
 
@@ -84,7 +70,7 @@ namespace Game.Tests
         [Fact]
         public void ShortCurrencyOpensTheShopModalAndALockedOrderOnlyTellsItsTier()
         {
-            ToQualifyingOverview();
+            QualifyingTests.ToQualifyingOverview();
             GameRun.Do("call QualifyingOverview QualifyingOverview.LoadRO");
             GameRun.Do("wait 2");
 
@@ -123,7 +109,7 @@ namespace Game.Tests
         [Fact]
         public void AnOrderCostingMoreThanTheDriverPointsLeftIsNotApplied()
         {
-            ToQualifyingOverview();
+            QualifyingTests.ToQualifyingOverview();
             GameRun.Do("call QualifyingOverview QualifyingOverview.GoToQual");
             GameRun.Do("wait 3");
             SendOut("OnPitstopD1");
