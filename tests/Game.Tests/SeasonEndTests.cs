@@ -1,0 +1,115 @@
+using DradeVio.Teams;
+using MellaNo;
+using PrineFen.Teams;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SeasonEndTests
+    {
+        // A new career on the Dashboard, the first launch's qualifying left behind by a restart.
+        static void ToDashboard()
+        {
+            GameRun.Boot();
+            CareerTests.CreateTeam("Falcon Works");
+            GameRun.Do("quit");
+            GameRun.Restart();
+            CareerTests.ChooseFirstChampionship();
+        }
+
+        [Fact]
+        public void TheLastRaceLeadsToTheFinalTablesTheTitleAndANewSeasonInTheNextChampionship()
+        {
+            ToDashboard();
+            GameRun.Do("options RankPoints 25");
+            GameRun.Do("options AddRankPoints");
+            // The last race turn, its first three races run and its reward given.
+            var champ = ChampionshipController.Instance;
+            TurnController.Instance.SkipToTurn(champ.totalNumTurns);
+            for (int race = 1; race < champ.numRaces; race++)
+                champ.ToNextTrack();
+            champ.SetCurrentTrackReward();
+            GameRun.Do("quit");
+
+            // Continuing returns from that race: the season is over.
+            GameRun.Restart();
+            GameRun.Do("call StartAppMenu StartAppMenu.ContinueBtn");
+            GameRun.Do("wait 6");
+            Assert.Contains("\"End season\"", GameRun.Do("tree Dashboard/turnButton"));
+            GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
+            GameRun.Do("wait 10");
+
+            string drivers = GameRun.Do("tree DriversChampionshipResult");
+            Assert.Contains("_championshipName [Text] \"Rookie Cup\"", drivers);
+            Assert.Contains("_pos [Text] \"1\"", drivers);
+            Assert.Contains("_team [Text] \"Falcon Works\"\n      _points [Text] \"25\"", drivers.Replace("\r", ""));
+            GameRun.Do("call DriversChampionshipResult DriversChampionshipResult.CheckSponsorObjective");
+            GameRun.Do("wait 3");
+            Assert.Contains("Falcon Works [ConstructorsChampionshipResultRenderer]\n      _pos [Text] \"1\"",
+                GameRun.Do("tree ConstructorsChampionshipResult").Replace("\r", ""));
+            GameRun.Do("call ConstructorsChampionshipResult ConstructorsChampionshipResult.CheckSponsorObjective");
+            GameRun.Do("wait 3");
+            Assert.Contains("\"Constructors champions\"", GameRun.Do("tree ConstructorsChampionshipPrize"));
+            GameRun.Do("call ConstructorsChampionshipPrize NavigationScreen.GoTo ChampionshipSelection");
+            GameRun.Do("wait 6");
+
+            Assert.DoesNotContain("Locked", GameRun.Do("tree ChampionshipItem_t01_c02"));
+            GameRun.Do("call ChampionshipItem_t01_c02 ChampionButton.SelectButton");
+            GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
+            GameRun.Do("wait 6");
+            string header = GameRun.Do("tree Dashboard/header");
+            Assert.Contains("_title [Text] \"Regional Trophy\"", header);
+            Assert.Contains("_season [Text] \"Jan\"", header);
+            Assert.Contains("\"Start season\"", GameRun.Do("tree Dashboard/turnButton"));
+            Assert.Equal(1, UserState.Instance.CurrentUser.Team.GetHistoryElement(ChampionshipLevel.Tier1).Trophies);
+        }
+
+        [Fact]
+        public void OnlyATitleWonRecordsTheChampionshipAndUnlocksTheNextOne()
+        {
+            ToDashboard();
+            var champ = ChampionshipController.Instance;
+            var user = UserState.Instance.CurrentUser;
+            // Second place: an opponent's driver has more points.
+            var rival = champ.rankConstructors.Find(t => t.team.Id != user.Team.Id).team;
+            champ.AddPointsToDriver(rival, rival.FirstDriver, 25, 1);
+            Turn.GetInstance<EndSeasonTurn>(0).Play();
+            Assert.False(user.HasWinChampionship("t01_c01"));
+            Assert.NotEqual("t01_c01", user.LastEssentialChamp);
+
+            champ.AddPointsToDriver(user.Team, user.Team.FirstDriver, 50, 1);
+            Turn.GetInstance<EndSeasonTurn>(0).Play();
+            Assert.True(user.HasWinChampionship("t01_c01"));
+            Assert.Equal(("t01_c01", "t01_c01"), (user.LastEssentialChamp, champ.LastChampionshipIdWin));
+        }
+
+        [Fact]
+        public void TheNextTierOpensAfterTheTiersLastTitleAndCostsItsSoftCurrency()
+        {
+            ToDashboard();
+            GameRun.Do("options LastEssentialWin t01_c02");
+            GameRun.Do("options SetLastEssential");
+            GameRun.Do("call Dashboard Dashboard.GoTo ChampionshipSelection");
+            GameRun.Do("wait 4");
+            Assert.Contains("_cost [Text] \"50k\"", GameRun.Do("tree NextTierPanelUI(Clone)"));
+            var team = UserState.Instance.CurrentUser.Team;
+
+            // Short of money: the shop is offered and nothing changes.
+            UserState.Instance.AddSoftCurrency(-20000);
+            GameRun.Do("click NextTierPanelUI(Clone)/_buyButton");
+            GameRun.Do("wait 1");
+            Assert.Contains("\"You do not have enough credits. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
+            GameRun.Do("call GenericMessageModal GenericMessageModal.CancelClick");
+            GameRun.Do("wait 1");
+            Assert.Equal((ChampionshipLevel.Tier1, 30000), (team.Tier, team.SoftCurrency));
+
+            UserState.Instance.AddSoftCurrency(40000);
+            GameRun.Do("click NextTierPanelUI(Clone)/_buyButton");
+            GameRun.Do("wait 3");
+            Assert.Contains("ChampionshipNewCarOverlay", GameRun.Do("tree ScreenManager/_overlayCanvas"));
+            Assert.Equal((ChampionshipLevel.Tier2, 20000, "t02_c01"), (team.Tier, team.SoftCurrency, team.ChampionshipId));
+            Assert.DoesNotContain("Locked", GameRun.Do("tree ChampionshipItem_t02_c01"));
+        }
+    }
+}
