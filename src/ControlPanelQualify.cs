@@ -406,7 +406,7 @@ public class ControlPanelQualify : GameScreen
         
         // On the first press the session starts at the manager's current PlaybackTime, which is
         // not reset here.
-        if (SceneSingleton<RaceManagerialManager>.Instance.CurrentState == RaceState.NONE)
+        if (SceneSingleton<RaceManagerialManager>.Instance.CurrentState == RaceState.NONE || SceneSingleton<RaceManagerialManager>.Instance.CurrentState == RaceState.STARTING)
         {
             PauseComponent.SetActive(false);
             SceneSingleton<RaceManagerialManager>.Instance.CurrentState = RaceState.STARTED;
