@@ -88,8 +88,8 @@ namespace Game.Tests
         public void TheNextTierOpensAfterTheTiersLastTitleAndCostsItsSoftCurrency()
         {
             ToDashboard();
-            GameRun.Do("options LastEssentialWin t01_c02");
-            GameRun.Do("options SetLastEssential");
+            // The tier's last essential championship won (SROptions keeps its values between tests).
+            UserState.Instance.CurrentUser.setLastEssentialChamp("t01_c02");
             GameRun.Do("call Dashboard Dashboard.GoTo ChampionshipSelection");
             GameRun.Do("wait 4");
             Assert.Contains("_cost [Text] \"50k\"", GameRun.Do("tree NextTierPanelUI(Clone)"));
