@@ -10,7 +10,7 @@ namespace Game.Tests
     public class QualifyingTests
     {
         // A new career's first launch: from the championship straight to the Qualify scene, past the tutorial's note.
-        static void ToQualifying()
+        internal static void ToQualifying()
         {
             GameRun.Boot();
             CareerTests.CreateTeam("Falcon Works");

@@ -1,0 +1,98 @@
+using System.Linq;
+using DradeVio.EventSystem;
+using MellaNo;
+using PrineFen.Garage;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RaceTests
+    {
+        // The first launch's qualifying (both cars out for a lap) up to the Race scene's overview.
+        static void ToRace()
+        {
+            QualifyingTests.ToQualifying();
+            foreach (var pit in new[] { "OnPitstopD1", "OnPitstopD2" })
+            {
+                if (pit == "OnPitstopD2") GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnSwitchDriver");
+                GameRun.Do("call ControlPanelQualify ControlPanelQualify." + pit);
+                GameRun.Do("wait 1");
+                GameRun.Do("call PitWallQual/_lapsItems_0 LapItemButton.OnClick");
+                GameRun.Do("call PitWallQual PitWallQual.Confirm");
+                GameRun.Do("wait 1");
+            }
+            GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnX3Btn");
+            GameRun.Do("wait 92");
+            GameRun.Do("call QualifyingResult QualifyingResult.CheckSponsorObjective");
+            GameRun.Do("wait 8");
+        }
+
+        [Fact]
+        public void ARaceWithAPitStopAndADecisionPaysTheRewardsAndMovesTheStandings()
+        {
+            ToRace();
+            Assert.Equal("Race", SceneManager.GetActiveScene().name);
+            var user = UserState.Instance.CurrentUser;
+            int sc = user.Team.SoftCurrency, hc = user.HardCurrency;
+            GameRun.Do("call RaceOverview RaceOverview.GoToRaceClick");
+            GameRun.Do("wait 3");
+            var manager = RaceManagerialManager.Instance;
+            Assert.Equal(RaceState.STARTED, manager.CurrentState);
+            GameRun.Do("call ControlPanelRace ControlPanelRace.OnX3Btn");
+            GameRun.Do("wait 12");
+
+            // The pit wall: pit in on hard tyres, pushing.
+            GameRun.Do("call ControlPanelRace ControlPanelRace.OnPitstopD1");
+            GameRun.Do("wait 1");
+            Assert.Equal(RaceState.PAUSED, manager.CurrentState);
+            GameRun.Do("call PitWallRace/_pitInBtn PitWallRaceTabBtn.OnClick");
+            GameRun.Do("call PitWallRace/_tyresSelect_2 TyreSelectionButton.OnClick");
+            GameRun.Do("call PitWallRace/_behaviors_1 DriverBehaviorButton.OnClick");
+            GameRun.Do("call PitWallRace PitWallRace.Confirm");
+            var car1 = manager.PlayerCar1;
+            Assert.True(car1.isGoingBox);
+            Assert.Equal(DriverBehaviorType.PUSH, car1.DriverBehavior.Type);
+
+            // A puncture on car 2, as the game's own EventSystemTester starts one: the decision modal pauses the race.
+            new TyrePunctureEvent(manager.PlayerCar2.GetComponent<RaceEventSystem>(), 0).Invoke();
+            GameRun.Do("wait 1");
+            Assert.Equal(RaceState.PAUSED, manager.CurrentState);
+            string modal = GameRun.Do("tree DecisionTimeDriver");
+            Assert.Contains("\"Stay Out\"", modal);
+            GameRun.Do("call DecisionTimeDriver DecisionTimeDriver.OnClickOption DecisionTimeDriver/options/buttonDecisionPrefab(Clone)[1]");
+            GameRun.Do("wait 1");
+            Assert.Equal(RaceState.STARTED, manager.CurrentState);
+
+            GameRun.Do("wait 70");
+            Assert.Equal(1, car1.PitNum);
+            Assert.Equal(CompoundType.Hard, car1.SettedTyres.compound);
+            Assert.Equal("RaceResult", ScreenManager.Instance.CurrentScreenType.ToString());
+            var rank = manager.GetPartialRank();
+            string rows = GameRun.Do("tree RaceResult/_rankList");
+            Assert.Contains("_driver [Text] \"" + rank[0].Driver.GetFullName(true) + "\"", rows);
+            int best = Mathf.Min(manager.PlayerCar1.Position, manager.PlayerCar2.Position);
+            int points = ChampionshipController.Instance.GetRacePoints(manager.PlayerCar1.Position) + ChampionshipController.Instance.GetRacePoints(manager.PlayerCar2.Position);
+
+            GameRun.Do("call RaceResult RaceResult.CheckSponsorObjective");
+            GameRun.Do("wait 2");
+            Assert.Equal(best <= 3 || manager.BestRaceLapCar == car1 || manager.BestRaceLapCar == manager.PlayerCar2,
+                ScreenManager.Instance.CurrentScreenType == GameScreens.RacePodium);
+            if (ScreenManager.Instance.CurrentScreenType == GameScreens.RacePodium)
+                GameRun.Do("call RacePodium RacePodium.OnConfirm");
+            GameRun.Do("wait 2");
+            Assert.Contains("title [Text] \"Race position\"", GameRun.Do("tree RewardsOverlay/softCurrencyReward"));
+            for (int i = 0; i < 8 && Object.FindObjectOfType<RewardsOverlay>() != null; i++)
+            {
+                GameRun.Do("call RewardsOverlay RewardsOverlay.NextRewardClick");
+                GameRun.Do("wait 3");
+            }
+            GameRun.Do("wait 6");
+            Assert.Equal("Dashboard", SceneManager.GetActiveScene().name);
+            Assert.True(user.Team.SoftCurrency > sc);
+            Assert.Equal(hc + (best <= 3 ? ChampionshipController.Instance.GetRaceHCReward(best) : 0), user.HardCurrency);
+            Assert.Equal(1, user.Team.NumRaces);
+        }
+    }
+}
