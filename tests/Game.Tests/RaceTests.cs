@@ -93,6 +93,7 @@ namespace Game.Tests
             Assert.True(user.Team.SoftCurrency > sc);
             Assert.Equal(hc + (best <= 3 ? ChampionshipController.Instance.GetRaceHCReward(best) : 0), user.HardCurrency);
             Assert.Equal(1, user.Team.NumRaces);
+            Assert.Equal(points, ChampionshipController.Instance.GetRankConstructors().Single(t => t.team.Id == user.Team.Id).points);
         }
     }
 }
