@@ -23,7 +23,7 @@ namespace Game.Tests
             GameRun.Do("wait 1");
         }
 
-        static void ToQualifying()
+        internal static void ToQualifying()
         {
             ToQualifyingOverview();
             GameRun.Do("call QualifyingOverview QualifyingOverview.GoToQual");
