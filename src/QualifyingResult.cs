@@ -124,7 +124,7 @@ public class QualifyingResult : NavigationScreen {
 	private void CheckQualyPosition(){
 		// Reads positions from QualResult, not from the list sorted in Awake.
 		foreach (var car in SceneSingleton<RaceManagerialManager>.Instance.QualResult) {
-			if(car.car == SceneSingleton<RaceManagerialManager>.Instance.PlayerCar1 || car.car == SceneSingleton<RaceManagerialManager>.Instance.PlayerCar2){
+			if(car.car == SceneSingleton<RaceManagerialManager>.Instance.PlayerCar1.GarageCar || car.car == SceneSingleton<RaceManagerialManager>.Instance.PlayerCar2.GarageCar){
 				if(car.pos == 1){
 					InstantiatedSingleton<TeamsController>.Instance.IncreasePolePositions(UserState.Instance.CurrentUser.Team, UserState.Instance.CurrentUser.Team.Tier);
 				}

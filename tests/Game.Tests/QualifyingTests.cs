@@ -75,6 +75,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayerCarOnPoleCountsATeamPolePosition()
+        {
+            ToQualifying();
+            SendOut("OnPitstopD1", 0, 0, 0);
+            GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnX3Btn");
+            GameRun.Do("wait 92");
+            var manager = RaceManagerialManager.Instance;
+            var team = UserState.Instance.CurrentUser.Team;
+            var pole = manager.QualResult.Single(c => c.pos == 1);
+            var car1 = manager.QualResult.Single(c => c.car == manager.PlayerCar1.GarageCar);
+            (pole.pos, car1.pos) = (car1.pos, 1);
+            int poles = team.GetHistoryElement(team.Tier).PolePositions;
+
+            GameRun.Do("call QualifyingResult QualifyingResult.CheckSponsorObjective");
+            Assert.Equal(poles + 1, team.GetHistoryElement(team.Tier).PolePositions);
+        }
+
+        [Fact]
         public void CancelKeepsTheCarInTheBoxAndThePitButtonCallsARunningCarIn()
         {
             ToQualifying();

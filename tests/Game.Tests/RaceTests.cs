@@ -95,5 +95,19 @@ namespace Game.Tests
             Assert.Equal(1, user.Team.NumRaces);
             Assert.Equal(points, ChampionshipController.Instance.GetRankConstructors().Single(t => t.team.Id == user.Team.Id).points);
         }
+
+        [Fact]
+        public void RaceRewardsFallWithThePositionAndHardCurrencyPaysOnlyThePodium()
+        {
+            QualifyingTests.ToQualifyingOverview();
+            var champ = ChampionshipController.Instance;
+            Assert.True(champ.raceReward > 0);
+            Assert.Equal(champ.raceReward, champ.GetRaceSCReward(1));
+            Assert.Equal((int)(champ.raceReward * 0.8f), champ.GetRaceSCReward(2));
+            Assert.Equal((int)(champ.raceReward * 0.1f), champ.GetRaceSCReward(8));
+            Assert.Equal(0, champ.GetRaceSCReward(9));
+            Assert.Equal(0, champ.GetRaceSCReward(0));
+            Assert.Equal(new[] { 3, 2, 1, 0, 0 }, new[] { 1, 2, 3, 4, 0 }.Select(champ.GetRaceHCReward));
+        }
     }
 }
