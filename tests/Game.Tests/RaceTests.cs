@@ -10,10 +10,18 @@ namespace Game.Tests
 {
     public class RaceTests
     {
-        // The first launch's qualifying (both cars out for a lap) up to the Race scene's overview.
+        // The first launch's qualifying up to the Race scene's overview.
         static void ToRace()
         {
-            QualifyingTests.ToQualifying();
+            QualifyingTests.ToQualifyingOverview();
+            QualifyToRace();
+        }
+
+        // From the Qualify scene's overview: both cars out for a lap, up to the Race scene's overview.
+        internal static void QualifyToRace()
+        {
+            GameRun.Do("call QualifyingOverview QualifyingOverview.GoToQual");
+            GameRun.Do("wait 3");
             foreach (var pit in new[] { "OnPitstopD1", "OnPitstopD2" })
             {
                 if (pit == "OnPitstopD2") GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnSwitchDriver");
@@ -29,6 +37,36 @@ namespace Game.Tests
             GameRun.Do("wait 8");
         }
 
+        internal static void StartRaceAtX3()
+        {
+            GameRun.Do("call RaceOverview RaceOverview.GoToRaceClick");
+            GameRun.Do("wait 3");
+            GameRun.Do("call ControlPanelRace ControlPanelRace.OnX3Btn");
+        }
+
+        // The results confirmed, and the podium when it opens: gives the screen that followed the results.
+        internal static GameScreens ConfirmResult()
+        {
+            GameRun.Do("call RaceResult RaceResult.CheckSponsorObjective");
+            GameRun.Do("wait 2");
+            var next = ScreenManager.Instance.CurrentScreenType;
+            if (next == GameScreens.RacePodium)
+                GameRun.Do("call RacePodium RacePodium.OnConfirm");
+            GameRun.Do("wait 2");
+            return next;
+        }
+
+        // Each reward in turn, back to the Dashboard.
+        internal static void CollectRewards()
+        {
+            for (int i = 0; i < 8 && Object.FindObjectOfType<RewardsOverlay>() != null; i++)
+            {
+                GameRun.Do("call RewardsOverlay RewardsOverlay.NextRewardClick");
+                GameRun.Do("wait 3");
+            }
+            GameRun.Do("wait 6");
+        }
+
         [Fact]
         public void ARaceWithAPitStopAndADecisionPaysTheRewardsAndMovesTheStandings()
         {
@@ -36,11 +74,9 @@ namespace Game.Tests
             Assert.Equal("Race", SceneManager.GetActiveScene().name);
             var user = UserState.Instance.CurrentUser;
             int sc = user.Team.SoftCurrency, hc = user.HardCurrency;
-            GameRun.Do("call RaceOverview RaceOverview.GoToRaceClick");
-            GameRun.Do("wait 3");
+            StartRaceAtX3();
             var manager = RaceManagerialManager.Instance;
             Assert.Equal(RaceState.STARTED, manager.CurrentState);
-            GameRun.Do("call ControlPanelRace ControlPanelRace.OnX3Btn");
             GameRun.Do("wait 12");
 
             // The pit wall: pit in on hard tyres, pushing.
@@ -75,20 +111,10 @@ namespace Game.Tests
             int best = Mathf.Min(manager.PlayerCar1.Position, manager.PlayerCar2.Position);
             int points = ChampionshipController.Instance.GetRacePoints(manager.PlayerCar1.Position) + ChampionshipController.Instance.GetRacePoints(manager.PlayerCar2.Position);
 
-            GameRun.Do("call RaceResult RaceResult.CheckSponsorObjective");
-            GameRun.Do("wait 2");
             Assert.Equal(best <= 3 || manager.BestRaceLapCar == car1 || manager.BestRaceLapCar == manager.PlayerCar2,
-                ScreenManager.Instance.CurrentScreenType == GameScreens.RacePodium);
-            if (ScreenManager.Instance.CurrentScreenType == GameScreens.RacePodium)
-                GameRun.Do("call RacePodium RacePodium.OnConfirm");
-            GameRun.Do("wait 2");
+                ConfirmResult() == GameScreens.RacePodium);
             Assert.Contains("title [Text] \"Race position\"", GameRun.Do("tree RewardsOverlay/softCurrencyReward"));
-            for (int i = 0; i < 8 && Object.FindObjectOfType<RewardsOverlay>() != null; i++)
-            {
-                GameRun.Do("call RewardsOverlay RewardsOverlay.NextRewardClick");
-                GameRun.Do("wait 3");
-            }
-            GameRun.Do("wait 6");
+            CollectRewards();
             Assert.Equal("Dashboard", SceneManager.GetActiveScene().name);
             Assert.True(user.Team.SoftCurrency > sc);
             Assert.Equal(hc + (best <= 3 ? ChampionshipController.Instance.GetRaceHCReward(best) : 0), user.HardCurrency);

@@ -22,20 +22,34 @@ namespace Game.Tests
         public void TheLastRaceLeadsToTheFinalTablesTheTitleAndANewSeasonInTheNextChampionship()
         {
             ToDashboard();
-            GameRun.Do("options RankPoints 25");
+            // Points enough for both titles, whatever the last race gives.
+            GameRun.Do("options RankPoints 50");
             GameRun.Do("options AddRankPoints");
-            // The last race turn, its first three races run and its reward given.
+            // The turn before the last race, the season's first three races skipped.
             var champ = ChampionshipController.Instance;
-            TurnController.Instance.SkipToTurn(champ.totalNumTurns);
+            TurnController.Instance.SkipToTurn(champ.totalNumTurns - 1);
             for (int race = 1; race < champ.numRaces; race++)
                 champ.ToNextTrack();
-            champ.SetCurrentTrackReward();
             GameRun.Do("quit");
-
-            // Continuing returns from that race: the season is over.
             GameRun.Restart();
             GameRun.Do("call StartAppMenu StartAppMenu.ContinueBtn");
             GameRun.Do("wait 6");
+
+            // The last race, run: qualifying, the race, its results and rewards.
+            Assert.Contains("\"Go to race\"", GameRun.Do("tree Dashboard/turnButton"));
+            GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
+            GameRun.Do("wait 10");
+            Assert.Contains("round [Text] \"Race 4\"", GameRun.Do("tree QualifyingOverview"));
+            RaceTests.QualifyToRace();
+            RaceTests.StartRaceAtX3();
+            GameRun.Do("wait 85");
+            Assert.Equal(GameScreens.RaceResult, ScreenManager.Instance.CurrentScreenType);
+            int points = 50 + champ.GetRacePoints(RaceManagerialManager.Instance.PlayerCar1.Position);
+            RaceTests.ConfirmResult();
+            RaceTests.CollectRewards();
+            // Back on the Dashboard the season is over (past the tutorial's note on the first race run).
+            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
+            GameRun.Do("wait 1");
             Assert.Contains("\"End season\"", GameRun.Do("tree Dashboard/turnButton"));
             GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
             GameRun.Do("wait 10");
@@ -43,7 +57,7 @@ namespace Game.Tests
             string drivers = GameRun.Do("tree DriversChampionshipResult");
             Assert.Contains("_championshipName [Text] \"Rookie Cup\"", drivers);
             Assert.Contains("_pos [Text] \"1\"", drivers);
-            Assert.Contains("_team [Text] \"Falcon Works\"\n      _points [Text] \"25\"", drivers.Replace("\r", ""));
+            Assert.Contains("_team [Text] \"Falcon Works\"\n      _points [Text] \"" + points + "\"", drivers.Replace("\r", ""));
             GameRun.Do("call DriversChampionshipResult DriversChampionshipResult.CheckSponsorObjective");
             GameRun.Do("wait 3");
             Assert.Contains("Falcon Works [ConstructorsChampionshipResultRenderer]\n      _pos [Text] \"1\"",
