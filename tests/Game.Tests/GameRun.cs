@@ -29,6 +29,19 @@ namespace Game.Tests
             Engine.Run(seconds);
         }
 
+        /// <summary>Runs the game a second at a time until that screen shows, at most maxSeconds
+        /// (a race's length follows the simulation), answering any race decision the simulation
+        /// raises on the way with its second option (stay out, slow down), as a player would.</summary>
+        public static void WaitForScreen(MellaNo.GameScreens screen, int maxSeconds = 300)
+        {
+            for (int i = 0; i < maxSeconds && MellaNo.ScreenManager.Instance.CurrentScreenType != screen; i++)
+            {
+                if (MellaNo.ScreenManager.Instance.CurrentModal is DecisionTimeDriver)
+                    Do("call DecisionTimeDriver DecisionTimeDriver.OnClickOption DecisionTimeDriver/options/buttonDecisionPrefab(Clone)[1]");
+                Do("wait 1");
+            }
+        }
+
         public static string Do(string command)
         {
             return Commands.Do(command);

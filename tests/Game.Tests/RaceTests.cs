@@ -92,8 +92,10 @@ namespace Game.Tests
             Assert.Equal(DriverBehaviorType.PUSH, car1.DriverBehavior.Type);
 
             // A puncture on car 2, as the game's own EventSystemTester starts one: the decision modal pauses the race.
+            // It strikes at a random point of the car's lap.
             new TyrePunctureEvent(manager.PlayerCar2.GetComponent<RaceEventSystem>(), 0).Invoke();
-            GameRun.Do("wait 1");
+            for (int i = 0; i < 60 && manager.CurrentState != RaceState.PAUSED; i++)
+                GameRun.Do("wait 1");
             Assert.Equal(RaceState.PAUSED, manager.CurrentState);
             string modal = GameRun.Do("tree DecisionTimeDriver");
             Assert.Contains("\"Stay Out\"", modal);
@@ -101,7 +103,7 @@ namespace Game.Tests
             GameRun.Do("wait 1");
             Assert.Equal(RaceState.STARTED, manager.CurrentState);
 
-            GameRun.Do("wait 70");
+            GameRun.WaitForScreen(MellaNo.GameScreens.RaceResult);
             Assert.Equal(1, car1.PitNum);
             Assert.Equal(CompoundType.Hard, car1.SettedTyres.compound);
             Assert.Equal("RaceResult", ScreenManager.Instance.CurrentScreenType.ToString());

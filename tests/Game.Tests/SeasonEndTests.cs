@@ -42,7 +42,7 @@ namespace Game.Tests
             Assert.Contains("round [Text] \"Race 4\"", GameRun.Do("tree QualifyingOverview"));
             RaceTests.QualifyToRace();
             RaceTests.StartRaceAtX3();
-            GameRun.Do("wait 85");
+            GameRun.WaitForScreen(GameScreens.RaceResult);
             Assert.Equal(GameScreens.RaceResult, ScreenManager.Instance.CurrentScreenType);
             int points = 50 + champ.GetRacePoints(RaceManagerialManager.Instance.PlayerCar1.Position);
             RaceTests.ConfirmResult();
