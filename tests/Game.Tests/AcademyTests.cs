@@ -16,11 +16,7 @@ namespace Game.Tests
         // tile locked until the first race, so the tile's GoTo is called as the inspector wires it).
         static Driver OpenAcademy()
         {
-            GameRun.Boot();
-            CareerTests.CreateTeam("Falcon Works");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            CareerTests.ChooseFirstChampionship();
+            CareerTests.ToDashboard();
             GameRun.Do("call Dashboard Dashboard.GoTo DriverAcademy");
             GameRun.Do("wait 2");
             return (Driver)UserState.Instance.CurrentUser.Team.ReserveDrivers[0];

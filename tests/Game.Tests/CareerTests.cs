@@ -23,6 +23,16 @@ namespace Game.Tests
             GameRun.Do("wait 2");
         }
 
+        // A new career on the Dashboard, the first launch's qualifying left behind by a restart.
+        internal static void ToDashboard()
+        {
+            GameRun.Boot();
+            CreateTeam("Falcon Works");
+            GameRun.Do("quit");
+            GameRun.Restart();
+            ChooseFirstChampionship();
+        }
+
         internal static void ChooseFirstChampionship()
         {
             GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");

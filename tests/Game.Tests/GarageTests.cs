@@ -15,11 +15,7 @@ namespace Game.Tests
         // tile is locked by the tutorial until the first race, so through its inspector-wired GoTo.
         static void ToGarage()
         {
-            GameRun.Boot();
-            CareerTests.CreateTeam("Falcon Works");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            CareerTests.ChooseFirstChampionship();
+            CareerTests.ToDashboard();
             GameRun.Do("call Dashboard Dashboard.GoTo Garage");
             GameRun.Do("wait 2");
         }

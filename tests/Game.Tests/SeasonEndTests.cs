@@ -8,20 +8,10 @@ namespace Game.Tests
 {
     public class SeasonEndTests
     {
-        // A new career on the Dashboard, the first launch's qualifying left behind by a restart.
-        static void ToDashboard()
-        {
-            GameRun.Boot();
-            CareerTests.CreateTeam("Falcon Works");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            CareerTests.ChooseFirstChampionship();
-        }
-
         [Fact]
         public void TheLastRaceLeadsToTheFinalTablesTheTitleAndANewSeasonInTheNextChampionship()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             // Points enough for both titles, whatever the last race gives.
             GameRun.Do("options RankPoints 50");
             GameRun.Do("options AddRankPoints");
@@ -82,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void OnlyATitleWonRecordsTheChampionshipAndUnlocksTheNextOne()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             var champ = ChampionshipController.Instance;
             var user = UserState.Instance.CurrentUser;
             // Second place: an opponent's driver has more points.
@@ -101,7 +91,7 @@ namespace Game.Tests
         [Fact]
         public void TheNextTierOpensAfterTheTiersLastTitleAndCostsItsSoftCurrency()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             // The tier's last essential championship won (SROptions keeps its values between tests).
             UserState.Instance.CurrentUser.setLastEssentialChamp("t01_c02");
             GameRun.Do("call Dashboard Dashboard.GoTo ChampionshipSelection");

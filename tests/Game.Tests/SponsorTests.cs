@@ -10,20 +10,10 @@ namespace Game.Tests
 {
     public class SponsorTests
     {
-        // A new career on the Dashboard, the first launch's qualifying left behind by a restart.
-        static void ToDashboard()
-        {
-            GameRun.Boot();
-            CareerTests.CreateTeam("Falcon Works");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            CareerTests.ChooseFirstChampionship();
-        }
-
         [Fact]
         public void AMainAndADriversSponsorAreSignedAndShownWithTheirRoundsLeft()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             // The tutorial locks the Sponsor tile; the screen opens as the tile's inspector event does.
             GameRun.Do("click Dashboard/tiles/Sponsor");
             Assert.Equal(GameScreens.Dashboard, ScreenManager.Instance.CurrentScreenType);
@@ -94,7 +84,7 @@ namespace Game.Tests
         [Fact]
         public void AnObjectiveIsMetWhenACarOrDriverOrTheTeamFinishesWithinItsPosition()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             var controller = SponsorController.Instance;
             controller.SetMainSponsor(controller.GetMainSponsorOffers(UserState.Instance)[0]);
             controller.SetDriverSponsor(controller.GetPilotOffers(UserState.Instance)[0]);
@@ -118,7 +108,7 @@ namespace Game.Tests
         [Fact]
         public void OffersStayUntilOneIsSignedAndASignedSponsorIsNotOfferedAgain()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             var controller = SponsorController.Instance;
             var offers = controller.GetMainSponsorOffers(UserState.Instance);
             Assert.Equal(new[] { 16, 12, 8 }, offers.ConvertAll(o => o.duration));
@@ -145,7 +135,7 @@ namespace Game.Tests
         [Fact]
         public void TheMainContractWarnsAtItsLastRoundKeepsItThroughTheRaceTurnAndThenEnds()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             var turns = TurnController.Instance;
             turns.SkipToTurn(turns.currTurn.numTurn + 3);
             Assert.IsType<FourthTurn>(turns.currTurn);
@@ -169,7 +159,7 @@ namespace Game.Tests
         [Fact]
         public void TheSeasonRewardsPayTheConstructorsSponsorBonusWhenTheTeamRanksWithinItsPosition()
         {
-            ToDashboard();
+            CareerTests.ToDashboard();
             var controller = SponsorController.Instance;
             controller.SetConstructorSponsor(controller.GetConstructorOffers(UserState.Instance)[0]);
             int bonus = SponsorState.Instance.secondarySponsorConstructor.seasonReward.scReward;
