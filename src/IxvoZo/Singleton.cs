@@ -9,7 +9,7 @@ namespace IxvoZo
     /// </summary>
     public abstract class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
-        private static T _instance;
+        protected static T _instance;
         private static object _lock = new object();
 
         public static T Instance
