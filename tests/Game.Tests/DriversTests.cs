@@ -33,6 +33,21 @@ namespace Game.Tests
             return driver;
         }
 
+        // Turns from the Dashboard until done, at most max steps: month reports closed, other news dismissed.
+        static void PlayTurnsUntil(System.Func<bool> done, int max)
+        {
+            for (int i = 0; i < max && !done(); i++)
+            {
+                if (ScreenManager.Instance.CurrentModal is DecisionTimeWithPortrait)
+                    GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.DismissModal");
+                else if (ScreenManager.Instance.CurrentOverlay is EndMonthReport)
+                    GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
+                else
+                    GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
+                GameRun.Do("wait 10");
+            }
+        }
+
         static int Count(string tree, string name)
         {
             return tree.Split("[Text] \"" + name + "\"").Length - 1;
@@ -94,16 +109,7 @@ namespace Game.Tests
             GameRun.Do("wait 2");
 
             // The answer comes with the turns, after the month reports.
-            for (int i = 0; i < 20 && !(ScreenManager.Instance.CurrentOverlay is ContractResponseOverlay); i++)
-            {
-                if (ScreenManager.Instance.CurrentModal is DecisionTimeWithPortrait)
-                    GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.DismissModal");
-                else if (ScreenManager.Instance.CurrentOverlay is EndMonthReport)
-                    GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
-                else
-                    GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
-                GameRun.Do("wait 10");
-            }
+            PlayTurnsUntil(() => ScreenManager.Instance.CurrentOverlay is ContractResponseOverlay, 20);
             string answer = GameRun.Do("tree ContractResponseOverlay");
             Assert.Contains("_contractResult [Text] \"Offer accepted\"", answer);
             Assert.Contains("_contractLength [Text] \"24 rounds\"", answer);
@@ -249,16 +255,7 @@ namespace Game.Tests
             for (int pick = 0; pick < 2; pick++)
             {
                 // Other news (a contract about to expire) is dismissed.
-                for (int i = 0; i < 24 && !GameRun.Do("tree ScreenManager/_modalCanvas").Contains("\"You need two drivers to race.\""); i++)
-                {
-                    if (ScreenManager.Instance.CurrentModal is DecisionTimeWithPortrait)
-                        GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.DismissModal");
-                    else if (ScreenManager.Instance.CurrentOverlay is EndMonthReport)
-                        GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
-                    else
-                        GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
-                    GameRun.Do("wait 10");
-                }
+                PlayTurnsUntil(() => GameRun.Do("tree ScreenManager/_modalCanvas").Contains("\"You need two drivers to race.\""), 24);
                 Assert.Contains("\"You need two drivers to race.\"", GameRun.Do("tree ScreenManager/_modalCanvas"));
                 GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.OnClickOption DecisionTimeWithPortrait/options/buttonDecisionPrefab(Clone)[0]");
                 GameRun.Do("wait 2");
