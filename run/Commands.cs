@@ -152,10 +152,11 @@ public static class Commands
         return Invoke(component, methodName, args);
     }
 
-    // Calls a public or private method by name with the words converted to its parameter types.
+    // Calls a public method by name (what an inspector-wired event can reach) with the words converted
+    // to its parameter types.
     static string Invoke(object target, string name, string[] args)
     {
-        var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
             .Where(m => m.Name == name && m.GetParameters().Length == args.Length).FirstOrDefault()
             ?? throw new ArgumentException(target.GetType().Name + " has no " + name + " taking " + args.Length + " arguments");
         var ps = method.GetParameters();

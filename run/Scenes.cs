@@ -1,7 +1,6 @@
 // The start's part of Unity: what each scene of the build (SceneIndexMap) holds. The scene files are
 // missing, so each scene's root objects are made here, with the values their inspectors would give.
 using System;
-using IxvoZo;
 using MellaNo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,8 +15,11 @@ public static class Scenes
     {
         Register(SceneIndexMap.Splash, () => Root<SplashLoader>(SceneIndexMap.Splash, s =>
         {
-            s.logoMG.gameObject.AddComponent<CanvasGroup>();
-            s.splashScreen.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
+            if (s.logoMG.GetComponent<CanvasGroup>() == null) // the template is kept from an earlier boot
+            {
+                s.logoMG.gameObject.AddComponent<CanvasGroup>();
+                s.splashScreen.gameObject.AddComponent<CanvasGroup>().alpha = 0f;
+            }
             s.loading.SetActive(false);
         }));
         Register(SceneIndexMap.Login, () => Menu(SceneIndexMap.Login, GameScreens.StartAppMenu));

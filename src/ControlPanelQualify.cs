@@ -348,7 +348,7 @@ public class ControlPanelQualify : GameScreen
         screenType = GameScreens.ControlPanelQualify;
 
         _UpdateIconPlayback();
-        // Presses play automatically 2 seconds after entering, which starts the session from NONE.
+        // Presses play automatically 2 seconds after entering, which starts the session (from NONE or STARTING).
         Utils.CallDelayCoroutine(delegate {
             OnPlayBtn(); 
         }, 2f);

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK and Google Play Games sign-in behind the game's social connectors (IxvoZo.Share): the signed-in user comes from settings.
+// Stand-in for the Facebook SDK and Google Play Games sign-in behind the game's social connectors (IxvoZo.Share): the signed-in user comes from the environment.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -28,20 +28,13 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            int frame = Time.frameCount;
-            Action hook = null;
-            hook = () =>
+            LaterFrame.Call(() =>
             {
-                if (Time.frameCount != frame)
+                if (showOptions != null && showOptions.resultCallback != null)
                 {
-                    Engine.AfterUpdate -= hook;
-                    if (Time.frameCount > frame && showOptions != null && showOptions.resultCallback != null)
-                    {
-                        showOptions.resultCallback(ShowResult.Finished);
-                    }
+                    showOptions.resultCallback(ShowResult.Finished);
                 }
-            };
-            Engine.AfterUpdate += hook;
+            });
         }
     }
 }

@@ -95,26 +95,4 @@ namespace UnityEngine.Purchasing
             });
         }
     }
-
-    /// <summary>Runs an action after Update on a later frame; dropped if Engine.Reset runs first.</summary>
-    internal static class LaterFrame
-    {
-        internal static void Call(Action action)
-        {
-            int frame = Time.frameCount;
-            Action hook = null;
-            hook = () =>
-            {
-                if (Time.frameCount != frame)
-                {
-                    Engine.AfterUpdate -= hook;
-                    if (Time.frameCount > frame)
-                    {
-                        action();
-                    }
-                }
-            };
-            Engine.AfterUpdate += hook;
-        }
-    }
 }

@@ -12,6 +12,9 @@ namespace Game.Tests
 {
     public class AcademyTests
     {
+        // A seat's lock counts real time: an hour, less what the machine took since the clock started.
+        const string HourLeft = "_timerLockLeft \\[Text\\] \"(01:00:00|00:5[0-9]:[0-5][0-9])\"";
+
         // A new career on the Dashboard, then the academy as its tile opens it (the tutorial keeps the
         // tile locked until the first race, so the tile's GoTo is called as the inspector wires it).
         static Driver OpenAcademy()
@@ -116,7 +119,7 @@ namespace Game.Tests
         public void TheSpecialSeatOpensAnHourLaterAndADriverInTrainingCannotTakeASecondSeat()
         {
             Driver reserve = OpenAcademy();
-            Assert.Contains("_timerLockLeft [Text] \"01:00:00\"", GameRun.Do("tree DriverAcademy/_special1"));
+            Assert.Matches(HourLeft, GameRun.Do("tree DriverAcademy/_special1"));
             GameRun.Do("quit");
 
             // The player comes back an hour later: the seat's clock started an hour earlier.
@@ -138,7 +141,7 @@ namespace Game.Tests
             GameRun.Do("wait 1");
             Assert.Contains("\"Rounds left: <B>2</B>\"", GameRun.Do("tree DriverAcademy/_special1"));
             // Taking the first special seat starts the second one's clock.
-            Assert.Contains("_timerLockLeft [Text] \"01:00:00\"", GameRun.Do("tree DriverAcademy/_special2"));
+            Assert.Matches(HourLeft, GameRun.Do("tree DriverAcademy/_special2"));
 
             // The only reserve driver is already training: the track day refuses him.
             GameRun.Do("call DriverAcademy/_trackDay AcademySeat.OnClick");

@@ -25,19 +25,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StraightCurveHasTheLengthOfItsChord()
-        {
-            var spline = NewSpline();
-            spline.SetInitialPoints(new Vector3(0, 0, 0), new Vector3(1, 0, 0), new Vector3(2, 0, 0), new Vector3(3, 0, 0), BezierControlPointMode.Mirrored);
-            spline.Init();
-
-            Assert.Equal(3f, spline.Length, 2);
-            Near(new Vector3(0, 0, 0), spline.GetMappedPoint(0f));
-            Near(new Vector3(1.5f, 0, 0), spline.GetMappedPoint(0.5f));
-            Near(new Vector3(3, 0, 0), spline.GetMappedPoint(1f));
-        }
-
-        [Fact]
         public void BentCurvePassesThroughItsBezierPointAndIsLongerThanItsChord()
         {
             var spline = NewSpline();

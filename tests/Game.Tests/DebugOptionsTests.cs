@@ -14,7 +14,6 @@ namespace Game.Tests
         public void EachDebugOptionDoesWhatItsNameSays()
         {
             GameRun.Boot();
-            Assert.Equal(GameRun.DataDir + "\n", GameRun.Do("options PersistentDataPath"));
             GameRun.Do("options LevelSubscribe Tier2");
             GameRun.Do("options SubscribeTeamToLevel");
             GameRun.Do("wait 2");

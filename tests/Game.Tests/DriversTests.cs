@@ -8,18 +8,6 @@ namespace Game.Tests
 {
     public class DriversTests
     {
-        // A new career on the first championship, at the Dashboard (as CareerTests gets there).
-        static void NewCareerAtTheDashboard()
-        {
-            GameRun.Boot();
-            CareerTests.CreateTeam("Falcon Works");
-            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
-            GameRun.Do("wait 1");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            CareerTests.ChooseFirstChampionship();
-        }
-
         // The market's row of its index-th driver, tapped: InfoDriver shows that driver.
         static IDriver OpenMarketDriver(int index)
         {
@@ -59,7 +47,7 @@ namespace Game.Tests
         public void TheMarketDebugOptionsAnswerAndCountersignTheSelectedOffer()
         {
             // SRDebugger's market options act on the driver selected in the Market screen.
-            NewCareerAtTheDashboard();
+            CareerTests.ToDashboard();
             IDriver early = MakeOfferFromMarket(0);
             GameRun.Do("options EvaluateOffer");
             Assert.Equal(ContractStatus.RejectedContract, early.ContractStatus);
@@ -85,7 +73,7 @@ namespace Game.Tests
         [Fact]
         public void ADriverSignedFromTheMarketJoinsTheRosterAndASoldOneLeavesIt()
         {
-            NewCareerAtTheDashboard();
+            CareerTests.ToDashboard();
             var team = User.CurrentUser.Team;
             IDriver driver = OpenMarketDriver(0);
             GameRun.Do("call InfoDriver InfoDriver.CompareDrivers");
@@ -159,7 +147,7 @@ namespace Game.Tests
         [Fact]
         public void AnOfferNeedsTheCreditsAndEachRejectionCountsUntilTheDriverLeavesTheMarket()
         {
-            NewCareerAtTheDashboard();
+            CareerTests.ToDashboard();
             GameRun.Do("options SoftCurrency -46000");
             GameRun.Do("options AddSoftCurrency");
             IDriver driver = OpenMarketDriver(0);
@@ -199,9 +187,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void WithNoFreeSeatASignedDriverSendsToTheRosterAndAnEmptySeatTakesATestDriver()
+        public void WithNoFreeSeatASignedDriverSendsToTheRoster()
         {
-            NewCareerAtTheDashboard();
+            CareerTests.ToDashboard();
             var team = User.CurrentUser.Team;
             // A dinner with the agent (5 gold) makes the driver accept at once; the fourth driver
             // fills the last reserve seat.
@@ -245,7 +233,7 @@ namespace Game.Tests
         [Fact]
         public void ATeamShortOfDriversBeforeTheRaceTakesAFreeTestDriverThenOneForAVideo()
         {
-            NewCareerAtTheDashboard();
+            CareerTests.ToDashboard();
             var team = User.CurrentUser.Team;
             SellDriver();
             SellDriver();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -10,21 +11,43 @@ namespace Game.Tests
     /// <summary>Starts the game as run/ does, on a fresh save folder, and drives it with run/'s commands.</summary>
     public static class GameRun
     {
+        // The test run's save folders, one a boot: each deleted at the next boot, the last when the run ends.
+        static readonly string Folders = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+        static GameRun()
+        {
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+            {
+                if (Directory.Exists(Folders))
+                    Directory.Delete(Folders, true);
+            };
+        }
+
         public static string DataDir { get; private set; }
 
         public static void Boot(float seconds = 15f)
         {
             Engine.Reset();
-            DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+            if (Directory.Exists(DataDir))
+                Directory.Delete(DataDir, true);
+            DataDir = Path.Combine(Folders, Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
-            Scenes.Boot();
-            Engine.Run(seconds);
+            Start(seconds);
         }
 
         /// <summary>Starts the game again on the same save folder, as a player reopening it.</summary>
         public static void Restart(float seconds = 15f)
         {
             Engine.Reset();
+            Start(seconds);
+        }
+
+        // A new process: SRDebugger's options (one object for the whole test process) start anew too.
+        static void Start(float seconds)
+        {
+            var fresh = new SROptions();
+            foreach (FieldInfo field in typeof(SROptions).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                field.SetValue(SROptions.Current, field.GetValue(fresh));
             Scenes.Boot();
             Engine.Run(seconds);
         }

@@ -16,9 +16,7 @@ namespace Game.Tests
             CareerTests.CreateTeam("Falcon Works");
             GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
             GameRun.Do("wait 1");
-            GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
-            GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
-            GameRun.Do("wait 6");
+            CareerTests.ChooseFirstChampionship();
             GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
             GameRun.Do("wait 1");
         }
@@ -52,7 +50,7 @@ namespace Game.Tests
             GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnSwitchDriver");
             SendOut("OnPitstopD2", 0, 2, 0);
             GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnX3Btn");
-            GameRun.Do("wait 92");
+            GameRun.WaitForScreen(GameScreens.QualifyingResult);
 
             var manager = RaceManagerialManager.Instance;
             Assert.Equal(RaceState.ENDED, manager.CurrentState);
@@ -80,7 +78,7 @@ namespace Game.Tests
             ToQualifying();
             SendOut("OnPitstopD1", 0, 0, 0);
             GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnX3Btn");
-            GameRun.Do("wait 92");
+            GameRun.WaitForScreen(GameScreens.QualifyingResult);
             var manager = RaceManagerialManager.Instance;
             var team = UserState.Instance.CurrentUser.Team;
             var pole = manager.QualResult.Single(c => c.pos == 1);

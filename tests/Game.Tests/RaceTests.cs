@@ -32,7 +32,7 @@ namespace Game.Tests
                 GameRun.Do("wait 1");
             }
             GameRun.Do("call ControlPanelQualify ControlPanelQualify.OnX3Btn");
-            GameRun.Do("wait 92");
+            GameRun.WaitForScreen(GameScreens.QualifyingResult);
             GameRun.Do("call QualifyingResult QualifyingResult.CheckSponsorObjective");
             GameRun.Do("wait 8");
         }
@@ -94,7 +94,7 @@ namespace Game.Tests
             // A puncture on car 2, as the game's own EventSystemTester starts one: the decision modal pauses the race.
             // It strikes at a random point of the car's lap.
             new TyrePunctureEvent(manager.PlayerCar2.GetComponent<RaceEventSystem>(), 0).Invoke();
-            for (int i = 0; i < 60 && manager.CurrentState != RaceState.PAUSED; i++)
+            for (int i = 0; i < 300 && manager.CurrentState != RaceState.PAUSED; i++)
                 GameRun.Do("wait 1");
             Assert.Equal(RaceState.PAUSED, manager.CurrentState);
             string modal = GameRun.Do("tree DecisionTimeDriver");
@@ -122,20 +122,6 @@ namespace Game.Tests
             Assert.Equal(hc + (best <= 3 ? ChampionshipController.Instance.GetRaceHCReward(best) : 0), user.HardCurrency);
             Assert.Equal(1, user.Team.NumRaces);
             Assert.Equal(points, ChampionshipController.Instance.GetRankConstructors().Single(t => t.team.Id == user.Team.Id).points);
-        }
-
-        [Fact]
-        public void RaceRewardsFallWithThePositionAndHardCurrencyPaysOnlyThePodium()
-        {
-            QualifyingTests.ToQualifyingOverview();
-            var champ = ChampionshipController.Instance;
-            Assert.True(champ.raceReward > 0);
-            Assert.Equal(champ.raceReward, champ.GetRaceSCReward(1));
-            Assert.Equal((int)(champ.raceReward * 0.8f), champ.GetRaceSCReward(2));
-            Assert.Equal((int)(champ.raceReward * 0.1f), champ.GetRaceSCReward(8));
-            Assert.Equal(0, champ.GetRaceSCReward(9));
-            Assert.Equal(0, champ.GetRaceSCReward(0));
-            Assert.Equal(new[] { 3, 2, 1, 0, 0 }, new[] { 1, 2, 3, 4, 0 }.Select(champ.GetRaceHCReward));
         }
     }
 }

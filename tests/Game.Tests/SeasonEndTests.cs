@@ -92,7 +92,7 @@ namespace Game.Tests
         public void TheNextTierOpensAfterTheTiersLastTitleAndCostsItsSoftCurrency()
         {
             CareerTests.ToDashboard();
-            // The tier's last essential championship won (SROptions keeps its values between tests).
+            // The tier's last essential championship won.
             UserState.Instance.CurrentUser.setLastEssentialChamp("t01_c02");
             GameRun.Do("call Dashboard Dashboard.GoTo ChampionshipSelection");
             GameRun.Do("wait 4");

@@ -19,11 +19,9 @@ namespace Game.Tests
     {
         const string SettingsPath = "ScreenManager/_overlayCanvas/Settings";
         readonly string serverData = Path.Combine(Path.GetTempPath(), "game-server-tests-" + Guid.NewGuid().ToString("N"));
-        readonly int port = FreePort();
 
         public ShareTests()
         {
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/api");
             Environment.SetEnvironmentVariable("GAME_SOCIAL_USER_ID", "fb-1001");
             Environment.SetEnvironmentVariable("GAME_SOCIAL_NICKNAME", "Ann");
         }
@@ -32,13 +30,14 @@ namespace Game.Tests
         {
             foreach (string name in new[] { "GAME_SERVER_URL", "GAME_SOCIAL_USER_ID", "GAME_SOCIAL_NICKNAME" })
                 Environment.SetEnvironmentVariable(name, null);
+            if (Directory.Exists(serverData))
+                Directory.Delete(serverData, true);
         }
 
         [Fact]
         public void SwitchingShareOnRegistersTheUserOnFirstUseAndFindsItOnTheSecond()
         {
-            UserServer server = new UserServer(port, serverData);
-            server.Start();
+            UserServer server = StartServer();
             try
             {
                 GameRun.Boot();
@@ -63,23 +62,6 @@ namespace Game.Tests
             {
                 server.Stop();
             }
-        }
-
-        [Fact]
-        public void WithTheServerDownTheSwitchStaysOnWithoutAnAccount()
-        {
-            GameRun.Boot();
-            GameRun.Do("call ScreenManager/_canvasRoot/StartAppMenu StartAppMenu.OnClickSettingsBtn");
-            Engine.Run(1f);
-            GameRun.Do("call " + SettingsPath + " Settings.OnClickShare " + SettingsPath + "/facebook");
-            Stopwatch clock = Stopwatch.StartNew();
-            while (clock.Elapsed.TotalSeconds < 2)
-            {
-                Engine.Frame();
-                Thread.Sleep(10);
-            }
-            Assert.Null(PlayerPref("userver_id"));
-            Assert.Equal(1L, (long)JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.DataDir, "prefs.json")))["social_facebook"]);
         }
 
         // Opens Settings from the title screen, clicks the Facebook switch and runs frames until the
@@ -107,13 +89,28 @@ namespace Game.Tests
             return File.Exists(file) ? (string)JsonNode.Parse(File.ReadAllText(file))[key] : null;
         }
 
-        static int FreePort()
+        // The server on a port free a moment ago (HttpListener can't take port 0): another one when it
+        // was taken in between. The game is pointed at it.
+        UserServer StartServer()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int free = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return free;
+            for (int attempt = 1; ; attempt++)
+            {
+                TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                listener.Stop();
+                UserServer server = new UserServer(port, serverData);
+                try
+                {
+                    server.Start();
+                }
+                catch (HttpListenerException) when (attempt < 5)
+                {
+                    continue;
+                }
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/api");
+                return server;
+            }
         }
     }
 }

@@ -13,21 +13,9 @@ namespace Game.Tests
         const string Chest = "sectionPrefab(Clone)[1]/itemPrefab(Clone)[1]/buyButton";   // 100k credits for 40 gold
 
         [Fact]
-        public void CreditsBoughtWithGoldArriveAndTheStoreRefusesAnUnpaidPurchase()
+        public void CreditsBoughtWithGoldArriveAndTheStoreGrantsGoldOnlyWhenPaid()
         {
-            // A team on the Dashboard: a new career, then, the first launch over, its first championship.
-            GameRun.Boot();
-            GameRun.Do("call StartAppMenu StartAppMenu.NewCarrerBtn");
-            GameRun.Do("wait 2");
-            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
-            GameRun.Do("type nameInput \"Falcon Works\"");
-            GameRun.Do("call MyTeam MyTeam.SaveTeamData");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
-            GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
-            GameRun.Do("wait 6");
-
+            CareerTests.ToDashboard();
             GameRun.Do("call SecondaryHeader SecondaryHeader.OnSCButtonClick");
             Assert.Contains("title [Text] \"Bag of credits\"", GameRun.Do("tree Shop"));
             GameRun.Do("click " + Bag);
@@ -49,11 +37,23 @@ namespace Game.Tests
             Assert.Contains("message [Text] \"You do not have enough gold. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
             GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
             Assert.IsType<Shop>(ScreenManager.Instance.CurrentOverlay);
+
+            // Paid (a test's own store), the store's gold arrives.
+            StandardPurchasingModule.PayForTests = true;
+            try
+            {
+                GameRun.Do("click " + Gold);
+                GameRun.Do("wait 1");
+            }
+            finally
+            {
+                StandardPurchasingModule.PayForTests = false;
+            }
             GameRun.Do("quit");
 
             GameRun.Restart();
             Assert.Equal(170000, UserState.Instance.CurrentUser.Team.SoftCurrency);
-            Assert.Equal(0, UserState.Instance.CurrentUser.HardCurrency);
+            Assert.Equal(100, UserState.Instance.CurrentUser.HardCurrency);
         }
 
         [Fact]
@@ -76,36 +76,6 @@ namespace Game.Tests
             Assert.Null(Buy(goldForCredits));
             UserState.Instance.AddHardCurrency(1);
             Assert.Null(Buy(shop.GetItemById("sc_pack_big")));
-        }
-
-        [Fact]
-        public void TheStoreAnswersUnpaidSoTheBuyAlertGrantsNothing()
-        {
-            GameRun.Boot();
-            GameRun.Do("options SubscribeTeamToLevel");
-            ShopData shop = null;
-            ShopController.Instance.LoadShop(data => shop = data);
-            ShopController.Instance.ShowPurchaseAlert(shop.GetItemById("hc_pack_small"));
-            Assert.Contains("_title [Text] \"Handful of gold\"", GameRun.Do("tree BuyAlert"));
-
-            GameRun.Do("call BuyAlert BuyAlert.OkClick");
-            GameRun.Do("wait 1");
-            Assert.Equal(50, UserState.Instance.CurrentUser.HardCurrency);
-            Assert.Throws<System.ArgumentException>(() => GameRun.Do("tree BuyAlert"));
-
-            // Paid (a test's own store), the same purchase grants its gold.
-            StandardPurchasingModule.PayForTests = true;
-            try
-            {
-                ShopController.Instance.ShowPurchaseAlert(shop.GetItemById("hc_pack_small"));
-                GameRun.Do("call BuyAlert BuyAlert.OkClick");
-                GameRun.Do("wait 1");
-                Assert.Equal(150, UserState.Instance.CurrentUser.HardCurrency);
-            }
-            finally
-            {
-                StandardPurchasingModule.PayForTests = false;
-            }
         }
 
         // What the purchase answers at once: null when it completes, else its error.

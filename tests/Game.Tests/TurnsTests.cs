@@ -9,27 +9,6 @@ namespace Game.Tests
 {
     public class TurnsTests
     {
-        // CareerTests' script: a new career, then (the first launch over) the first championship.
-        static void NewCareerToTheDashboard()
-        {
-            GameRun.Boot();
-            GameRun.Do("call StartAppMenu StartAppMenu.NewCarrerBtn");
-            GameRun.Do("wait 2");
-            GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
-            GameRun.Do("wait 1");
-            GameRun.Do("type nameInput \"Falcon Works\"");
-            GameRun.Do("call \"Logo logo03\" MyTeamLogoRenderer.ButtonClick");
-            GameRun.Do("call mainSection MyTeamMainSection.ColorPickerClick");
-            GameRun.Do("call \"Color blue\" MyTeamLiveryColorRenderer.ButtonClick");
-            GameRun.Do("call MyTeam MyTeam.SaveTeamData");
-            GameRun.Do("wait 2");
-            GameRun.Do("quit");
-            GameRun.Restart();
-            GameRun.Do("call ChampionshipItem_t01_c01 ChampionButton.SelectButton");
-            GameRun.Do("call ChampionshipSelection ChampionshipSelection.OnClickChampionBtn");
-            GameRun.Do("wait 6");
-        }
-
         static void PlayTurn()
         {
             GameRun.Do("call Dashboard Dashboard.PlayNextTurn true");
@@ -51,7 +30,7 @@ namespace Game.Tests
         [Fact]
         public void TurnsFromTheDashboardPayTheMonthFillTheInboxAndReachQualifying()
         {
-            NewCareerToTheDashboard();
+            CareerTests.ToDashboard();
             Assert.Contains("\"No new notifications\"", OpenInbox());
             GameRun.Do("call Notifications/backButton BackButton.OnBack");
             GameRun.Do("wait 2");
@@ -81,11 +60,10 @@ namespace Game.Tests
             Assert.Equal("Jun", GameRun.Do("tree Dashboard/header/_season").Split('"')[1]);
             Assert.Contains("\"35k\"", GameRun.Do("tree Dashboard/header/SecondaryHeader/_scQnt"));
 
-            // Without two drivers the race waits: the team news asks for test drivers and posts to the inbox.
+            // Without two drivers the race waits: the team news (DriversTests answers it) posts to the inbox.
             GameRun.Do("options DeleteFirstDriver");
             GameRun.Do("options DeleteSecondDriver");
             PlayTurn();
-            Assert.Contains("dialogText [Text] \"You need two drivers to race.\"", Modal());
             Assert.Contains("count [Text] \"1\"", GameRun.Do("tree Dashboard/tiles/Inbox"));
             ChooseOption(0);
             GameRun.Do("call TestDriverChoice TestDriverChoice.FreeClick");
@@ -105,7 +83,7 @@ namespace Game.Tests
         [Fact]
         public void AMonthThatCannotPayTheSalariesWarnsTwiceThenShortensTheContracts()
         {
-            NewCareerToTheDashboard();
+            CareerTests.ToDashboard();
             var user = UserState.Instance;
             var team = user.CurrentUser.Team;
 

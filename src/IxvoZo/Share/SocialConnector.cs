@@ -1,3 +1,5 @@
+// Stands in for the social SDKs' connectors (Facebook, Google Play Games), which the game's code names but
+// does not hold: a connector over the sign-in stand-in (stubs/SocialConnectors).
 using System.Collections.Generic;
 using SocialConnectors;
 using UnityEngine;

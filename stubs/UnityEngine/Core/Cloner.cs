@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -106,9 +105,8 @@ namespace UnityEngine
 
         static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
         {
-            for (Type t = source.GetType(); t != null && !IsCore(t); t = t.BaseType)
-                foreach (FieldInfo f in SerializedFields(t))
-                    f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map, depth));
+            foreach (FieldInfo f in CopiedFields(source.GetType()))
+                f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map, depth));
         }
 
         static bool IsCore(Type t)
@@ -117,30 +115,19 @@ namespace UnityEngine
                 || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject) || typeof(Transform).IsAssignableFrom(t);
         }
 
-        // What Unity serializes: public or [SerializeField] instance fields (all the fields of the
-        // stand-ins' own types, whose state Unity keeps natively), not readonly, not [NonSerialized],
-        // of a serializable type.
-        static FieldInfo[] SerializedFields(Type t)
+        // What Unity serializes (SerializedFields), and all the fields of the stand-ins' own types, whose
+        // state Unity keeps natively (not readonly, not [NonSerialized]): those of a type Unity can copy.
+        static FieldInfo[] CopiedFields(Type type)
         {
-            if (fieldCache.TryGetValue(t, out FieldInfo[] cached))
+            if (fieldCache.TryGetValue(type, out FieldInfo[] cached))
                 return cached;
-            List<FieldInfo> list = new List<FieldInfo>();
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType))
-                    continue;
-                if (t.Assembly == stubs || f.IsPublic || HasSerializeField(f))
-                    list.Add(f);
-            }
-            return fieldCache[t] = list.ToArray();
-        }
-
-        static bool HasSerializeField(FieldInfo f)
-        {
-            foreach (object a in f.GetCustomAttributes(false))
-                if (a.GetType().Name == "SerializeField")
-                    return true;
-            return false;
+            List<FieldInfo> list = SerializedFields.Of(type).FindAll(f => Serializable(f.FieldType));
+            for (Type t = type; t != null && !IsCore(t); t = t.BaseType)
+                if (t.Assembly == stubs)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType) && !list.Contains(f))
+                            list.Add(f);
+            return fieldCache[type] = list.ToArray();
         }
 
         static bool Serializable(Type t)
@@ -195,17 +182,10 @@ namespace UnityEngine
             }
             if (depth >= MaxDepth)
                 return null;
-            object source = value ?? New(type);
-            object plain = New(source.GetType());
+            object source = value ?? SerializedFields.New(type);
+            object plain = SerializedFields.New(source.GetType());
             CopyFields(source, plain, map, depth + 1);
             return plain;
-        }
-
-        static object New(Type t)
-        {
-            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true)
-                : RuntimeHelpers.GetUninitializedObject(t);
         }
     }
 }

@@ -23,11 +23,6 @@ namespace UnityEngine
             set { gameObjectValue.tag = value; }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return gameObjectValue.CompareTag(tag);
-        }
-
         public T GetComponent<T>()
         {
             return gameObjectValue.GetComponent<T>();

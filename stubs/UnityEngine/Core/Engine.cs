@@ -69,6 +69,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             pendingStart.Clear();
             Time.ResetClock();
+            Input.Reset();
             HasQuit = false;
             activeScene = default(SceneManagement.Scene);
             Resources.DestroyLoaded();

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.GameObject (Unity engine), written from the game's calls.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -50,11 +49,6 @@ namespace UnityEngine
         }
 
         public string tag { get; set; } = "Untagged";
-
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
 
         public SceneManagement.Scene scene
         {
@@ -132,26 +126,14 @@ namespace UnityEngine
                     ReplaceTransform(new RectTransform());
                 return transform;
             }
-            foreach (object attribute in componentType.GetCustomAttributes(true))
-                if (attribute.GetType().Name == "RequireComponent")
-                    foreach (Type required in RequiredTypes(attribute))
-                        if (GetComponent(required) == null && !required.IsAbstract)
-                            AddComponent(required);
+            foreach (RequireComponent required in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.m_Type0) == null && !required.m_Type0.IsAbstract)
+                    AddComponent(required.m_Type0);
             Component c = (Component)Activator.CreateInstance(componentType, true);
             Attach(c);
             if (c is MonoBehaviour mb && isLive)
                 Engine.Awaken(mb);
             return c;
-        }
-
-        static IEnumerable<Type> RequiredTypes(object attribute)
-        {
-            foreach (FieldInfo f in attribute.GetType().GetFields())
-                if (f.FieldType == typeof(Type) && f.GetValue(attribute) is Type t)
-                    yield return t;
-            foreach (PropertyInfo p in attribute.GetType().GetProperties())
-                if (p.PropertyType == typeof(Type) && p.GetValue(attribute) is Type t)
-                    yield return t;
         }
 
         // Adds a component without any lifecycle message.

@@ -14,17 +14,7 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
-        public static float unscaledTime
-        {
-            get { return (float)unscaledNow; }
-        }
-
         public static float unscaledDeltaTime { get; private set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaledNow; }
-        }
 
         public static float timeScale { get; set; } = 1f;
 

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         static HashSet<KeyCode> pending = new HashSet<KeyCode>();
         static HashSet<KeyCode> down = new HashSet<KeyCode>();
-        static bool mouseDown;
 
         static Input()
         {
@@ -24,11 +23,15 @@ namespace UnityEngine
             };
         }
 
-        public static Vector3 mousePosition { get; private set; }
+        // No pointer here: the start's clicks reach their handlers directly.
+        public static Vector3 mousePosition
+        {
+            get { return Vector3.zero; }
+        }
 
         public static bool GetMouseButton(int button)
         {
-            return button == 0 && mouseDown;
+            return false;
         }
 
         public static bool GetKeyDown(KeyCode key)
@@ -42,11 +45,11 @@ namespace UnityEngine
             pending.Add(key);
         }
 
-        // Stand-in only: the pointer's screen position and whether the left button is held.
-        public static void SetMouse(Vector3 position, bool down)
+        // Engine.Reset, as a fresh start: no key is pending.
+        internal static void Reset()
         {
-            mousePosition = position;
-            mouseDown = down;
+            pending.Clear();
+            down.Clear();
         }
     }
 

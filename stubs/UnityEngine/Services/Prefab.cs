@@ -1,4 +1,4 @@
-// Part of the stand-in for UnityEngine.Resources (Unity engine): a prefab template built from its JSON spec, and the inspector-reference fill (DESIGN item 5).
+// Part of the stand-in for UnityEngine.Resources (Unity engine): a prefab template built from its JSON spec, and the inspector-reference fill.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -127,7 +127,7 @@ namespace UnityEngine.SceneManagement
                 foreach (var go in Engine.Roots())
                     if (go != null && !go.keepOnLoad) Object.DestroyImmediate(go);
                 foreach (var s in scenes) s.roots.Clear();
-                Engine.activeScene = new Scene { name = scene.name, buildIndex = scene.index };
+                Engine.activeScene = new Scene { name = scene.name };
             }
             var before = new HashSet<GameObject>(Engine.Roots());
             scene.build();

@@ -7,7 +7,7 @@ namespace UnityEngine.UI
     public class Selectable : MonoBehaviour
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Image m_Image;
+        [SerializeField] private Image m_Image = null; // set by a prefab's data
 
         public bool interactable
         {
