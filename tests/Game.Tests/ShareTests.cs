@@ -82,20 +82,15 @@ namespace Game.Tests
             Assert.Equal(1L, (long)JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.DataDir, "prefs.json")))["social_facebook"]);
         }
 
-        // Opens Settings from the title screen, clicks the Facebook switch and runs frames until the
-        // loading screen is gone (the server answers in real time).
+        // Opens Settings from the title screen, clicks the Facebook switch and runs a simulated second,
+        // as a scripted run does: the frames wait for the server's replies (which come in real time).
         static void SwitchFacebookOn()
         {
             GameRun.Do("call ScreenManager/_canvasRoot/StartAppMenu StartAppMenu.OnClickSettingsBtn");
             Engine.Run(1f);
             Assert.Contains("facebook [SwitchButton]\n    _offState", GameRun.Do("tree " + SettingsPath));
             GameRun.Do("call " + SettingsPath + " Settings.OnClickShare " + SettingsPath + "/facebook");
-            Stopwatch clock = Stopwatch.StartNew();
-            while (GameRun.Do("tree ScreenManager/_overUICanvas").Contains("LoadingScreen") && clock.Elapsed.TotalSeconds < 20)
-            {
-                Engine.Frame();
-                Thread.Sleep(10);
-            }
+            GameRun.Do("wait 1");
             string tree = GameRun.Do("tree ScreenManager/_overUICanvas");
             Assert.DoesNotContain("LoadingScreen", tree);
             Assert.Contains("facebook [SwitchButton]\n    _onState", GameRun.Do("tree " + SettingsPath));

@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.WWW, Caching and AssetBundle (Unity engine), written from the game's calls: requests run on System.Net.Http in the background.
+// The game's clock is simulated and runs frames far faster than a reply can come: the first time a frame
+// asks a pending request whether it is done, the request is waited for, at most a few seconds of real time.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -10,7 +12,10 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
+        static readonly TimeSpan patience = TimeSpan.FromSeconds(5);
         readonly string url;
+        readonly Task sending;
+        bool waited;
         byte[] body = new byte[0];
         string failure;
         volatile bool done;
@@ -23,7 +28,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Task.Run(() => Send(postData, headers));
+            sending = Task.Run(() => Send(postData, headers));
         }
 
         WWW(string url, string error)
@@ -63,12 +68,19 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { return done; }
+            get { Wait(); return done; }
         }
 
         public override bool keepWaiting
         {
-            get { return !done; }
+            get { Wait(); return !done; }
+        }
+
+        void Wait()
+        {
+            if (waited || sending == null) return;
+            waited = true;
+            sending.Wait(patience);
         }
 
         public string error
