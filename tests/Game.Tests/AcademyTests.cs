@@ -67,6 +67,11 @@ namespace Game.Tests
             Assert.Equal(level + 1, reserve.GetSkill(SkillType.Defense).SkillLevel);
             Assert.False(reserve.isLockedInTraining);
             Assert.Contains("_skillTrainable [Text] \"Select a skill\"", GameRun.Do("tree DriverAcademy/_trackDay"));
+
+            // The upgrade replayed the screen's enter animation (RefreshAnim); once it is over, Back leaves.
+            GameRun.Do("call DriverAcademy/backButton BackButton.OnBack");
+            GameRun.Do("wait 2");
+            Assert.Equal(GameScreens.Dashboard, ScreenManager.Instance.CurrentScreenType);
         }
 
         [Fact]
@@ -81,6 +86,14 @@ namespace Game.Tests
             GameRun.Do("call GenericMessageModal GenericMessageModal.OkClick");
             GameRun.Do("wait 2");
             Assert.Equal(GameScreens.Market, ScreenManager.Instance.CurrentScreenType);
+
+            // The market's Back returns to the academy, and the academy's to the Dashboard.
+            GameRun.Do("call Market Market.Back");
+            GameRun.Do("wait 2");
+            Assert.Equal(GameScreens.DriverAcademy, ScreenManager.Instance.CurrentScreenType);
+            GameRun.Do("call DriverAcademy/backButton BackButton.OnBack");
+            GameRun.Do("wait 2");
+            Assert.Equal(GameScreens.Dashboard, ScreenManager.Instance.CurrentScreenType);
         }
 
         [Fact]
