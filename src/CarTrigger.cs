@@ -46,15 +46,15 @@ public class CarTrigger : MonoBehaviour {
 		if (IxvoZo.SceneSingleton<RaceManagerialManager>.Instance.CurrentState == RaceState.STARTED) {
 			ManagerialCar other = coll.GetComponentInParent<ManagerialCar>();
             
-			// A battle needs at least one player car.
-			if (!_thisCar.isPlayerCar && !other.isPlayerCar) {
-				_ResetBagare();
-				return;
-			}
-			
 			CarTrigger coll_script = coll.GetComponent<CarTrigger>();
 			
 			if (other != null) {
+				// A battle needs at least one player car.
+				if (!_thisCar.isPlayerCar && !other.isPlayerCar) {
+					_ResetBagare();
+					return;
+				}
+				
 				if (_otherCar == null || _otherCar != other) {
 					// per evitare di entrare due volte in bagare solo uno dei due attiva il bagare
 					if (coll_script.BagareCar != this) {

@@ -103,7 +103,13 @@ namespace Game.Tests
             GameRun.Do("wait 1");
             Assert.Equal(RaceState.STARTED, manager.CurrentState);
 
+            // The rest of the race, its laps past the circuit's Start and pit-entry boxes, logs no exception.
+            var log = new System.IO.StringWriter();
+            var stderr = System.Console.Error;
+            System.Console.SetError(log);
             GameRun.WaitForScreen(MellaNo.GameScreens.RaceResult);
+            System.Console.SetError(stderr);
+            Assert.DoesNotContain("Exception", log.ToString());
             Assert.Equal(1, car1.PitNum);
             Assert.Equal(CompoundType.Hard, car1.SettedTyres.compound);
             Assert.Equal("RaceResult", ScreenManager.Instance.CurrentScreenType.ToString());
