@@ -126,6 +126,8 @@ public class DriverAcademyOverlay : MellaNo.OverlayScreen, MellaNo.IBackable
 	
 	public override void LeaveScreen ()
 	{	
+		SelectableSkill.OnSelect -= SelectableSkill_OnSelect;
+		DriverItemInfo.OnSelect -= DriverItemInfo_OnSelect;
 	}
 	
 	public override void SetObjectData (object data)

@@ -22,6 +22,22 @@ namespace Game.Tests
             return (Driver)UserState.Instance.CurrentUser.Team.ReserveDrivers[0];
         }
 
+        // The academy reopened an hour after the career began, when the first special seat is free.
+        static void OpenAcademyAnHourLater()
+        {
+            OpenAcademy();
+            GameRun.Do("quit");
+            string save = Path.Combine(GameRun.DataDir, "Saves", "DriverAcademyState");
+            string state = Encoding.Latin1.GetString(File.ReadAllBytes(save));
+            state = Regex.Replace(state, "\"_startTimer\": ([1-9][0-9]*)", m => "\"_startTimer\": " + (long.Parse(m.Groups[1].Value) - 3601));
+            File.WriteAllBytes(save, Encoding.Latin1.GetBytes(state));
+            GameRun.Restart();
+            GameRun.Do("call StartAppMenu StartAppMenu.ContinueBtn");
+            GameRun.Do("wait 6");
+            GameRun.Do("call Dashboard Dashboard.GoTo DriverAcademy");
+            GameRun.Do("wait 2");
+        }
+
         static void TrainOnTrackDay(SkillType skill)
         {
             GameRun.Do("call DriverAcademy/_trackDay AcademySeat.OnClick");
@@ -67,6 +83,26 @@ namespace Game.Tests
             Assert.Equal(level + 1, reserve.GetSkill(SkillType.Defense).SkillLevel);
             Assert.False(reserve.isLockedInTraining);
             Assert.Contains("_skillTrainable [Text] \"Select a skill\"", GameRun.Do("tree DriverAcademy/_trackDay"));
+        }
+
+        [Fact]
+        public void ATrainingKeepsItsSkillWhenTheSpecialSeatIsOpenedAndLeft()
+        {
+            OpenAcademyAnHourLater();
+            // The track day trains a skill other than the one the special seat preselects.
+            SkillType special = DriverAcademyController.Instance.GetSlotWithID("special1").skills[0].skill;
+            SkillType skill = special == SkillType.Defense ? SkillType.Attack : SkillType.Defense;
+            TrainOnTrackDay(skill);
+
+            GameRun.Do("call DriverAcademy/_special1 AcademySeat.OnClick");
+            GameRun.Do("wait 2");
+            GameRun.Do("call DriverAcademyOverlay DriverAcademyOverlay.Back");
+            GameRun.Do("wait 2");
+            GameRun.Do("call DriverAcademy DriverAcademy.GoTo Dashboard");
+            GameRun.Do("wait 2");
+            GameRun.Do("call Dashboard Dashboard.GoTo DriverAcademy");
+            GameRun.Do("wait 2");
+            Assert.Contains("_skillInTraining [Text] \"" + skill + "\"", GameRun.Do("tree DriverAcademy/_trackDay"));
         }
 
         [Fact]
