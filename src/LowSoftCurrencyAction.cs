@@ -33,7 +33,7 @@ public class LowSoftCurrencyAction : TurnEventAction
     
     public override void Play ()
     {
-        notify = new DriverAcademyEventNotify();
+        notify = new LowSoftCurrency();
         NotificationsCenter.Instance.SendNotification(notify);
 
         // The Ignore option does nothing. Closing the modal by either option still runs EndAction.

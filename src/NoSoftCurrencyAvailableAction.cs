@@ -28,7 +28,7 @@ public class NoSoftCurrencyAvailableAction : TurnEventAction
     
     public override void Play ()
     {
-        notify = new DriverAcademyEventNotify();
+        notify = new NoSoftCurrencyAvailableNotify();
         NotificationsCenter.Instance.SendNotification(notify);
         
         // Both options lead to EndAction when the modal closes; only the first opens the shop.

@@ -128,6 +128,30 @@ namespace Game.Tests
             Assert.Equal(0, team.SoftCurrency);
             Assert.All(team.ActiveDrivers.Select(d => d.ContractLength).Zip(before),
                 p => Assert.Equal(p.Second > 20 ? 20 : System.Math.Max(1, (int)(p.Second / 1.5f)), p.First));
+
+            // A turn from the Dashboard with no credits left: after the month's report, the team news
+            // offers the shop; zero is also under the low mark, so the low-credit warning follows.
+            PlayTurn();
+            GameRun.Do("call EndMonthReport EndMonthReport.CloseOverlay");
+            GameRun.Do("wait 3");
+            string modal = Modal();
+            Assert.Contains("dialogText [Text] \"You have no credits left.\"", modal);
+            Assert.Contains("Text [Text] \"Go to the shop\"", modal);
+            Assert.Contains("Text [Text] \"Ignore\"", modal);
+            ChooseOption(1);
+            Assert.Contains("dialogText [Text] \"Your credits are running low.\"", Modal());
+            ChooseOption(1);
+
+            // A turn that leaves the credits at the low mark brings only the low-credit warning.
+            user.AddSoftCurrency(5000);
+            PlayTurn();
+            modal = Modal();
+            Assert.Contains("dialogText [Text] \"Your credits are running low.\"", modal);
+            Assert.DoesNotContain("no credits", modal);
+            ChooseOption(1);
+            string inbox = OpenInbox();
+            Assert.Contains("description [Text] \"You have no credits left.\"", inbox);
+            Assert.Contains("description [Text] \"Your credits are running low.\"", inbox);
         }
 
         static string OpenInbox()

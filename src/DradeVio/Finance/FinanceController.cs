@@ -33,6 +33,8 @@ namespace DradeVio.Finance
 
                 var endMonthEvtActionReset = TurnEventAction.GetInstance<EndMonthReportResetAction>("EndMonthReportResetAction");
                 endMonthEvtActionReset.isRepetable = true;
+                TurnEventAction.GetInstance<NoSoftCurrencyAvailableAction>("NoSoftCurrencyAvailable").isRepetable = true;
+                TurnEventAction.GetInstance<LowSoftCurrencyAction>("LowSoftCurrency", 0, 5000).isRepetable = true;
 
 
             }
@@ -98,6 +100,8 @@ namespace DradeVio.Finance
 
             TurnEventAction endMonthEvtActionReset = TurnEventAction.GetInstance<EndMonthReportResetAction>("EndMonthReportResetAction");
             endMonthEvtActionReset.isRepetable = true;
+            TurnEventAction.GetInstance<NoSoftCurrencyAvailableAction>("NoSoftCurrencyAvailable").isRepetable = true;
+            TurnEventAction.GetInstance<LowSoftCurrencyAction>("LowSoftCurrency", 0, 5000).isRepetable = true;
             StartNewMonthReport();
         }
 
