@@ -259,9 +259,12 @@ namespace Game.Tests
                 Assert.Contains("\"You need two drivers to race.\"", GameRun.Do("tree ScreenManager/_modalCanvas"));
                 GameRun.Do("call DecisionTimeWithPortrait DecisionTimeWithPortrait.OnClickOption DecisionTimeWithPortrait/options/buttonDecisionPrefab(Clone)[0]");
                 GameRun.Do("wait 2");
-                Assert.Contains("position [Text] \"" + (team.FirstDriver == null ? "First driver" : "Second driver") + "\"", GameRun.Do("tree TestDriverChoice"));
+                string shown = GameRun.Do("tree TestDriverChoice");
+                IDriver firstTest = team.FirstTestDriver;
                 GameRun.Do(pick == 0 ? "call TestDriverChoice TestDriverChoice.FreeClick" : "call TestDriverChoice TestDriverChoice.ViewAdsClick");
                 GameRun.Do("wait 3");
+                // The label named the seat the pick filled.
+                Assert.Contains("position [Text] \"" + (team.FirstTestDriver != firstTest ? "First driver" : "Second driver") + "\"", shown);
                 Assert.Equal(GameScreens.Dashboard, ScreenManager.Instance.CurrentScreenType);
                 if (pick == 0)
                     SellDriver(team.FirstDriver != null ? 0 : 1);

@@ -77,8 +77,8 @@ public class TestDriverChoice : NavigationScreen
         adsDriver.Data = _adsDriver;
         freeDriver.Data = _freeDriver;
 
-        // The label shows the first slot while the team has no first driver.
-        if (t.FirstDriver == null)
+        // The label shows the first slot while it has neither a driver nor a test driver.
+        if (t.FirstDriver == null && t.FirstTestDriver == null)
         {
             position.text = Translate.l("DecisionTime.Position1");
         }
