@@ -25,10 +25,10 @@ namespace Game.Tests
             return (Driver)UserState.Instance.CurrentUser.Team.ReserveDrivers[0];
         }
 
-        // The academy reopened an hour after the career began, when the first special seat is free.
-        static void OpenAcademyAnHourLater()
+        // The player comes back an hour later (the seats' clock started an hour earlier), when the first
+        // special seat is free, and reopens the academy.
+        static void ComeBackAnHourLater()
         {
-            OpenAcademy();
             GameRun.Do("quit");
             string save = Path.Combine(GameRun.DataDir, "Saves", "DriverAcademyState");
             string state = Encoding.Latin1.GetString(File.ReadAllBytes(save));
@@ -96,7 +96,8 @@ namespace Game.Tests
         [Fact]
         public void ATrainingKeepsItsSkillWhenTheSpecialSeatIsOpenedAndLeft()
         {
-            OpenAcademyAnHourLater();
+            OpenAcademy();
+            ComeBackAnHourLater();
             // The track day trains a skill other than the one the special seat preselects.
             SkillType special = DriverAcademyController.Instance.GetSlotWithID("special1").skills[0].skill;
             SkillType skill = special == SkillType.Defense ? SkillType.Attack : SkillType.Defense;
@@ -169,18 +170,7 @@ namespace Game.Tests
         {
             Driver reserve = OpenAcademy();
             Assert.Matches(HourLeft, GameRun.Do("tree DriverAcademy/_special1"));
-            GameRun.Do("quit");
-
-            // The player comes back an hour later: the seat's clock started an hour earlier.
-            string save = Path.Combine(GameRun.DataDir, "Saves", "DriverAcademyState");
-            string state = Encoding.Latin1.GetString(File.ReadAllBytes(save));
-            state = Regex.Replace(state, "\"_startTimer\": ([1-9][0-9]*)", m => "\"_startTimer\": " + (long.Parse(m.Groups[1].Value) - 3601));
-            File.WriteAllBytes(save, Encoding.Latin1.GetBytes(state));
-            GameRun.Restart();
-            GameRun.Do("call StartAppMenu StartAppMenu.ContinueBtn");
-            GameRun.Do("wait 6");
-            GameRun.Do("call Dashboard Dashboard.GoTo DriverAcademy");
-            GameRun.Do("wait 2");
+            ComeBackAnHourLater();
             reserve = (Driver)UserState.Instance.CurrentUser.Team.ReserveDrivers[0];
             Assert.DoesNotContain("(not interactable)", GameRun.Do("tree DriverAcademy/_special1").Split('\n')[0]);
 

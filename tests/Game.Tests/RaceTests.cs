@@ -107,8 +107,14 @@ namespace Game.Tests
             var log = new System.IO.StringWriter();
             var stderr = System.Console.Error;
             System.Console.SetError(log);
-            GameRun.WaitForScreen(MellaNo.GameScreens.RaceResult);
-            System.Console.SetError(stderr);
+            try
+            {
+                GameRun.WaitForScreen(MellaNo.GameScreens.RaceResult);
+            }
+            finally
+            {
+                System.Console.SetError(stderr);
+            }
             Assert.DoesNotContain("Exception", log.ToString());
             Assert.Equal(1, car1.PitNum);
             Assert.Equal(CompoundType.Hard, car1.SettedTyres.compound);
