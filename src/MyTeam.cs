@@ -8,7 +8,7 @@ using DRAVINOR.MyTeam;
 
 /// <summary>
 /// Team creation and editing screen with Team and History tabs. _editMode comes from SetObjectData:
-/// true edits the user's current team, false creates a new one.
+/// true edits the user's current team, false creates a new one, null edits the team if there is one.
 /// </summary>
 public class MyTeam : NavigationScreen
 {
@@ -229,11 +229,9 @@ public class MyTeam : NavigationScreen
 	
 	public override void SetObjectData (object data)
 	{
-		// A null argument keeps the previous mode. A non-bool argument throws on the cast.
-		if(data!=null)
-		{
-			_editMode = (bool)data;
-		}
+		// A null argument edits the user's team when there is one, else creates one. A non-bool
+		// argument throws on the cast.
+		_editMode = data != null ? (bool)data : Team != null;
 	}
 	#endregion
 

@@ -83,6 +83,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MyTeamFromTheDashboardEditsTheTeamAndGoesBack()
+        {
+            ToDashboard();
+            UserState.Instance.AddSoftCurrency(3000);
+            var team = UserState.Instance.CurrentUser.Team;
+            var kept = (team.SoftCurrency, team.FirstDriver.Id, team.SecondDriver.Id, team.ChampionshipId);
+            GameRun.Do("call Dashboard Dashboard.GoTo MyTeam");
+            GameRun.Do("wait 2");
+            string screen = GameRun.Do("tree MyTeam");
+            Assert.Contains("backButton [Button, BackButton", screen);
+            Assert.Contains("historyButton [Button]", screen);
+            Assert.DoesNotContain("createButton", screen);
+
+            GameRun.Do("type nameInput \"Eagle Racing\"");
+            GameRun.Do("call \"Logo logo01\" MyTeamLogoRenderer.ButtonClick");
+            GameRun.Do("call mainSection MyTeamMainSection.ColorPickerClick");
+            GameRun.Do("call \"Color red\" MyTeamLiveryColorRenderer.ButtonClick");
+            GameRun.Do("call MyTeam MyTeam.SaveTeamData");
+            GameRun.Do("wait 2");
+            Assert.Equal(GameScreens.Dashboard, ScreenManager.Instance.CurrentScreenType);
+            team = UserState.Instance.CurrentUser.Team;
+            Assert.Equal(("Eagle Racing", "logo01", "red"), (team.Name, team.Logo, team.LiveryColorCode));
+            Assert.Equal(kept, (team.SoftCurrency, team.FirstDriver.Id, team.SecondDriver.Id, team.ChampionshipId));
+        }
+
+        [Fact]
         public void AnEmptyTeamNameOpensTheErrorModalAndCreatesNoTeam()
         {
             GameRun.Boot();
