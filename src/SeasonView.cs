@@ -1,8 +1,12 @@
 using MellaNo;
 using UnityEngine;
+using UnityEngine.UI;
+using PrineFen.Circuit;
 
 public class SeasonView : NavigationScreen {
     public PlaceHolderUI titlePlaceholder;
+    public Transform racesList;
+    public Button racePrefab;
 
 	protected override void Awake(){
 		base.Awake();
@@ -12,6 +16,14 @@ public class SeasonView : NavigationScreen {
 	        Title title = prefab.GetComponent<Title>();
 	        title.titleName = Translate.l("Calendar.Title");
 	    };
+
+		// One row a race: round, month and circuit; a tap opens the race's circuit detail.
+		foreach (CircuitInfo circuit in ChampionshipController.Instance.CircuitsList) {
+			Button race = Instantiate(racePrefab);
+			race.transform.SetParent(racesList, false);
+			race.GetComponentInChildren<Text>().text = string.Format("{0} {1} - {2} - {3}", Translate.l("Generic.Round"), circuit.round, ChampionshipController.Instance.GetMonthStringRace(circuit.round), circuit.circuitName);
+			race.onClick.AddListener(() => ScreenManager.Instance.OpenOverlay(OverlayScreens.DetailCircuit, circuit));
+		}
 	}
 
 	public override void EnterScreen()

@@ -70,6 +70,34 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheCalendarListsTheRacesWithTheirDetailAndTheStandingsListTeamsAndDrivers()
+        {
+            CareerTests.ToDashboard();
+            GameRun.Do("call Dashboard Dashboard.GoTo SeasonView");
+            GameRun.Do("wait 2");
+            string races = GameRun.Do("tree SeasonView/racesList");
+            Assert.Contains("\"Round 1 - June - Riverside Park\"", races);
+            Assert.Contains("\"Round 4 - December - Riverside Park\"", races);
+            GameRun.Do("click \"SeasonView/racesList/SeasonRace(Clone)[1]\"");
+            GameRun.Do("wait 1");
+            string detail = GameRun.Do("tree DetailCircuit");
+            Assert.Contains("round [Text] \"Round 2 - August\"", detail);
+            Assert.Contains("circuitName [Text] \"Lakeview Ring\"", detail);
+            GameRun.Do("call DetailCircuit DetailCircuit.CloseOverlay");
+            GameRun.Do("call SeasonView SeasonView.Back");
+            GameRun.Do("wait 2");
+
+            var team = UserState.Instance.CurrentUser.Team;
+            ChampionshipController.Instance.AddPointsToDriver(team, team.FirstDriver, 30, 1);
+            GameRun.Do("call Dashboard Dashboard.GoTo RanksChampionship");
+            GameRun.Do("wait 2");
+            string driver = team.FirstDriver.GetFullName();
+            string ranks = GameRun.Do("tree RanksChampionship").Replace("\r", "");
+            Assert.Contains("_constructorsList\n    ConstructorsChampionshipResultRenderer(Clone) [ConstructorsChampionshipResultRenderer]\n      _pos [Text] \"1\"\n      _team [Text] \"Falcon Works\"\n      _points [Text] \"30\"", ranks);
+            Assert.Contains("_driversList\n    DriversChampionshipResultRenderer(Clone) [DriversChampionshipResultRenderer]\n      _pos [Text] \"1\"\n      _driver [Text] \"" + driver + "\"", ranks);
+        }
+
+        [Fact]
         public void OnlyATitleWonRecordsTheChampionshipAndUnlocksTheNextOne()
         {
             CareerTests.ToDashboard();
