@@ -55,8 +55,14 @@ namespace Game.Tests
             GameRun.Do("call ConstructorsChampionshipResult ConstructorsChampionshipResult.CheckSponsorObjective");
             GameRun.Do("wait 3");
             Assert.Contains("\"Constructors champions\"", GameRun.Do("tree ConstructorsChampionshipPrize"));
-            GameRun.Do("call ConstructorsChampionshipPrize NavigationScreen.GoTo ChampionshipSelection");
-            GameRun.Do("wait 6");
+            // The title's prize is paid through the rewards overlay, then on to the championships.
+            var team = UserState.Instance.CurrentUser.Team;
+            int money = team.SoftCurrency + champ.GetChampionshipReward(team, 1);
+            GameRun.Do("call ConstructorsChampionshipPrize ConstructorsChampionshipPrize.OnConfirm");
+            GameRun.Do("wait 2");
+            Assert.Contains("title [Text] \"Championship prize\"", GameRun.Do("tree RewardsOverlay/softCurrencyReward"));
+            RaceTests.CollectRewards();
+            Assert.Equal(money, team.SoftCurrency);
 
             Assert.DoesNotContain("Locked", GameRun.Do("tree ChampionshipItem_t01_c02"));
             GameRun.Do("call ChampionshipItem_t01_c02 ChampionButton.SelectButton");
