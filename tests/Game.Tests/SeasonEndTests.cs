@@ -55,8 +55,14 @@ namespace Game.Tests
             GameRun.Do("call ConstructorsChampionshipResult ConstructorsChampionshipResult.CheckSponsorObjective");
             GameRun.Do("wait 3");
             Assert.Contains("\"Constructors champions\"", GameRun.Do("tree ConstructorsChampionshipPrize"));
-            GameRun.Do("call ConstructorsChampionshipPrize NavigationScreen.GoTo ChampionshipSelection");
-            GameRun.Do("wait 6");
+            // The title's prize is paid through the rewards overlay, then on to the championships.
+            var team = UserState.Instance.CurrentUser.Team;
+            int money = team.SoftCurrency + champ.GetChampionshipReward(team, 1);
+            GameRun.Do("call ConstructorsChampionshipPrize ConstructorsChampionshipPrize.OnConfirm");
+            GameRun.Do("wait 2");
+            Assert.Contains("title [Text] \"Championship prize\"", GameRun.Do("tree RewardsOverlay/softCurrencyReward"));
+            RaceTests.CollectRewards();
+            Assert.Equal(money, team.SoftCurrency);
 
             Assert.DoesNotContain("Locked", GameRun.Do("tree ChampionshipItem_t01_c02"));
             GameRun.Do("call ChampionshipItem_t01_c02 ChampionButton.SelectButton");
@@ -67,6 +73,34 @@ namespace Game.Tests
             Assert.Contains("_season [Text] \"Jan\"", header);
             Assert.Contains("\"Start season\"", GameRun.Do("tree Dashboard/turnButton"));
             Assert.Equal(1, UserState.Instance.CurrentUser.Team.GetHistoryElement(ChampionshipLevel.Tier1).Trophies);
+        }
+
+        [Fact]
+        public void TheCalendarListsTheRacesWithTheirDetailAndTheStandingsListTeamsAndDrivers()
+        {
+            CareerTests.ToDashboard();
+            GameRun.Do("call Dashboard Dashboard.GoTo SeasonView");
+            GameRun.Do("wait 2");
+            string races = GameRun.Do("tree SeasonView/racesList");
+            Assert.Contains("\"Round 1 - June - Riverside Park\"", races);
+            Assert.Contains("\"Round 4 - December - Riverside Park\"", races);
+            GameRun.Do("click \"SeasonView/racesList/SeasonRace(Clone)[1]\"");
+            GameRun.Do("wait 1");
+            string detail = GameRun.Do("tree DetailCircuit");
+            Assert.Contains("round [Text] \"Round 2 - August\"", detail);
+            Assert.Contains("circuitName [Text] \"Lakeview Ring\"", detail);
+            GameRun.Do("call DetailCircuit DetailCircuit.CloseOverlay");
+            GameRun.Do("call SeasonView SeasonView.Back");
+            GameRun.Do("wait 2");
+
+            var team = UserState.Instance.CurrentUser.Team;
+            ChampionshipController.Instance.AddPointsToDriver(team, team.FirstDriver, 30, 1);
+            GameRun.Do("call Dashboard Dashboard.GoTo RanksChampionship");
+            GameRun.Do("wait 2");
+            string driver = team.FirstDriver.GetFullName();
+            string ranks = GameRun.Do("tree RanksChampionship").Replace("\r", "");
+            Assert.Contains("_constructorsList\n    ConstructorsChampionshipResultRenderer(Clone) [ConstructorsChampionshipResultRenderer]\n      _pos [Text] \"1\"\n      _team [Text] \"Falcon Works\"\n      _points [Text] \"30\"", ranks);
+            Assert.Contains("_driversList\n    DriversChampionshipResultRenderer(Clone) [DriversChampionshipResultRenderer]\n      _pos [Text] \"1\"\n      _driver [Text] \"" + driver + "\"", ranks);
         }
 
         [Fact]
