@@ -116,12 +116,51 @@ namespace Game.Tests
             Assert.Equal(best <= 3 || manager.BestRaceLapCar == car1 || manager.BestRaceLapCar == manager.PlayerCar2,
                 ConfirmResult() == GameScreens.RacePodium);
             Assert.Contains("title [Text] \"Race position\"", GameRun.Do("tree RewardsOverlay/softCurrencyReward"));
+            // The first driver's card: his name, the skill trained and its new level, which the team's driver now has.
+            for (int i = 0; i < 4 && !GameRun.Do("tree RewardsOverlay/driverReward/title").Contains(car1.Driver.GetFullName()); i++)
+            {
+                GameRun.Do("call RewardsOverlay RewardsOverlay.NextRewardClick");
+                GameRun.Do("wait 3");
+            }
+            string card = GameRun.Do("tree RewardsOverlay/driverReward");
+            Assert.Contains("title [Text] \"" + car1.Driver.GetFullName() + "\"", card);
+            var skill = user.Team.FirstDriver.Skills.Single(s => card.Contains("skillName [Text] \"" + Translate.l("SkillType." + s.Type) + "\""));
+            Assert.Contains("_newLevelTxt [Text] \"" + skill.SkillLevel + "\"", card);
             CollectRewards();
             Assert.Equal("Dashboard", SceneManager.GetActiveScene().name);
             Assert.True(user.Team.SoftCurrency > sc);
             Assert.Equal(hc + (best <= 3 ? ChampionshipController.Instance.GetRaceHCReward(best) : 0), user.HardCurrency);
             Assert.Equal(1, user.Team.NumRaces);
             Assert.Equal(points, ChampionshipController.Instance.GetRankConstructors().Single(t => t.team.Id == user.Team.Id).points);
+        }
+
+        [Fact]
+        public void ARadioOrderWonOnThePodiumShowsOnItsCard()
+        {
+            // A podium wins an order half the time: the first launch's race, the player's car put first
+            // at the line, is run again until one is won.
+            ARadioOrder won = null;
+            for (int i = 0; i < 20 && won == null; i++)
+            {
+                ToRace();
+                StartRaceAtX3();
+                GameRun.WaitForScreen(GameScreens.RaceResult);
+                var manager = RaceManagerialManager.Instance;
+                manager.GetPartialRank().Remove(manager.PlayerCar1);
+                manager.GetPartialRank().Insert(0, manager.PlayerCar1);
+                var user = UserState.Instance.CurrentUser;
+                var owned = user.RadioOrders.ToDictionary(r => r.Id, r => r.Quantity);
+                ConfirmResult();
+                won = user.RadioOrders.FirstOrDefault(r => !owned.ContainsKey(r.Id) || owned[r.Id] != r.Quantity);
+            }
+            Assert.NotNull(won);
+            for (int i = 0; i < 3 && !GameRun.Do("tree RewardsOverlay/radioOrderReward/bonusValue").Contains("\"+1\""); i++)
+            {
+                GameRun.Do("call RewardsOverlay RewardsOverlay.NextRewardClick");
+                GameRun.Do("wait 3");
+            }
+            Assert.Contains("_dfp [Text] \"" + won.DFP + "\"", GameRun.Do("tree RewardsOverlay/radioOrderReward"));
+            Assert.Equal(won.Id, Object.FindObjectOfType<DRAVINOR.RewardsOverlay.RadioOrderRewardElement>().GetComponentInChildren<RadioOrderG>().GetRO().Id);
         }
 
         [Fact]
