@@ -7,6 +7,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using GameServer;
 using IxvoZo;
+using IxvoZo.Share;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +81,29 @@ namespace Game.Tests
             }
             Assert.Null(PlayerPref("userver_id"));
             Assert.Equal(1L, (long)JsonNode.Parse(File.ReadAllText(Path.Combine(GameRun.DataDir, "prefs.json")))["social_facebook"]);
+        }
+
+        [Fact]
+        public void LoggingInAtRegistrationOpensMyTeamWithTheNickname()
+        {
+            GameRun.Boot();
+            GameRun.Do("call StartAppMenu StartAppMenu.GoTo UserRegistration");
+            GameRun.Do("wait 1");
+            Assert.Contains("loginButton [Button]", GameRun.Do("tree UserRegistration/ShareStartMenu"));
+
+            // No user signs in to the network: the sign-in is cancelled and the screen stays.
+            Environment.SetEnvironmentVariable("GAME_SOCIAL_USER_ID", null);
+            GameRun.Do("call UserRegistration/ShareStartMenu ShareStartMenu.Login");
+            GameRun.Do("wait 1");
+            Assert.Equal(MellaNo.GameScreens.UserRegistration, MellaNo.ScreenManager.Instance.CurrentScreenType);
+
+            Environment.SetEnvironmentVariable("GAME_SOCIAL_USER_ID", "fb-1001");
+            GameRun.Do("call UserRegistration/ShareStartMenu ShareStartMenu.Login");
+            GameRun.Do("wait 1");
+            Assert.Equal(MellaNo.GameScreens.MyTeam, MellaNo.ScreenManager.Instance.CurrentScreenType);
+            Assert.Equal("Ann", InstantiatedSingleton<UserState>.Instance.CurrentUser.Nickname);
+            GameRun.Do("call UserRegistration/ShareStartMenu ShareStartMenu.Logout");
+            Assert.False(ShareManager.Instance.IsLoggedWithSocial(SocialType.facebook));
         }
 
         // Opens Settings from the title screen, clicks the Facebook switch and runs frames until the
