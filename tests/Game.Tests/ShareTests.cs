@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using GameServer;
 using IxvoZo;
+using IxvoZo.Share;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,29 @@ namespace Game.Tests
             {
                 server.Stop();
             }
+        }
+
+        [Fact]
+        public void LoggingInAtRegistrationOpensMyTeamWithTheNickname()
+        {
+            GameRun.Boot();
+            GameRun.Do("call StartAppMenu StartAppMenu.GoTo UserRegistration");
+            GameRun.Do("wait 1");
+            Assert.Contains("loginButton [Button]", GameRun.Do("tree UserRegistration/ShareStartMenu"));
+
+            // No user signs in to the network: the sign-in is cancelled and the screen stays.
+            Environment.SetEnvironmentVariable("GAME_SOCIAL_USER_ID", null);
+            GameRun.Do("call UserRegistration/ShareStartMenu ShareStartMenu.Login");
+            GameRun.Do("wait 1");
+            Assert.Equal(MellaNo.GameScreens.UserRegistration, MellaNo.ScreenManager.Instance.CurrentScreenType);
+
+            Environment.SetEnvironmentVariable("GAME_SOCIAL_USER_ID", "fb-1001");
+            GameRun.Do("call UserRegistration/ShareStartMenu ShareStartMenu.Login");
+            GameRun.Do("wait 1");
+            Assert.Equal(MellaNo.GameScreens.MyTeam, MellaNo.ScreenManager.Instance.CurrentScreenType);
+            Assert.Equal("Ann", InstantiatedSingleton<UserState>.Instance.CurrentUser.Nickname);
+            GameRun.Do("call UserRegistration/ShareStartMenu ShareStartMenu.Logout");
+            Assert.False(ShareManager.Instance.IsLoggedWithSocial(SocialType.facebook));
         }
 
         // Opens Settings from the title screen, clicks the Facebook switch and runs a simulated second,
