@@ -1,3 +1,4 @@
+using System.Linq;
 using DradeVio.TeamMembersMarket;
 using MellaNo;
 using PrineFen.TeamMembers;
@@ -16,7 +17,8 @@ namespace Game.Tests
             IDriver driver = DriversMarketController.Instance.SelectedMarket.AvailableMembers[index];
             string row = "Market/renderersContainer/\"Driver " + driver.GetFullName() + "\"";
             Assert.Contains(driver.GetFullName(true), GameRun.Do("tree " + row));
-            GameRun.Do("call " + row + " DriverMarketRenderer.ItemClick");
+            // Tapped through the row itself: two drivers of the market may share a name.
+            UnityEngine.Object.FindObjectsOfType<DRAVINOR.Market.DriverMarketRenderer>().First(r => r.Data == driver).ItemClick();
             GameRun.Do("wait 2");
             return driver;
         }

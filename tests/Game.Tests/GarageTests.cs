@@ -20,6 +20,7 @@ namespace Game.Tests
             GameRun.Do("wait 2");
         }
 
+        // Tapped through the row itself (its BuyClick): two engineers of the market may share a name.
         static EngineerMarketRenderer OnMarket(EngineerRole role)
         {
             return Object.FindObjectsOfType<EngineerMarketRenderer>().First(r => r.Data.Role == role);
@@ -41,7 +42,7 @@ namespace Game.Tests
             Assert.Equal(GameScreens.MarketEngineers, ScreenManager.Instance.CurrentScreenType);
             var lead = OnMarket(EngineerRole.Lead);
             var engineer = lead.Data;
-            GameRun.Do("call \"" + lead.name + "\" EngineerMarketRenderer.BuyClick");
+            lead.BuyClick();
             GameRun.Do("wait 2");
             var user = UserState.Instance.CurrentUser;
             var team = user.Team;
@@ -84,7 +85,7 @@ namespace Game.Tests
             // A master costs 30 HC in tier 1; with 20 the modal offers the shop and he stays on the market.
             UserState.Instance.AddHardCurrency(-30);
             var master = OnMarket(EngineerRole.Master);
-            GameRun.Do("call \"" + master.name + "\" EngineerMarketRenderer.BuyClick");
+            master.BuyClick();
             Assert.Contains("message [Text] \"You do not have enough gold. Visit the shop?\"", GameRun.Do("tree GenericMessageModal"));
             GameRun.Do("call GenericMessageModal GenericMessageModal.CancelClick");
             GameRun.Do("wait 1");
@@ -93,7 +94,7 @@ namespace Game.Tests
 
             UserState.Instance.AddHardCurrency(10);
             var engineer = master.Data;
-            GameRun.Do("call \"" + master.name + "\" EngineerMarketRenderer.BuyClick");
+            master.BuyClick();
             GameRun.Do("wait 2");
             Assert.Same(engineer, team.Engineer);
             Assert.Equal((50000, 0), (team.SoftCurrency, user.HardCurrency));
