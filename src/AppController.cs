@@ -27,6 +27,7 @@ public class AppController : InstantiatedSingleton<AppController>
     }
 
     private bool _isSavingAsync = false;
+    private bool _statesLoaded = false;
 
     protected override void Awake()
     {
@@ -380,6 +381,7 @@ public class AppController : InstantiatedSingleton<AppController>
         // Needs the UserState, FinanceController, SponsorState and MarketState objects created
         // above, so it must stay after them.
         LoadStates();
+        _statesLoaded = true;
         yield return new WaitForEndOfFrame();
 
         InitTurnableControllers();
@@ -425,7 +427,8 @@ public class AppController : InstantiatedSingleton<AppController>
     /// </summary>
     void OnApplicationPause(bool paused)
     {
-        SaveStates();
+        if (_statesLoaded)
+            SaveStates();
     }
 
     void OnApplicationQuit()
