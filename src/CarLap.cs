@@ -78,17 +78,13 @@ public class CarLap : ICloneable {
 	}
 
 	/// <summary>
-	/// With 3 sectors, time in sectors 1 and 3 goes to counter 0 and time in sector 2 goes to
-	/// counter 1.
+	/// Time in a sector goes to counter sector-1, as in SetLapTime: with 3 sectors, sector 3 goes
+	/// to counter 2.
 	/// </summary>
 	public void AddLapTime (float deltaTime, int sector) {
 		this._lapTime += deltaTime;
 		if (sector > 0 &&  sector <= this._sectorsTimeCounters.Length) {
-			if (sector == this._sectorsTimeCounters.Length) {
-				this._sectorsTimeCounters[0] += deltaTime;
-			} else {
-				this._sectorsTimeCounters[sector-1] += deltaTime;
-			}
+			this._sectorsTimeCounters[sector-1] += deltaTime;
 		}
 	}
 
