@@ -114,11 +114,13 @@ public class CarTrigger : MonoBehaviour {
 		int nFrame = 0;
 		while (_inBagare) {
 			if (nFrame == 30) {
-				int diff = (_thisCar.Driver.GetSkill(SkillType.Attack).SkillLevel - BagareCar.Driver.GetSkill(SkillType.Defense).SkillLevel) / 2;
+				ManagerialCar attacker = _thisCar.IsAttackingBagar ? _thisCar : BagareCar;
+				ManagerialCar defender = (attacker == _thisCar) ? BagareCar : _thisCar;
+				int diff = (attacker.Driver.GetSkill(SkillType.Attack).SkillLevel - defender.Driver.GetSkill(SkillType.Defense).SkillLevel) / 2;
 				int winCap = BAGARE_BASE_WIN + diff;
 				int r = Random.Range(1, 101);
 
-				_thisCar.MustToOvertake = (r <= winCap);
+				attacker.MustToOvertake = (r <= winCap);
 			}
 
 			// The battle resets once nFrame passes 60, which stops the loop.
