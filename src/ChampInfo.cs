@@ -89,8 +89,10 @@ public class ChampInfo: JsonSerializableModel
 		champInfoDict.Add("essential", this.essential);
 		champInfoDict.Add("reward", this.reward);
 		champInfoDict.Add("round", this.round);
-		string race_ids = string.Join(",", this.tracks);
+		string race_ids = string.Join(";", this.tracks);
 		champInfoDict.Add("racesIds", race_ids);
+		string race_laps = string.Join(";", System.Array.ConvertAll<int, string> (this.tracksLaps, (int l) => Convert.ToString (l)));
+		champInfoDict.Add("laps", race_laps);
 		
 		return champInfoDict;
 	}
