@@ -123,7 +123,7 @@ public class Circuit : IxvoZo.SceneSingleton<Circuit>
     {
         // The text is read before Init tears down the current children, so a missing file throws
         // while the old circuit is still intact.
-        string txt = (Resources.Load("TrackFiles/Managerial/" + n + ".txt") as TextAsset).text;
+        string txt = (Resources.Load("TrackFiles/Managerial/" + n) as TextAsset).text;
         this.Init<T, B>();
 
 
