@@ -209,7 +209,10 @@ public class CircuitDrawer : MonoBehaviour
             meshRenderer.sharedMaterial = mat;
             // These writes change the shared material and its texture for every renderer that uses
             // them.
-            meshRenderer.sharedMaterial.mainTexture.wrapMode = TextureWrapMode.Repeat;
+            if (meshRenderer.sharedMaterial.mainTexture != null)
+            {
+                meshRenderer.sharedMaterial.mainTexture.wrapMode = TextureWrapMode.Repeat;
+            }
             meshRenderer.sharedMaterial.color = Color.white;
         }
         mesh.RecalculateNormals();
@@ -248,7 +251,7 @@ public class CircuitDrawer : MonoBehaviour
             var mesh = _GenMesh(normalD[i].Vertices, normalD[i].UVs, mat);
             combine0[i].mesh = mesh.sharedMesh;
             // CombineMeshes applies this matrix to each part's vertices.
-            combine0[i].transform = mesh.transform.localToWorldMatrix;
+            combine0[i].transform = base.transform.worldToLocalMatrix * mesh.transform.localToWorldMatrix;
 
 
             // Destroy is not allowed in edit mode. At runtime it defers removal to the end of the
@@ -270,7 +273,7 @@ public class CircuitDrawer : MonoBehaviour
                             : this._material;
             var mesh = _GenMesh(curveD[i].Vertices, curveD[i].UVs, mat);
             combine1[i].mesh = mesh.sharedMesh;
-            combine1[i].transform = mesh.transform.localToWorldMatrix;
+            combine1[i].transform = base.transform.worldToLocalMatrix * mesh.transform.localToWorldMatrix;
             if (Application.isEditor)
             {
                 DestroyImmediate(mesh.gameObject);

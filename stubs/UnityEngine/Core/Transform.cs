@@ -202,6 +202,19 @@ namespace UnityEngine
             }
         }
 
+        // The inverse of localToWorldMatrix: undo the move, then the rotation, then the scale.
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Vector3 s = localScaleValue;
+                Matrix4x4 local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f / s.x, 1f / s.y, 1f / s.z))
+                    * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRotationValue), Vector3.one)
+                    * Matrix4x4.TRS(-localPositionValue, Quaternion.identity, Vector3.one);
+                return parentValue == null ? local : local * parentValue.worldToLocalMatrix;
+            }
+        }
+
         public Vector3 TransformPoint(Vector3 position)
         {
             Vector3 p = localPositionValue + localRotationValue * Multiply(localScaleValue, position);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Matrix4x4 (Unity engine), written from the game's calls (Transform.localToWorldMatrix, CombineInstance.transform).
+// Stand-in for UnityEngine.Matrix4x4 (Unity engine), written from the game's calls (Transform.localToWorldMatrix and worldToLocalMatrix, CombineInstance.transform).
 using System;
 
 namespace UnityEngine
