@@ -68,6 +68,12 @@ public class ControlPanelRace : ControlPanelQualify {
         LoadTT();
     }
 
+    void OnDestroy() {
+        RaceManagerialManager.Instance.OnRankChange -= RaceManagerialManager_Instance_OnRankChange;
+        RaceManagerialManager.Instance.OnCarsLoaded -= RaceManagerialManager_Instance_OnCarsLoaded;
+        RaceEventSystem.OnRaceEventStart -= RaceEventSystem_OnRaceEvent;
+    }
+
     void RaceEventSystem_OnRaceEvent(RaceEvent evt) {
         // The exact type is compared, so subclasses do not match. Engine failures are announced
         // for every car; mistakes are announced only for player cars.
