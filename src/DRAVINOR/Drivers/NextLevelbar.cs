@@ -163,8 +163,9 @@ namespace DRAVINOR.Drivers
                     gains = skillToTraining.points;
                 }
 
-                // The level-up animation plays only when exactly four segments are lit.
-                if (lit == 4)
+                // The level-up animation plays only when exactly four segments are lit and its
+                // image and texts are assigned.
+                if (lit == 4 && this._improvedSkillImage != null && this._improvedValue != null && this._valueNumberText != null)
                 {
                     if (this._improvedSkillImageRectTransform.position != this._improvedSkillImageStartPoint.position)
                     {
@@ -178,6 +179,8 @@ namespace DRAVINOR.Drivers
                                                   InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.Tier,
                                                   this._skill.Type);
 
+                    this._skillAnimation.Kill();
+                    this._skillAnimation = DOTween.Sequence();
                     this._skillAnimation
                         .Append(this._improvedSkillImage.DOFade(1F, .2F))
                         .Insert(0F, this._improvedValue.DOFillAmount(imgReferenceValue, .1F))
