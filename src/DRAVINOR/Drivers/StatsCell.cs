@@ -70,6 +70,7 @@ namespace DRAVINOR.Drivers
                     }
                     else
                     {
+                        this.MaxLevelBar.SetActive(false);
                         this.NotMaxedBar.SetActive(true);                        
                     }
 
