@@ -36,9 +36,10 @@ namespace DRAVINOR.InfoDriver
         private void Refresh()
         {
             // The counter shows only while time remains. At zero or below, the container is
-            // hidden, and nothing here shows it again.
+            // hidden, and it is shown again when a later driver has time remaining.
             if (this._driver.RemainingCountersignTime > 0)
             {
+                roundLeftContainer.SetActive(true);
                 roundsLeftValue.text = this._driver.RemainingCountersignTime.ToString();
                 return;
             }
