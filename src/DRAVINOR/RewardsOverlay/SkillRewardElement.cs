@@ -199,8 +199,10 @@ namespace DRAVINOR.RewardsOverlay
 			}
 
 			// If the driver don't have the skill at max we call animation, if not, animate here bar skill
-			if (!skill.IsMaxSkill && !_maxSkillBar.activeInHierarchy)
+			if (!skill.IsMaxSkill)
 			{
+				_maxSkillBar.SetActive(false);
+				_subSkillContainer.SetActive(true);
 				// Invoke finds the method by name at run time, so renaming ShowImprovedSkill
 				// breaks this call without a compile error.
 				Invoke("ShowImprovedSkill", 1f);
