@@ -36,6 +36,7 @@ public class Dashboard : NavigationScreen
 	private bool _alreadyEnter = false;
 	private List<TooltipPopup> listTTScreen;
 	private bool playingMusic = false;
+	private Coroutine _turnActionsRoutine;
 
     static private bool _firstLaunch = true;
 
@@ -274,7 +275,11 @@ public class Dashboard : NavigationScreen
 				listTTScreen = InstantiatedSingleton<TooltipController>.Instance.GetTTPPFromScreen("Dashboard");
 				_CheckTutorial(listTTScreen);
 
-				StartCoroutine(_TurnActionsRun());
+				if(_turnActionsRoutine != null)
+				{
+					StopCoroutine(_turnActionsRoutine);
+				}
+				_turnActionsRoutine = StartCoroutine(_TurnActionsRun());
 			}	
 		},2,this);
 		
@@ -309,7 +314,7 @@ public class Dashboard : NavigationScreen
 		_anim.SetTrigger("Enter");
 		// Stopping every coroutine first leaves a single _TurnActionsRun loop after the restart.
 		StopAllCoroutines ();
-		StartCoroutine (_TurnActionsRun ());
+		_turnActionsRoutine = StartCoroutine (_TurnActionsRun ());
 	}
 
 	public override void Back()
