@@ -26,6 +26,8 @@ namespace DradeVio.AI
 
 		protected AControllerAI _controller;
 
+		private Coroutine _reasoning;
+
 		public ADecision(AControllerAI controller, ManagerialCar car, ATimerSlot clock){
 			this.car = car;
 			this.clock = clock;
@@ -61,7 +63,6 @@ namespace DradeVio.AI
 			if (currAction.isStoppable)
 			{
 				currAction.Stop();
-				StartReasoning();
 				return true;
 			}
 			return false;
@@ -85,9 +86,10 @@ namespace DradeVio.AI
 		{
 			if (controller.AskToRetrateDecision(this))
 			{
+				AAction action = currAction;
 				this.RetrateDecision();
 				if (retrateDecisionEvent != null)
-					retrateDecisionEvent(this, currAction);
+					retrateDecisionEvent(this, action);
 
 				return true;
 			}
@@ -103,7 +105,7 @@ namespace DradeVio.AI
 
 		public void StartReasoning()
 		{
-			this.controller.StartCoroutine(DelayRestart());
+			_reasoning = this.controller.StartCoroutine(DelayRestart());
 
 		}
 
@@ -115,6 +117,8 @@ namespace DradeVio.AI
 		public void StopReasoning()
 		{
 			clock.StopTimer();
+			if (_reasoning != null)
+				this.controller.StopCoroutine(_reasoning);
 		}
 
 

@@ -58,9 +58,7 @@ namespace DradeVio.AI
 
 		protected override void OnStop()
 		{
-			// When this is the current action, Stop has already restarted reasoning through
-			// DeleteAction, so this call schedules a second delayed check.
-			decision.StartReasoning();
+			// Stop has already restarted reasoning through DeleteAction.
 		}
 
 		private IEnumerator Update()
