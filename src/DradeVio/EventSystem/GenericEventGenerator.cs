@@ -130,7 +130,7 @@ namespace DradeVio.EventSystem
 			T result = GetRandomEventFromList (list);
 						
 			float counter = UnityEngine.Random.Range (0f, 1f);
-			if (counter < eventProbability) {
+			if (counter >= eventProbability) {
 				return null;
 			}
 			return result;
