@@ -303,7 +303,7 @@ namespace DradeVio.Teams
 					team.RetiredDrivers.Add(driver);
 				}
 			}
-			team.ReserveDrivers.RemoveAll(r => r.CanRetire == true);
+			team.ReserveDrivers.RemoveAll(r => r != null && r.CanRetire == true);
 		}
 
 		/// <summary>
@@ -500,9 +500,10 @@ namespace DradeVio.Teams
 			{
 				if(team.FirstTestDriver != null)
 				{
-					// Overwrites whatever was in the second test slot.
+					// Swaps the contents of the two test slots.
+					var secondTestDriver = team.SecondTestDriver;
 					team.SecondTestDriver = team.FirstTestDriver;
-					team.FirstTestDriver = null;
+					team.FirstTestDriver = secondTestDriver;
 				}
 				return this.AddDriver(team, driver, DriverRole.First);
 			}
