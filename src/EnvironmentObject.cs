@@ -64,7 +64,7 @@ public class EnvironmentObject
 		tmp.transform.SetParent(container, false);
 		tmp.transform.localPosition = this.position;
 		tmp.transform.localRotation = Quaternion.Euler(this.rotation);
-		tmp.transform.localScale = this.scale;
+		if(this.scaled) tmp.transform.localScale = this.scale;
 	}
 
 	public void FromObject(Transform obj)
@@ -87,6 +87,6 @@ public class EnvironmentObject
 	
 	private string _SerializeV3(Vector3 v)
 	{
-		return string.Format("{0},{1},{2}",v.x,v.y,v.z);
+		return string.Format(IxvoZo.Utils.floatSeparator, "{0},{1},{2}",v.x,v.y,v.z);
 	}
 }
