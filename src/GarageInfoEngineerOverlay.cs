@@ -111,8 +111,16 @@ public class GarageInfoEngineerOverlay : MellaNo.OverlayScreen {
 
         horizontalScrollRect.enabled = true;
 
-        // Master engineers skip all of this, so pagination, scroll lock and the component images
-        // keep whatever state they had.
+        upgradedComponent1.enabled = true;
+        upgradedComponentText1.enabled = true;
+        upgradedComponent2.enabled = true;
+        upgradedComponentText2.enabled = true;
+        upgradedComponent3.enabled = true;
+        upgradedComponentText3.enabled = true;
+        horizontalScrollSnap.Pagination.SetActive(true);
+
+        // Master engineers skip all of this, so pagination, scrolling and the component images
+        // keep the defaults set above.
         if (Engineer.Role != EngineerRole.Master) {
             if (Engineer.MainAOD == SkillType.Power) {
                 // The jump waits three frames in a coroutine on this object and only then disables
