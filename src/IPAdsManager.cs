@@ -66,6 +66,13 @@ public class IPAdsManager : IxvoZo.InstantiatedSingleton<IPAdsManager>
         // Polls once per frame until the placement is ready; the loading screen stays up for the
         // whole wait.
         while ( !Advertisement.IsReady(placementId)) { 
+            if (!Advertisement.isSupported || !Advertisement.isInitialized
+                || Application.internetReachability == NetworkReachability.NotReachable)
+            {
+                LoadingScreen.Instance.Hide(false);
+                _HandleShowResult(ShowResult.Failed);
+                yield break;
+            }
             yield return new WaitForEndOfFrame();
         }
         LoadingScreen.Instance.Hide(false);

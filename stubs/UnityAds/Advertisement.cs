@@ -16,11 +16,21 @@ namespace UnityEngine.Advertisements
     }
 
     /// <summary>
-    /// Every placement is ready; Show reports Finished to the result callback after Update on a
+    /// Supported and initialized, and every placement is ready; Show reports Finished to the result callback after Update on a
     /// later frame (dropped if Engine.Reset runs first).
     /// </summary>
     public static class Advertisement
     {
+        public static bool isSupported
+        {
+            get { return true; }
+        }
+
+        public static bool isInitialized
+        {
+            get { return true; }
+        }
+
         public static bool IsReady(string placementId)
         {
             return true;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Application and UnityEngine.ThreadPriority (Unity engine), written from
-// the game's calls.
+// Stand-in for UnityEngine.Application, UnityEngine.ThreadPriority and UnityEngine.NetworkReachability
+// (Unity engine), written from the game's calls.
 using System;
 using System.IO;
 
@@ -11,6 +11,13 @@ namespace UnityEngine
         BelowNormal = 1,
         Normal = 2,
         High = 4
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable,
+        ReachableViaCarrierDataNetwork,
+        ReachableViaLocalAreaNetwork
     }
 
     public class Application
@@ -25,6 +32,12 @@ namespace UnityEngine
         public static bool isEditor
         {
             get { return false; }
+        }
+
+        // This machine counts as being on its local network.
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
