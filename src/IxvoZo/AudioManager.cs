@@ -87,13 +87,13 @@ namespace IxvoZo {
         {
             if (audioSettings == null || effect.clip == null || audioSettings.clip.name == effect.clip.name) {
                 effect.DOKill(true);
-            }
 
-            // With null settings, the fade length is 0.
-            effect.DOFade(0, audioSettings != null ? audioSettings.fadeOut : 0).OnComplete(() =>
-            {
-                effect.Stop();
-            });
+                // With null settings, the fade length is 0.
+                effect.DOFade(0, audioSettings != null ? audioSettings.fadeOut : 0).OnComplete(() =>
+                {
+                    effect.Stop();
+                });
+            }
         }
 
         public void StopBackgroundSFX(AudioClipSettings audioSettings)
@@ -113,12 +113,12 @@ namespace IxvoZo {
         {
             if (audioSettings == null || overlaySFX.clip == null || audioSettings.clip.name == overlaySFX.clip.name) {
                 overlaySFX.DOKill(true);
-            }
 
-            overlaySFX.DOFade(0, audioSettings != null ? audioSettings.fadeOut : 0).OnComplete(() =>
-            {
-                overlaySFX.Stop();
-            });
+                overlaySFX.DOFade(0, audioSettings != null ? audioSettings.fadeOut : 0).OnComplete(() =>
+                {
+                    overlaySFX.Stop();
+                });
+            }
         }
 
         public void StopTrack(AudioClipSettings audioSettings)
@@ -142,6 +142,8 @@ namespace IxvoZo {
             /// </summary>
             /// <param name="sfx">Sfx.</param>
         public void PlaySFX(AudioClip sfx, float volumeMultiplier = 1){
+			effect.DOKill(true);
+			effect.volume = sfxVolume;
 			effect.Stop ();
 			effect.loop = false;
 			effect.PlayOneShot (sfx, sfxVolume*volumeMultiplier);
@@ -188,6 +190,7 @@ namespace IxvoZo {
 			AudioClip au = Resources.Load<AudioClip>("Audio/Soundtrack/" + st);
 
 			// Uses the same play-once rule by clip name, and always loops.
+			track.DOKill(true);
 			track.volume = musicVolume*volumeMultiplier;
 			if (track.clip==null || !track.isPlaying || au.name!=track.clip.name) { // Avoid to play a sound twice at the same time
 				track.Stop ();
@@ -212,6 +215,7 @@ namespace IxvoZo {
 		public void PlayOverlaySFX(SFXname sfx, float volumeMultiplier = 1){
 			AudioClip au = Resources.Load<AudioClip>("Audio/SFX/" + sfx);
 			
+			overlaySFX.DOKill(true);
 			overlaySFX.volume = sfxVolume*volumeMultiplier;
 			// loop is not set here, so the source keeps its previous loop setting.
 			if (overlaySFX.clip==null || !overlaySFX.isPlaying || au.name!=overlaySFX.clip.name) { // Avoid to play a sound twice at the same time
