@@ -79,7 +79,7 @@ public class LoadingScreen : OverUIScreen
     public void Show(bool animating = false)
     {
         // An animated show starts fully transparent, moves the overlay in front of its siblings,
-        // then fades in over 0.5 s. A non-animated show only sets alpha to 1.
+        // then fades in over 0.5 s. A non-animated show activates the overlay and sets alpha to 1.
         if (animating)
         {
             _cg.alpha = 0;
@@ -90,6 +90,7 @@ public class LoadingScreen : OverUIScreen
         else
         {
             _cg.alpha = 1f;
+            gameObject.SetActive(true);
         }
     }
 
