@@ -41,6 +41,7 @@ public class Market : NavigationScreen
     private bool _animationIn=false;
     private bool _isPopulating = false;
     private GameObject _noResult;
+    private IDriversMarket _subscribedMarket;
 
     private List<DriverMarketRenderer> _dList = new List<DriverMarketRenderer>();
 
@@ -50,6 +51,7 @@ public class Market : NavigationScreen
         _dList = new List<DriverMarketRenderer>();
         // Each handler is removed before it is added so that a repeated Awake never subscribes
         // twice. The handlers stay bound to the market selected at Awake.
+        _subscribedMarket = DriversMarketController.Instance.SelectedMarket;
         DriversMarketController.Instance.SelectedMarket.OnDriversAdded -= DriversMarketController_Instance_SelectedMarket_OnDriversAdded;
         DriversMarketController.Instance.SelectedMarket.OnDriversAdded += DriversMarketController_Instance_SelectedMarket_OnDriversAdded;
         DriversMarketController.Instance.SelectedMarket.OnDriversRemoved -= DriversMarketController_Instance_SelectedMarket_OnDriversRemoved;
@@ -58,12 +60,14 @@ public class Market : NavigationScreen
 
     private void DriversMarketController_Instance_SelectedMarket_OnDriversRemoved(IList<IDriver> obj)
     {
-        Refresh();
+        if (_market != null)
+            Refresh();
     }
 
     private void DriversMarketController_Instance_SelectedMarket_OnDriversAdded(IList<IDriver> obj)
     {
-        Refresh();
+        if (_market != null)
+            Refresh();
     }
 
     protected override void Start()
@@ -155,7 +159,7 @@ public class Market : NavigationScreen
         }
         foreach(IDriver d in ldel)
         {
-            DriversMarketController.Instance.PickUpTeamMember(DriversMarketController.Instance.SelectedMarket,d);
+            DriversMarketController.Instance.PickUpTeamMember(_market,d);
         }
     }
 
@@ -175,16 +179,16 @@ public class Market : NavigationScreen
         bookmarkedToggle.interactable = false;
         int count = 0;
         // Surplus rows are trimmed from the front. With 10 rows and 7 drivers, the first 3 are
-        // destroyed and the other 7 are reused. Because Destroy is deferred, GetChild(i) still
-        // indexes the original children inside the loop.
+        // destroyed and the other 7 are reused. The rows are destroyed through _dList before
+        // they are removed from it.
         if (_market.AvailableMembers.Count < _dList.Count)
         {
             int nDel = _dList.Count - _market.AvailableMembers.Count;
-            _dList.RemoveRange(0, nDel);
             for (int i = 0; i < nDel; i++)
             {
-                Destroy(renderersContainer.transform.GetChild(i).gameObject);
+                Destroy(_dList[i].gameObject);
             }
+            _dList.RemoveRange(0, nDel);
         }
         for (int i = 0; i < _market.AvailableMembers.Count; i++)
         {
@@ -285,8 +289,8 @@ public class Market : NavigationScreen
         // The check keeps teardown from unsubscribing on a controller that no longer exists.
         if (DriversMarketController.IsInstanced())
         {
-            DriversMarketController.Instance.SelectedMarket.OnDriversAdded -= DriversMarketController_Instance_SelectedMarket_OnDriversAdded;
-            DriversMarketController.Instance.SelectedMarket.OnDriversRemoved -= DriversMarketController_Instance_SelectedMarket_OnDriversRemoved;
+            _subscribedMarket.OnDriversAdded -= DriversMarketController_Instance_SelectedMarket_OnDriversAdded;
+            _subscribedMarket.OnDriversRemoved -= DriversMarketController_Instance_SelectedMarket_OnDriversRemoved;
         }
     }
 
