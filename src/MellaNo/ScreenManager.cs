@@ -364,11 +364,12 @@ namespace MellaNo
                     // The overlay starts one overlay-canvas height below, e.g. -1920 for a height
                     // of 1920. It then slides to 0 over 0.5 s, with snapping to whole units.
                     rectTransform.anchoredPosition = new Vector2(0.0f, -_overlayCanvas.GetComponent<RectTransform>().rect.height);
+                    var opened = _currentOverlay;
                     rectTransform.DOLocalMoveY(0.0f, 0.5f, true).OnComplete(delegate ()
                     {
-                        // This reads the top of the stack when the tween ends, not the overlay
-                        // captured when it started.
-                        _currentOverlay.EnterAnimationComplete();
+                        // This uses the overlay captured when the tween started, not the top of
+                        // the stack when it ends.
+                        opened.EnterAnimationComplete();
                     });
                 }
                 else
@@ -642,11 +643,11 @@ namespace MellaNo
                 case RenderMode.ScreenSpaceCamera:
                     return RectTransformUtility.RectangleContainsScreenPoint(
                         t,
-                        (Vector2)Input.mousePosition,
+                        point,
                         refCanvas.worldCamera
                     );
                 default:
-                    return RectTransformUtility.RectangleContainsScreenPoint(t, (Vector2)Input.mousePosition);
+                    return RectTransformUtility.RectangleContainsScreenPoint(t, point);
             }
         }
 
