@@ -82,7 +82,6 @@ public class NavigationScreen : GameScreen
 		if (oldScreen != null && oldScreen.destroyWhenLeaves)
 		{
 			Destroy(oldScreen.gameObject);
-			stackScreens.Pop();
 		}
 	}
 
