@@ -61,11 +61,11 @@ namespace PrineFen.Cars
 			this._cars = new Dictionary<Teams.ChampionshipLevel, ICar>();
 
 
-			List<string> cars = (List<string>)data [ATTR_CARS];
+			List<object> cars = (List<object>)data [ATTR_CARS];
 
-			foreach (string car in cars)
+			foreach (object car in cars)
 			{
-				this.AddCar(new Car(car));
+				this.AddCar(new Car((string)car));
 			}
 		}
 
