@@ -303,7 +303,7 @@ namespace PrineFen.Garage
 
 		public string GenerateGarageId()
 		{
-			string id = "g_" + new System.DateTime();
+			string id = "g_" + System.DateTime.Now;
 			return id;
 		}
 
