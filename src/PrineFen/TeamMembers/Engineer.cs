@@ -38,6 +38,8 @@ namespace PrineFen.TeamMembers
             _salary = _salary == 0 ? OptimalSalary : _salary;
             _contractOffer = (int)(long)_data ["contractOffer"];
             _contractLength = (int)(long)_data ["contractLength"];
+            _contractLengthOffer = _data.ContainsKey ("contractLengthOffer") ? (int)(long)_data ["contractLengthOffer"] : 0;
+            _currentSalary = _data.ContainsKey ("currentSalary") ? (int)(long)_data ["currentSalary"] : 0;
 
             // The status is stored by name and parsed back to the enum. An unknown name throws.
             _contractStatus = (TeamMembersMarket.ContractStatus)((int)Enum.Parse (
@@ -246,6 +248,8 @@ namespace PrineFen.TeamMembers
                     { "salary", Salary },
                     { "contractOffer", ContractOffer },
                     { "contractLength", ContractLength },
+                    { "contractLengthOffer", ContractLengthOffer },
+                    { "currentSalary", CurrentSalary },
                     { "contractStatus", ContractStatus },
 					{ "countryCode", CountryCode},
                     { "remainingContractEvaluationTime", 0 }
