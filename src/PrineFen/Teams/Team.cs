@@ -417,7 +417,7 @@ namespace PrineFen.Teams {
 
 		public void FromSerializedData(string data) {
 			// "id", "name", "logo", "championshipId", "liveryColorCode", "reputation",
-			// "numChampionships", "numRaces", "softCurrency", "garage", "tier", "reserveDrivers",
+			// "numChampionships", "numRaces", "softCurrency", "tier", "reserveDrivers",
 			// "retiredDrivers" and "history" must all be present. Numbers arrive boxed as long.
 			_data = Json.Deserialize(data) as Dictionary<string, object>;
 
@@ -461,7 +461,9 @@ namespace PrineFen.Teams {
 			}
 
 			_softCurrency = (int) (long) _data["softCurrency"];
-			_garage = new Garage.Garage(_data["garage"] as string);
+			if (_data.ContainsKey("garage") && _data["garage"] != null) {
+				_garage = new Garage.Garage(_data["garage"] as string);
+			}
             _tier = (ChampionshipLevel) Enum.Parse(typeof(ChampionshipLevel), _data["tier"] as string);
 
             var rData = (List<object>) _data["reserveDrivers"];
