@@ -333,7 +333,7 @@ namespace PrineFen.Teams
 			dict.Add(TeamToolbox.ATTR_ID, GenerateId());
 			dict.Add(TeamToolbox.ATTR_NAME, GenerateName());
 			dict.Add(TeamToolbox.ATTR_LOGO, GenerateLogo());
-			dict.Add(TeamToolbox.ATTR_CHAMPIONSHIP_ID, string.Empty);
+			dict.Add(TeamToolbox.ATTR_CHAMPIONSHIP_ID, championshipId);
 			dict.Add(TeamToolbox.ATTR_NUM_CHAMPIONSHIPS, 0);
 			dict.Add(TeamToolbox.ATTR_NUM_RACES, 0);
 			dict.Add(TeamToolbox.ATTR_LIVERY_COLOR_CODE, GenerateLiveryColorCode(excludedLiveries));
