@@ -82,6 +82,7 @@ public class RaceCameraController : SceneSingleton<RaceCameraController>
         {
             transform.localPosition = FRONT_POSITION;
             transform.localRotation = FRONT_ROTATION;
+            return;
         }
         _MoveCameraToTop(null);
     }
