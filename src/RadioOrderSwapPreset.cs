@@ -102,7 +102,7 @@ public class RadioOrderSwapPreset : MonoBehaviour {
     /// </summary>
     IEnumerator swapOverlayData ()
     {
-        while (RadioOrderSwapOverlay.Instance._radioorder == null)
+        while (RadioOrderSwapOverlay.Instance == null || RadioOrderSwapOverlay.Instance._radioorder == null)
         {
             yield return null;
         }
