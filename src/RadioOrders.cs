@@ -202,9 +202,14 @@ public class RadioOrders : NavigationScreen {
 				{
 					_ownedListG[j].setROListItemROG(ro);
 					_ownedListG[j].setROListItemLock(false);
+					_ownedListG[j].gameObject.SetActive(true);
 					++j;
 				}
 			}
+		}
+		for(int k = j; k < _ownedListG.Count; ++k)
+		{
+			_ownedListG[k].gameObject.SetActive(false);
 		}
 	}
 
