@@ -55,8 +55,8 @@ public class RadioOrdersPreset : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Rewrites the existing items in place. If more slots are filled now than at Awake, the index
-    /// goes out of range.
+    /// Rewrites the existing items in place, adding items for newly filled slots and removing
+    /// items that are left over.
     /// </summary>
     public void Refresh()
     {
@@ -65,10 +65,24 @@ public class RadioOrdersPreset : MonoBehaviour {
         {
             if (InstantiatedSingleton<UserState>.Instance.CurrentUser.CurrentPreset[i] != null)
             {
+                if (count >= _roListItems.Count)
+                {
+                    RoPresetItem nROPS = Instantiate(itemPrefab);
+                    nROPS.setROPS(InstantiatedSingleton<UserState>.Instance.CurrentUser.CurrentPreset[i]);
+                    nROPS.transform.SetParent(_p1, false);
+                    nROPS.transform.SetSiblingIndex(i + 1);
+                    nROPS.gameObject.SetActive(true);
+                    _roListItems.Add(nROPS);
+                }
                 _roListItems[count].UpdateROPS(InstantiatedSingleton<UserState>.Instance.CurrentUser.CurrentPreset[i]);
                 _roListItems[count].name = "R" + InstantiatedSingleton<UserState>.Instance.CurrentUser.CurrentPreset[i].Id;
                 ++count;
             }
+        }
+        while (_roListItems.Count > count)
+        {
+            Destroy(_roListItems[count].gameObject);
+            _roListItems.RemoveAt(count);
         }
     }
 }
