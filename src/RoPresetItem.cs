@@ -82,6 +82,9 @@ public class RoPresetItem : MonoBehaviour, IxvoZo.ISelectable {
 			// its parent.
 			int position = transform.GetSiblingIndex ();
 			// _rog exists only after the placeholder has loaded.
+			if (_rog == null) {
+				return;
+			}
 			SendMessageUpwards ("SetROPreset", 
 			                    new RoPresetItemDataUse (UserState.Instance.CurrentUser.SelectedPresetInd, position, _rog.GetComponent <RectTransform>()));
 		}
