@@ -71,7 +71,7 @@ public class ShareStartMenu : MonoBehaviour
 
         // Team creation proceeds whatever the picture result, so login continues even without a
         // portrait.
-        if (result.resultID != SocialResultID.cancelled)
+        if (result.resultID != SocialResultID.cancelled && texture != null)
         {
             UserState.Instance.picture = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
