@@ -12,6 +12,7 @@ public class ShowHCUI : MonoBehaviour
 	private Int32 _lastC;
 	private Transform _hcIconT;
 	private bool _isAnimHC;
+	private Coroutine _animRoutine;
 
 	void Awake() 
 	{
@@ -51,10 +52,12 @@ public class ShowHCUI : MonoBehaviour
 	
 	void _StartAnim()
 	{
+		bool wasAnimHC = _isAnimHC;
 		_isAnimHC = true;
-		// Every change starts its own counting coroutine.
-		StartCoroutine(_AnimCoins());
-		_UpdateHCAnim();
+		// Every change replaces the running counting coroutine with a new one.
+		if(_animRoutine != null) StopCoroutine(_animRoutine);
+		_animRoutine = StartCoroutine(_AnimCoins());
+		if(!wasAnimHC) _UpdateHCAnim();
 	}
 	
 	IEnumerator _AnimCoins()
