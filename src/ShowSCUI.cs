@@ -52,7 +52,8 @@ public class ShowSCUI : MonoBehaviour
 	void _StartAnim()
 	{
 		_isAnimSC = true;
-		// Every change starts its own counting coroutine.
+		// Every change restarts the counting coroutine.
+		StopAllCoroutines();
 		StartCoroutine(_AnimCoins());
 		_UpdateSCAnim();
 	}
