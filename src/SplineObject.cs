@@ -318,9 +318,10 @@ public class SplineObject : MonoBehaviour, ISpline
 		}
 		
 		// "Building upper hull"
+		int upperStart = _hull.Count + 1;
 		for(int i = _generatedPoints.Count - 2; i >= 0; --i)
 		{
-			while(_hull.Count >= 2 && _CCW(_generatedPoints[i]) <= 0)
+			while(_hull.Count >= upperStart && _CCW(_generatedPoints[i]) <= 0)
 				_hull.RemoveAt(_hull.Count-1);
 			
 			_hull.Add(_generatedPoints[i]);
