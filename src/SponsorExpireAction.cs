@@ -42,7 +42,7 @@ public class SponsorExpireAction : TurnEventAction
     {
         // With no main sponsor there is no notification, but the modal still opens and EndAction
         // skips the read-marking.
-        if(SponsorState.Instance.mainSponsor != null){
+        if(SponsorState.Instance.IsMainSponsorSetted){
             notify = new SponsorExpiredNotify (SponsorState.Instance.mainSponsor);
             NotificationsCenter.Instance.SendNotification(notify);
         }
