@@ -174,8 +174,8 @@ public class Settings : OverlayScreen
 				LoadingScreen.Instance.Hide(false);
 			}, delegate(IPServerError error) {
 				// A 404 means the server has no account for this social id, so a new user is
-				// registered.
-				if (error.IsStatus(404)) // Register user!
+				// registered. A failure with no error body comes as null.
+				if (error != null && error.IsStatus(404)) // Register user!
 				{
                     Server.RegisterUser(info, result.type, delegate (ServerUser suser) {
 						// Saved user id in device!

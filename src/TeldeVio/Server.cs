@@ -59,8 +59,9 @@ namespace TeldeVio {
 					}
 				}
 			}, delegate (WWW www, IxvoZo.ResponsePackage rp) {	
-				Dictionary<string, object> serverResponse = (Dictionary<string, object>) IPMiniJSON.Json.Deserialize(www.text);
-				IPServerError serverError = new IPServerError((Dictionary<string, object>) serverResponse["error"]);
+				Dictionary<string, object> serverResponse = IPMiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
+				Dictionary<string, object> errorData = (serverResponse != null && serverResponse.ContainsKey("error")) ? serverResponse["error"] as Dictionary<string, object> : null;
+				IPServerError serverError = errorData != null ? new IPServerError(errorData) : null;
 				
 				if (OnError != null) {
 					OnError (serverError);
@@ -102,8 +103,9 @@ namespace TeldeVio {
 					}
 				}
 			}, delegate (WWW www, IxvoZo.ResponsePackage rp) {	
-				Dictionary<string, object> serverResponse = (Dictionary<string, object>) IPMiniJSON.Json.Deserialize(www.text);
-				IPServerError serverError = new IPServerError((Dictionary<string, object>) serverResponse["error"]);
+				Dictionary<string, object> serverResponse = IPMiniJSON.Json.Deserialize(www.text) as Dictionary<string, object>;
+				Dictionary<string, object> errorData = (serverResponse != null && serverResponse.ContainsKey("error")) ? serverResponse["error"] as Dictionary<string, object> : null;
+				IPServerError serverError = errorData != null ? new IPServerError(errorData) : null;
 				
 				if (OnError != null) {
 					OnError (serverError);
