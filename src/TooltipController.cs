@@ -124,9 +124,8 @@ public class TooltipController : InstantiatedSingleton<TooltipController>
             }
             if (temp.PopupType == "decision")
             {
-                // onComplete is not passed on, so a caller's completion callback never runs for
-                // decision hints.
-                LoadDecision(temp);
+                // onComplete runs when the decision modal closes.
+                LoadDecision(temp, onComplete);
             }
         }
     }
@@ -207,9 +206,9 @@ public class TooltipController : InstantiatedSingleton<TooltipController>
             ScreenManager.Instance.OpenModal(ModalScreens.GenericMessageModal, new GenericModalMessageVO(Translate.l(temp.Title), Translate.l(temp.Message), Translate.l("Generic.OK"), null, portrait),
                 delegate
                 {
-                    // No anchor is passed, so a popup-type callback shows nothing here. Assistant
-                    // and decision callbacks still open.
-                    CreatePopup(temp.CallbackID, null, onComplete);
+                    // The callback hint opens CallbackTime seconds after OK, as a popup's callback
+                    // does after the popup closes.
+                    StartCoroutine(ExecuteAfterTime(time, TempCallback, onComplete));
                     if(temp.UnlockButton != "null")
                     {
                         var unlockObject = GameObject.Find(temp.UnlockButton).gameObject;
@@ -235,7 +234,7 @@ public class TooltipController : InstantiatedSingleton<TooltipController>
         // Marked as seen when the modal opens, before the player presses OK.
         PlayerPrefs.SetInt("HasSeenTip_" + temp.Id, 1);
     }
-    public void LoadDecision(TooltipPopup temp)
+    public void LoadDecision(TooltipPopup temp, Action onComplete = null)
     {
         // The race stays paused while the decision modal is open. The modal's close callback
         // resumes it.
@@ -248,7 +247,7 @@ public class TooltipController : InstantiatedSingleton<TooltipController>
                                  Translate.l(temp.B1Message)),
                              new GenericOption(() => { }, Translate.l(temp.B2Message))),
                          SceneSingleton<RaceManagerialManager>.Instance.GetPlayerCar(SceneSingleton<RaceManagerialManager>.Instance.CurrentDriverSelection).Driver),
-                     () => { SceneSingleton<RaceManagerialManager>.Instance.CurrentState = RaceState.STARTED; });
+                     () => { SceneSingleton<RaceManagerialManager>.Instance.CurrentState = RaceState.STARTED; onComplete?.Invoke(); });
         PlayerPrefs.SetInt("HasSeenTip_" + temp.Id, 1);
     }
 }
