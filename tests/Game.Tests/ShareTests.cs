@@ -86,6 +86,20 @@ namespace Game.Tests
             Assert.False(ShareManager.Instance.IsLoggedWithSocial(SocialType.facebook));
         }
 
+        [Fact]
+        public void WithNoServerAnsweringTheSwitchStaysOnAndTheLoadingScreenCloses()
+        {
+            // Nothing listens on a port that was free a moment ago.
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + port + "/api");
+            GameRun.Boot();
+            SwitchFacebookOn();
+            Assert.Null(PlayerPref("userver_id"));
+        }
+
         // Opens Settings from the title screen, clicks the Facebook switch and runs a simulated second,
         // as a scripted run does: the frames wait for the server's replies (which come in real time).
         static void SwitchFacebookOn()
