@@ -5,7 +5,6 @@ using UnityEngine;
 namespace DradeVio.TeamMembers
 {
     /*
-     * STEP 01
 	 * Classe responsável por controlar estruturas de DRIVERS 
 	 */
 	public class DriversController : AbstractTeamMembersController<IDriver>

@@ -4,7 +4,6 @@ using UnityEngine;
 namespace DradeVio.TeamMembers
 {
 	/*
-	 * STEP 01
 	 * Classe responsável por controlar estruturas de ENGINEERS 
 	 */
 	public class EngineersController : AbstractTeamMembersController<IEngineer>

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 namespace DradeVio.Teams
 {
     /*
-     * STEP 01
      * Classe responsável por controlar estruturas de TEAMS 
      */
     public class TeamsController : InstantiatedSingleton<TeamsController>, DradeVio.Interfaces.ISeasonableController<ITeam>, DradeVio.Interfaces.ITurnableController<ITeam>, DradeVio.Interfaces.ITurnRegisterableController<ITeam>
