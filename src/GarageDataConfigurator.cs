@@ -1,4 +1,4 @@
-using GarviTo;
+using IPMiniJSON;
 using PrineFen.Garage;
 using PrineFen.Teams;
 using System;

@@ -1,7 +1,7 @@
 using IxvoZo.Serialize;
 using PrineFen.Teams;
 using System.Collections.Generic;
-using GarviTo;
+using IPMiniJSON;
 
 namespace PrineFen.Cars
 {

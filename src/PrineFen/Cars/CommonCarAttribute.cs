@@ -1,4 +1,4 @@
-using GarviTo;
+using IPMiniJSON;
 using IxvoZo.Serialize;
 using System.Collections.Generic;
 
@@ -84,7 +84,7 @@ namespace PrineFen.Cars
                 valuesRun.Add("baseValue", _baseValue);
                 valuesRun.Add("currValue", _currValue);
                 valuesRun.Add("maxValue", _maxValue);
-                return GarviTo.Json.Serialize(valuesRun);
+                return IPMiniJSON.Json.Serialize(valuesRun);
             }
         }
     }

@@ -1,4 +1,4 @@
-using GarviTo;
+using IPMiniJSON;
 using System.Collections.Generic;
 using System;
 

@@ -45,7 +45,7 @@ namespace PrineFen.Garage
             // Expects "type" as an enum name, "specialComponent" as a nested serialized string,
             // and "components" as a list of serialized strings. Two saved components of the same
             // type throw on Add.
-            Dictionary<string, object> deserializedObject = GarviTo.Json.Deserialize(serializedData) as Dictionary<string, object>;
+            Dictionary<string, object> deserializedObject = IPMiniJSON.Json.Deserialize(serializedData) as Dictionary<string, object>;
 
             _areaType = (SkillType)Enum.Parse(typeof(SkillType), deserializedObject["type"] as string);
             _specialComponent = new GarageComponent(deserializedObject["specialComponent"] as string);
@@ -129,7 +129,7 @@ namespace PrineFen.Garage
                 }
                 container.Add("components", serializedComps.ToArray());
 
-                return GarviTo.Json.Serialize(container);
+                return IPMiniJSON.Json.Serialize(container);
             }
         }
     }

@@ -18,7 +18,7 @@ namespace PrineFen.Garage
 
         public Garage(string serializedData)
         {
-            Dictionary<string, object> deserializedObject = GarviTo.Json.Deserialize(serializedData) as Dictionary<string, object>;
+            Dictionary<string, object> deserializedObject = IPMiniJSON.Json.Deserialize(serializedData) as Dictionary<string, object>;
 
             _id = deserializedObject["id"] as string;
 
@@ -113,7 +113,7 @@ namespace PrineFen.Garage
                 }
                 container.Add("aods", serializedAods.ToArray());
 
-                return GarviTo.Json.Serialize(container);
+                return IPMiniJSON.Json.Serialize(container);
             }
             }
     }

@@ -24,7 +24,7 @@ namespace PrineFen.Garage
         {
             _toolbox = InstantiatedSingleton<GarageToolbox>.Instance;
 
-            Dictionary<string, object> deserializedObject = GarviTo.Json.Deserialize(serializedData) as Dictionary<string, object>;
+            Dictionary<string, object> deserializedObject = IPMiniJSON.Json.Deserialize(serializedData) as Dictionary<string, object>;
             
             _type = (ComponentType)Enum.Parse(typeof(ComponentType), deserializedObject["type"] as string);
             // The JSON reader yields integers as long, so the value must be unboxed as long before
@@ -178,7 +178,7 @@ namespace PrineFen.Garage
                 container.Add("level", Level);
                 container.Add("remainingDevelopmentTime", RemainingDevelopmentTime);
 
-                return GarviTo.Json.Serialize(container);
+                return IPMiniJSON.Json.Serialize(container);
             }
         }
 
