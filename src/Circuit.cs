@@ -79,20 +79,20 @@ public class Circuit : IxvoZo.SceneSingleton<Circuit>
     public void Init<T, B>() where T : SplineObject where B : SplineObject
     {
         IxvoZo.Utils.DestroyImmediateAllChildren (base.transform);
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
-        gameObject.name = "Track";
-        gameObject.transform.SetParent (base.transform, false);
-        gameObject.AddComponent<T> ();
-        gameObject.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.trackSize;
-        gameObject.transform.position = new Vector3 (0f, 0.5f, 0f);
-        GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
-        gameObject2.name = "Box";
-        gameObject2.transform.SetParent (base.transform, false);
-        gameObject2.AddComponent<B> ();
-        gameObject2.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.boxSize;
-        gameObject2.transform.position = new Vector3 (0f, 0.3f, 0f);
-        this.track = gameObject.GetComponent<T> ();
-        this.box = gameObject2.GetComponent<B>();
+        GameObject trackObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
+        trackObject.name = "Track";
+        trackObject.transform.SetParent (base.transform, false);
+        trackObject.AddComponent<T> ();
+        trackObject.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.trackSize;
+        trackObject.transform.position = new Vector3 (0f, 0.5f, 0f);
+        GameObject boxObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
+        boxObject.name = "Box";
+        boxObject.transform.SetParent (base.transform, false);
+        boxObject.AddComponent<B> ();
+        boxObject.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.boxSize;
+        boxObject.transform.position = new Vector3 (0f, 0.3f, 0f);
+        this.track = trackObject.GetComponent<T> ();
+        this.box = boxObject.GetComponent<B>();
     }
 
     /// <summary>
@@ -102,20 +102,20 @@ public class Circuit : IxvoZo.SceneSingleton<Circuit>
     public void Init(System.Type tt, System.Type bb)
     {
         IxvoZo.Utils.DestroyImmediateAllChildren (base.transform);
-        GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
-        gameObject.name = "Track";
-        gameObject.transform.SetParent (base.transform, false);
-        gameObject.AddComponent(tt);
-        gameObject.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.trackSize;
-        gameObject.transform.position = new Vector3 (0f, 0.5f, 0f);
-        GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
-        gameObject2.name = "Box";
-        gameObject2.transform.SetParent (base.transform, false);
-        gameObject2.AddComponent(bb);
-        gameObject2.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.boxSize;
-        gameObject2.transform.position = new Vector3 (0f, 0.3f, 0f);
-        this.track = (SplineObject)gameObject.GetComponent(tt);
-        this.box = (SplineObject)gameObject2.GetComponent(bb);
+        GameObject trackObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
+        trackObject.name = "Track";
+        trackObject.transform.SetParent (base.transform, false);
+        trackObject.AddComponent(tt);
+        trackObject.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.trackSize;
+        trackObject.transform.position = new Vector3 (0f, 0.5f, 0f);
+        GameObject boxObject = (GameObject)UnityEngine.Object.Instantiate (Resources.Load ("Prefabs/TrackTemplate"));
+        boxObject.name = "Box";
+        boxObject.transform.SetParent (base.transform, false);
+        boxObject.AddComponent(bb);
+        boxObject.transform.GetComponentInChildren<CircuitDrawer>().LineSize = this.boxSize;
+        boxObject.transform.position = new Vector3 (0f, 0.3f, 0f);
+        this.track = (SplineObject)trackObject.GetComponent(tt);
+        this.box = (SplineObject)boxObject.GetComponent(bb);
     }
 
 

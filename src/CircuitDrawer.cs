@@ -121,49 +121,48 @@ public class CircuitDrawer : MonoBehaviour
     {
         // Clears earlier output so redraws don't stack meshes.
         Utils.DestroyImmediateAllChildren(base.transform);
-        float num = 0.001f;
-        float num2 = 0.02f;
-        var list = new List<SplineMeshData>();
-        for (float num3 = 0f; num3 <= 1f; num3 += num2)
+        float sampleStep = 0.001f;
+        float stripLength = 0.02f;
+        var strips = new List<SplineMeshData>();
+        for (float stripStart = 0f; stripStart <= 1f; stripStart += stripLength)
         {
-            var list2 = new List<Vector3>();
-            var list3 = new List<Vector2>();
+            var vertices = new List<Vector3>();
+            var uvs = new List<Vector2>();
 
             // Vertices list
 
-            float num4 = 0f;
-            for (float num5 = num3 - num; num5 < num3 + num2; num5 += num)
+            float v = 0f;
+            for (float t = stripStart - sampleStep; t < stripStart + stripLength; t += sampleStep)
             {
 
-                Vector3 mappedPoint = this._spline.GetMappedPoint(num5);
-                Vector3 vector = this._spline.GetMappedDerivative(num5);
-                float magnitude = vector.magnitude;
-                vector.Normalize();
+                Vector3 mappedPoint = this._spline.GetMappedPoint(t);
+                Vector3 side = this._spline.GetMappedDerivative(t);
+                side.Normalize();
                 // The tangent turned 90° in the XY plane gives the side offset. LineSize is a
                 // half-width, so trackSize 5 makes a road 10 wide.
-                vector.Set(-vector.y, vector.x, vector.z);
-                Vector3 vector2 = new Vector3(mappedPoint.x, mappedPoint.y, mappedPoint.z) + vector * this._lineSize;
-                Vector3 vector3 = new Vector3(mappedPoint.x, mappedPoint.y, mappedPoint.z) - vector * this._lineSize;
-                list2.Add(vector2);
-                list2.Add(vector3);
+                side.Set(-side.y, side.x, side.z);
+                Vector3 left = mappedPoint + side * this._lineSize;
+                Vector3 right = mappedPoint - side * this._lineSize;
+                vertices.Add(left);
+                vertices.Add(right);
                 // U is 0 on one edge and 1 on the other. V grows 0.05 per sample, 0 to 1.0 over 21
                 // samples.
-                list3.Add(new Vector2(0f, num4));
-                list3.Add(new Vector2(1f, num4));
-                num4 += num / num2;
+                uvs.Add(new Vector2(0f, v));
+                uvs.Add(new Vector2(1f, v));
+                v += sampleStep / stripLength;
             }
             SplineMeshType type = SplineMeshType.NORMAL;
-            Vector3 normalized1 = this._spline.GetMappedDirection(num3).normalized;
-            Vector3 normalized2 = this._spline.GetMappedDirection(num3 + num2).normalized;
+            Vector3 normalized1 = this._spline.GetMappedDirection(stripStart).normalized;
+            Vector3 normalized2 = this._spline.GetMappedDirection(stripStart + stripLength).normalized;
             // A strip is CURVE when its direction turns more than AngleTollerance degrees (default
             // 30) between its ends.
             if (Vector3.Angle(normalized1, normalized2) > this._angleTollerance)
             {
                 type = SplineMeshType.CURVE;
             }
-            list.Add(new SplineMeshData(list2, list3, type));
+            strips.Add(new SplineMeshData(vertices, uvs, type));
         }
-        return list;
+        return strips;
     }
 
     /// <summary>
@@ -173,37 +172,37 @@ public class CircuitDrawer : MonoBehaviour
     /// </summary>
     private MeshFilter _GenMesh(List<Vector3> verts, List<Vector2> uvs, Material mat)
     {
-        var list = new List<int>();
-        int num = 0;
-        while (num < verts.Count)
+        var triangles = new List<int>();
+        int i = 0;
+        while (i < verts.Count)
         {
-            if (num % 2 == 0)
+            if (i % 2 == 0)
             {
-                list.Add(num);
-                list.Add(num + 2);
-                list.Add(num + 1);
+                triangles.Add(i);
+                triangles.Add(i + 2);
+                triangles.Add(i + 1);
             }
             else
             {
-                list.Add(num);
-                list.Add(num + 1);
-                list.Add(num + 2);
+                triangles.Add(i);
+                triangles.Add(i + 1);
+                triangles.Add(i + 2);
             }
-            num++;
-            if (num == verts.Count - 2)
+            i++;
+            if (i == verts.Count - 2)
             {
                 break;
             }
         }
-        var gameObject = new GameObject();
-        gameObject.transform.SetParent(base.transform, false);
-        gameObject.name = "_mX";
-        var meshFilter = gameObject.AddComponent<MeshFilter>();
-        var meshRenderer = gameObject.AddComponent<MeshRenderer>();
+        var stripObject = new GameObject();
+        stripObject.transform.SetParent(base.transform, false);
+        stripObject.name = "_mX";
+        var meshFilter = stripObject.AddComponent<MeshFilter>();
+        var meshRenderer = stripObject.AddComponent<MeshRenderer>();
         Mesh mesh = new Mesh();
         mesh.vertices = verts.ToArray();
         mesh.uv = uvs.ToArray();
-        mesh.triangles = list.ToArray();
+        mesh.triangles = triangles.ToArray();
         if (mat != null)
         {
             meshRenderer.sharedMaterial = mat;

@@ -49,14 +49,14 @@ public class ItemRankQual : ItemRank {
 		this._time.text = Utils.formatTimeMillis(this._car.BestTimeLap);
 		// Gap stays 0 until this car has a best lap, so a car without a time shows "+0.000" rather
 		// than a negative gap to the best car.
-		float num = 0f;
+		float gap = 0f;
 		if(this._car.BestTimeLap > 0f) {
-			num = this._car.BestTimeLap - this._bestCar.BestTimeLap;
+			gap = this._car.BestTimeLap - this._bestCar.BestTimeLap;
 		}
 		StringBuilder stringBuilder = new StringBuilder();
 		// Sign is added by hand, e.g. best lap 91.250 against 90.000 gives "+1.250".
-		stringBuilder.Append((num >= 0f) ? "+" : "-");
-		stringBuilder.Append(Mathf.Abs(num).ToString("N3"));
+		stringBuilder.Append((gap >= 0f) ? "+" : "-");
+		stringBuilder.Append(Mathf.Abs(gap).ToString("N3"));
 		this._gap.text = stringBuilder.ToString();
 		// _isOnBox true shows "Pit", otherwise "Out".
 		this._state.text = ((!this._car._isOnBox) ? "Out" : "Pit");
