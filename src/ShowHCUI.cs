@@ -69,9 +69,9 @@ public class ShowHCUI : MonoBehaviour
 		
 		while(_lastC != InstantiatedSingleton<UserState>.Instance.CurrentUser.HardCurrency)
         {
-    		diff = (Int32)Mathf.Abs((InstantiatedSingleton<UserState>.Instance.CurrentUser.HardCurrency - _lastC));
+    		diff = Mathf.Abs(InstantiatedSingleton<UserState>.Instance.CurrentUser.HardCurrency - _lastC);
 			// The increase sound plays on each step, and only while counting up.
-			if(Mathf.Sign((Single) sign) != Mathf.Sign((-1)))
+			if(Mathf.Sign(sign) != Mathf.Sign(-1))
 			{
 				AudioConfiguration.instance.increaseMoney.Play();
 			}

@@ -67,9 +67,9 @@ public class ShowSCUI : MonoBehaviour
 		
 		while(_lastC != InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.SoftCurrency)
         {
-    		diff = (Int32)Mathf.Abs((InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.SoftCurrency - _lastC));
+    		diff = Mathf.Abs(InstantiatedSingleton<UserState>.Instance.CurrentUser.Team.SoftCurrency - _lastC);
 			// The increase sound plays on each step, and only while counting up.
-			if(Mathf.Sign((Single) sign) != Mathf.Sign((-1)))
+			if(Mathf.Sign(sign) != Mathf.Sign(-1))
 			{
 				AudioConfiguration.instance.increaseMoney.Play();
 			}
