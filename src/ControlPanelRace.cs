@@ -69,8 +69,11 @@ public class ControlPanelRace : ControlPanelQualify {
     }
 
     void OnDestroy() {
-        RaceManagerialManager.Instance.OnRankChange -= RaceManagerialManager_Instance_OnRankChange;
-        RaceManagerialManager.Instance.OnCarsLoaded -= RaceManagerialManager_Instance_OnCarsLoaded;
+        // The race manager may be destroyed first when the scene unloads.
+        if (RaceManagerialManager.IsInstanced()) {
+            RaceManagerialManager.Instance.OnRankChange -= RaceManagerialManager_Instance_OnRankChange;
+            RaceManagerialManager.Instance.OnCarsLoaded -= RaceManagerialManager_Instance_OnCarsLoaded;
+        }
         RaceEventSystem.OnRaceEventStart -= RaceEventSystem_OnRaceEvent;
     }
 
