@@ -33,12 +33,10 @@ namespace PrineFen.Garage
         /// </summary>
         public override void ApplyTyreEffect (ManagerialCar car)
         {
-            // Apply Performance over worn. The wet flag is used up only when no wear penalty
-            // applies, and only then is the rain ignored.
-            bool ignoreWet = this._ignoreWetEffect;
-            this._ApplyPerformanceOverWorn (car);
+            // Apply Performance over worn; it tells whether the rain is ignored.
+            bool ignoreWet = this._ApplyPerformanceOverWorn (car);
 
-            switch (ignoreWet && !this._ignoreWetEffect ? RaceWeatherCondition.DryRace : this.raceWeatherCondition) {
+            switch (ignoreWet ? RaceWeatherCondition.DryRace : this.raceWeatherCondition) {
             case RaceWeatherCondition.HeavyRain:
                 car.maxSpeed -= car.maxSpeed * 0.35f;
                 car.acc -= car.acc * 0.35f;

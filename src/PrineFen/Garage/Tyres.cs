@@ -165,7 +165,7 @@ namespace PrineFen.Garage
 
 		/// <summary>
 		/// Applies at most one penalty: full over-wear wins over partial wear, which wins over the
-		/// wet flag. Returns true if a branch fired.
+		/// wet flag. Returns true only when the wet flag was used up, so the rain is to be ignored.
 		/// </summary>
 		protected bool _ApplyPerformanceOverWorn(ManagerialCar car)
 		{
@@ -174,7 +174,7 @@ namespace PrineFen.Garage
 				car.maxSpeed -= car.maxSpeed * TyresConfig.Instance.CAPPED_SPEED_ON_OVER_WORN;
 				car.acc -= car.acc * TyresConfig.Instance.CAPPED_SPEED_ON_OVER_WORN;
 				car.minSpeed -= car.minSpeed * TyresConfig.Instance.CAPPED_SPEED_ON_OVER_WORN;
-				return true;
+				return false;
 			}
 			// Worn Punishment
 			else if (this.worn >= TyresConfig.Instance.WORN_UP_PERFORMANCE) {
@@ -184,7 +184,7 @@ namespace PrineFen.Garage
 				car.maxSpeed -= car.maxSpeed * TyresConfig.Instance.CAPPED_SPEED_ON_WORN * perc;
 				car.acc -= car.acc * TyresConfig.Instance.CAPPED_SPEED_ON_WORN * perc;
                 car.minSpeed -= car.minSpeed * TyresConfig.Instance.CAPPED_SPEED_ON_WORN * perc;
-				return true;
+				return false;
 			}
 			// Wet Punishment
 			// This checks if we use the effect. but if we ignore it, we return false and put it back to false.
