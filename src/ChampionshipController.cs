@@ -625,7 +625,7 @@ public class ChampionshipController : InstantiatedSingleton<ChampionshipControll
 		string[] rMultStr = Convert.ToString(d ["_rewardMultiplier"]).Split(';');
 		_rewardMultiplier = new float[rMultStr.Length];
 		for (int i = 0; i < rMultStr.Length; i++) {
-			_rewardMultiplier [i] = Convert.ToSingle (rMultStr [i], CultureInfo.InvariantCulture);
+			_rewardMultiplier [i] = Convert.ToSingle (rMultStr [i], Utils.floatSeparator);
 		}
 
 		//hc reward

@@ -167,7 +167,7 @@ public class GarageDataItem : JsonSerializableModel
         float[] p = new float[perc.Length];
         for (int i = 0; i < perc.Length; i++)
         {
-            p[i] = Convert.ToSingle(perc[i], System.Globalization.CultureInfo.InvariantCulture);
+            p[i] = Convert.ToSingle(perc[i], IxvoZo.Utils.floatSeparator);
         }
 
         this.carSkills.Add((CarSkillMap)Enum.Parse(typeof(CarSkillMap), Convert.ToString(data["t1"])), p);
@@ -176,7 +176,7 @@ public class GarageDataItem : JsonSerializableModel
         p = new float[perc.Length];
         for (int i = 0; i < perc.Length; i++)
         {
-            p[i] = Convert.ToSingle(perc[i], System.Globalization.CultureInfo.InvariantCulture);
+            p[i] = Convert.ToSingle(perc[i], IxvoZo.Utils.floatSeparator);
         }
 
         this.carSkills.Add((CarSkillMap)Enum.Parse(typeof(CarSkillMap), Convert.ToString(data["t2"])), p);
