@@ -23,6 +23,27 @@ namespace Persistance
             }
         }
 
+        // Binds only the types of the loaded type's own assembly.
+        private sealed class AssemblyOnlyBinder : SerializationBinder
+        {
+            private readonly System.Reflection.Assembly _assembly;
+
+            public AssemblyOnlyBinder(System.Reflection.Assembly assembly)
+            {
+                _assembly = assembly;
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = _assembly.GetType(typeName);
+                if (type != null)
+                {
+                    return type;
+                }
+                throw new SerializationException("Unexpected type in save file: " + typeName);
+            }
+        }
+
         protected override void Awake()
         {
             base.Awake();
@@ -119,6 +140,7 @@ namespace Persistance
             using (Stream stream = File.Open(filePath, FileMode.Open))
             {
                 var binaryFormatter = new BinaryFormatter();
+                binaryFormatter.Binder = new AssemblyOnlyBinder(typeof(T).Assembly);
                 return (T) binaryFormatter.Deserialize(stream);
             }
         }
