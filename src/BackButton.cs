@@ -21,6 +21,8 @@ public class BackButton : MonoBehaviour
 		if(audioBtn == null){
 			audioBtn = this.gameObject.AddComponent<AudioBtn>();
 			audioBtn.idAudioSettings = AudioBtn.IDAudioSettings.backButton;
+			// AddComponent ran its Awake with the default id: run again for the back sound.
+			audioBtn.Awake();
 		}
 	}
 	

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using IxvoZo;
 using DradeVio.Finance;
 using MellaNo;
 using UnityEngine;
@@ -37,6 +39,9 @@ namespace Game.Tests
             GameRun.Do("call Dashboard Dashboard.GoTo SeasonView");
             GameRun.Do("wait 2");
             Assert.Contains("prefab [Text, Title] \"Calendar\"", GameRun.Do("tree SeasonView"));
+            // The back button's own sound, not the default select sound.
+            var sound = Object.FindObjectOfType<SeasonView>().GetComponentInChildren<BackButton>().GetComponent<AudioBtn>();
+            Assert.Same(AudioConfiguration.instance.backButton, typeof(AudioBtn).GetField("clipSetting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sound));
             GameRun.Do("call SeasonView/backButton BackButton.OnBack");
             GameRun.Do("wait 2");
 
