@@ -13,7 +13,7 @@ namespace IxvoZo
         {
             float signOfNumber = Mathf.Sign(num);
 
-            float showThisNumber = num;
+            float showThisNumber = Mathf.Abs(num);
             num = Mathf.Abs(num);
 
             string unitSymbol = string.Empty;

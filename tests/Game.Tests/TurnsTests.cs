@@ -137,6 +137,12 @@ namespace Game.Tests
             Assert.Contains("description [Text] \"Your credits are running low.\"", inbox);
         }
 
+        [Fact]
+        public void AmountsKeepTheirSignAtAnyScale()
+        {
+            Assert.Equal(("-500", "-1.50k", "-2k"), ((-500).KiloFormat(), (-1500).KiloFormat(), (-2000).KiloFormat()));
+        }
+
         static string OpenInbox()
         {
             GameRun.Do("call Dashboard Dashboard.GoTo Notifications");
