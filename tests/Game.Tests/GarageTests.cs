@@ -69,6 +69,18 @@ namespace Game.Tests
             Assert.Contains("graphValue [Text] \"2\"", GameRun.Do("tree garageGraph"));
         }
         [Fact]
+        public void EachEngineerSkillRangeDrawsFromItsOwnConfiguredRange()
+        {
+            GameRun.Boot();
+            var toolbox = TeamMemberToolbox.Instance;
+            var ranges = new[] { (SkillRange.Range1, toolbox.EngineerSkillRange1), (SkillRange.Range2, toolbox.EngineerSkillRange2), (SkillRange.Range3, toolbox.EngineerSkillRange3) };
+            foreach (var (range, bounds) in ranges)
+                for (int i = 0; i < 20; i++)
+                    Assert.InRange(toolbox.GenerateEngineer(EngineerRole.Lead, range, SkillType.Power).GetSkill(SkillType.Power).SkillLevel, bounds[0], bounds[1]);
+            Assert.All(toolbox.GenerateEngineer(EngineerRole.Master).Skills, s => Assert.InRange(s.SkillLevel, toolbox.EngineerSkillRange3[0], toolbox.EngineerSkillRange3[1]));
+        }
+
+        [Fact]
         public void AMasterEngineerCostsGoldAndShortFundsOpenTheShopModalAndChangeNothing()
         {
             ToGarage();

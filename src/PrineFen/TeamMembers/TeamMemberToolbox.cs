@@ -851,13 +851,13 @@ namespace PrineFen.TeamMembers
                 switch (skillRange)
                 {
                     case SkillRange.Range2:
-                        totalPoints = Random.Range(EngineerSkillRange1[0], (EngineerSkillRange1[1] + 1));
-                        break;
-                    case SkillRange.Range3:
                         totalPoints = Random.Range(EngineerSkillRange2[0], (EngineerSkillRange2[1] + 1));
                         break;
-                    default:
+                    case SkillRange.Range3:
                         totalPoints = Random.Range(EngineerSkillRange3[0], (EngineerSkillRange3[1] + 1));
+                        break;
+                    default:
+                        totalPoints = Random.Range(EngineerSkillRange1[0], (EngineerSkillRange1[1] + 1));
                         break;
                 }
             }
