@@ -22,7 +22,7 @@ public class UIContentSections : MonoBehaviour {
                 UIShopSectionPanel sectionInstace = Instantiate(sectionPrefab);
 				sectionInstace.section = section;
 				sectionInstace.transform.localScale = sectionPrefab.transform.localScale;
-				sectionInstace.transform.SetParent(sectionPrefab.transform.parent);
+				sectionInstace.transform.SetParent(sectionPrefab.transform.parent, false);
 				// Clones copy the hidden prefab's inactive state, so each one is activated
 				// explicitly.
 				sectionInstace.gameObject.SetActive(true);

@@ -35,7 +35,7 @@ public class UIShopSectionPanel : MonoBehaviour
 				bannerItem.item = banner;
 				bannerItem.transform.localScale = bannerPrefab.transform.localScale; 
 				
-				bannerItem.transform.SetParent(bannerPrefab.transform.parent);
+				bannerItem.transform.SetParent(bannerPrefab.transform.parent, false);
 				bannerItem.gameObject.SetActive(true);
 				bannerItem.transform.SetSiblingIndex(siblingIndex);
 				siblingIndex = siblingIndex + 1;
@@ -48,7 +48,7 @@ public class UIShopSectionPanel : MonoBehaviour
 				itemItem.item = item;
 				itemItem.transform.localScale = itemPrefab.transform.localScale;
 				
-				itemItem.transform.SetParent(itemPrefab.transform.parent);
+				itemItem.transform.SetParent(itemPrefab.transform.parent, false);
 				itemItem.gameObject.SetActive(true);
 			}
 		}
