@@ -42,9 +42,8 @@ public class EnvironmentModel : MonoBehaviour
 			//scale object
 			if(obj.isScaled)
 			{
-				// Scale is added to the prefab's own scale, e.g. prefab scale (1,1,1) plus
-				// (0.5,0,0) gives (1.5,1,1).
-				tmp.transform.localScale += obj.Scale;
+				// The stored scale is the piece's own local scale, as EnvironmentObject applies it.
+				tmp.transform.localScale = obj.Scale;
 			}
 			
 			//place it in world
