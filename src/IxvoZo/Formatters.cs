@@ -13,8 +13,8 @@ namespace IxvoZo
         {
             float signOfNumber = Mathf.Sign(num);
 
-            float showThisNumber = Mathf.Abs(num);
             num = Mathf.Abs(num);
+            float showThisNumber = num;
 
             string unitSymbol = string.Empty;
             int remainder = 0;
